@@ -1,0 +1,18 @@
+/*
+ * Calls Master's Activar_particulas_rarezas from activarSol, but only while Master.Sobre_On is
+ * true.
+ */
+using UnityEngine;
+
+public class FichaSacadaAS : MonoBehaviour {
+
+    public visionFichas Master;
+
+    public void activarSol(){
+        if (Master.Sobre_On == true)
+        {
+            Master.Activar_particulas_rarezas();
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class FinalScreenCongratulations : MonoBehaviour {
+
+	public void GoHome () {
+		PhotonNetwork.isMessageQueueRunning = false;
+		SceneManager.LoadScene ("Home");
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Logo : MonoBehaviour {
+
+    public AudioSource abrirLogo;
+    void ReproducirSonido(){
+        if(SoundManager.IsEffectsActive ()){
+            abrirLogo.Play();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MedallaAS : MonoBehaviour {
+
+	public void CambiarEscena () {
+		OverlayFinalTorneo medallaAnim = FindObjectOfType<OverlayFinalTorneo>();
+		medallaAnim.CambiarEstado();
+
+	}
+}

@@ -1,0 +1,5 @@
+public class OfferItem{
+    public RewardTypes type;
+    public int amount;
+    public int idPlayer;
+}
