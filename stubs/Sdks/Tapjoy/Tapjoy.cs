@@ -1,0 +1,2 @@
+// Stand-in for the Tapjoy SDK: the scripts import its namespace and call nothing.
+namespace Tapjoy { class Namespace { } }

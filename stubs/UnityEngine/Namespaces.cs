@@ -1,0 +1,3 @@
+// Namespaces the scripts import that need no member here.
+namespace UnityEngine.Purchasing { class Namespace { } }
+namespace UnityEngine.Networking { class Namespace { } }
