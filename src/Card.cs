@@ -177,10 +177,10 @@ public class Card : MonoBehaviour
             }
 
             nameText.text = data.Name.ToString();
-            teamText.text = data.team.ToString();
+            teamText.text = data.Team.ToString();
 
 
-            switch (data.position)
+            switch (data.Position)
             {
                 case 1:
                     positionText.text = "GK";

@@ -258,7 +258,7 @@ public class DailyRewardOverlayController: MonoBehaviour {
 		{
 			//Es un player
 			CardData cardData = CardRepository.Instance.GetCardData(playerId);
-			cartaRecompensa.Init(cardData,false,true,null);
+			cartaRecompensa.Init(cardData,false,true);
 			txRewardText.text += " + " + cardData.Name;
 		}
 	}
@@ -330,7 +330,7 @@ public class DailyRewardOverlayController: MonoBehaviour {
 		{
 			//Es un player
 			CardData cardData = CardRepository.Instance.GetCardData(playerId);
-			cartaRecompensaRecoger.Init(cardData,false,true,null);
+			cartaRecompensaRecoger.Init(cardData,false,true);
 			txRewardTextRecoger.text += " + " + cardData.Name;
 		}
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class FichaSacadaAS : MonoBehaviour {
 
-    public visionFichas Master;
+    public VisionFichas Master;
 
     public void activarSol(){
         if (Master.Sobre_On == true)

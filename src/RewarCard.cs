@@ -34,7 +34,7 @@ public class RewarCard : MonoBehaviour {
     }
     private void Init(int id)
     {
-        data = CardRepository.getCardData(id);
+        data = CardRepository.Instance.GetCardData(id);
         arrayCaras = FindObjectOfType<FaceLoader>();
         arrayRarezas = FindObjectOfType<RarityDontDestroy>();
         Texture2D tfoto = arrayCaras.GetPlayerfaceTexture(data.Id);
@@ -85,10 +85,10 @@ public class RewarCard : MonoBehaviour {
         }
 
         nameText.text = data.Name.ToString();
-        teamText.text = data.team.ToString();
+        teamText.text = data.Team.ToString();
         // Positions 1 to 4 become GK, DF, MD and FW. Any other value leaves positionText as it
         // was.
-        switch (data.position)
+        switch (data.Position)
         {
             case 1:
                 positionText.text = "GK";

@@ -9,7 +9,7 @@ public class ScriptDePruevas : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        CardRepository.Init();
+        CardRepository repository = CardRepository.Instance;
         Debug.LogWarning("Inicializando reconpensa");
         UIOverlayManager.CreateRewardMessage(7);
        

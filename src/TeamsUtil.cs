@@ -43,7 +43,7 @@ public static class TeamsUtil {
         return defaultTeamConfiguration;
     }
 
-	public static Color GetColorPrincipalTeam(bool inMatch)
+	public static Color GetColorPrincipalTeam(bool inMatch = false)
     {
         if (inMatch)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public class VisionFichas : MonoBehaviour {
+public partial class VisionFichas : MonoBehaviour {
     private const int DEFAULT_TOKENS_POSITION = 1;
 
     public static VisionFichas instance;
@@ -264,10 +264,10 @@ public class VisionFichas : MonoBehaviour {
     private void ControlColorRareza (int rarity, bool isShiny) {
         Color colorPrimario;
         if (!isShiny) {
-            ColoresRareza coloresRareza = RarityDontDestroy.instance.GetColoresRareza (rarity);
+            RarityDontDestroy.ColoresCartaRarezas coloresRareza = RarityDontDestroy.instance.GetColoresRareza (rarity);
             colorPrimario = coloresRareza.colorBase;
         } else {
-            ColoresRareza coloresShiny = RarityDontDestroy.instance.GetColoresRareza (rarity);
+            RarityDontDestroy.ColoresCartaRarezas coloresShiny = RarityDontDestroy.instance.GetColoresRareza (rarity);
             colorPrimario = coloresShiny.fondoShinyNorm;
         }
         _sistema_particulas_principal.startColor = colorPrimario;

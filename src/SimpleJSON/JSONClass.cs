@@ -56,7 +56,7 @@ namespace SimpleJSON
             get { return this.m_Dict.Count; }
         }
 
-        public IEnumerable<string> Keys
+        public override IEnumerable<string> Keys
         {
             get { return this.m_Dict.Select(kv => kv.Key).ToList(); }
         }

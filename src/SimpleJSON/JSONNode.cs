@@ -19,6 +19,7 @@ namespace SimpleJSON
         public virtual string Value { get { return ""; } set { } }
         public virtual int Count { get { return 0; } }
         public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
+        public virtual IEnumerable<string> Keys { get { yield break; } }
 
         public virtual void Add(string aKey, JSONNode aItem) { }
         public virtual void Add(JSONNode aItem) { Add("", aItem); }

@@ -61,6 +61,7 @@ namespace UnityEngine
 		public Material material { get; set; } = new Material();
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { material = value.FirstOrDefault(); } }
+		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; }
 	}
@@ -79,6 +80,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
+		public Color startColor { get; set; } = Color.white;
 		public bool isStopped { get { return !isPlaying; } }
 		public void Play() { isPlaying = true; }
 		public void Play(bool withChildren) { Play(); }
@@ -93,6 +95,7 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 	public struct RaycastHit
 	{
@@ -104,7 +107,7 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 	}
-	public class BoxCollider : Collider { }
+	public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; }
 	public static class Physics
 	{
 		/// <summary>Nothing is drawn in three dimensions: no ray hits anything.</summary>

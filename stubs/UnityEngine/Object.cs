@@ -93,6 +93,7 @@ namespace UnityEngine
 			get { return selfActive && !isAsset && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 		public bool CompareTag(string t) { return tag == t; }
+		public bool GetActive() { return selfActive; }
 
 		public void SetActive(bool value)
 		{

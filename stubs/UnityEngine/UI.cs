@@ -205,8 +205,16 @@ namespace UnityEngine.UI
 		public virtual void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
 	}
 
+	public struct SpriteState
+	{
+		public Sprite highlightedSprite { get; set; }
+		public Sprite pressedSprite { get; set; }
+		public Sprite disabledSprite { get; set; }
+	}
+
 	public class Button : Selectable, IPointerClickHandler
 	{
+		public SpriteState spriteState { get; set; }
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 		public void OnPointerClick(PointerEventData eventData)
