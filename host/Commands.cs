@@ -24,6 +24,10 @@ namespace Host
 				{
 					case "screen": Screen(); break;
 					case "tap": if (words.Length > 1) Tap(string.Join(" ", words.Skip(1))); break;
+					case "type":
+						if (words.Length > 2) Type(words[1], string.Join(" ", words.Skip(2)));
+						else Console.WriteLine("usage: type NAME TEXT");
+						break;
 					case "drag": if (words.Length == 3) Drag(words[1], words[2]); else Console.WriteLine("usage: drag NAME NAME"); break;
 					case "key":
 						if (words.Length > 1 && words[1] == "escape") { Input.PressKey(KeyCode.Escape); Program.Run(0.25f); }
@@ -35,7 +39,7 @@ namespace Host
 						else Console.WriteLine("usage: wait SECONDS");
 						break;
 					case "quit": return;
-					default: Console.WriteLine("commands: screen, tap NAME, drag NAME NAME, key escape, wait SECONDS, quit"); break;
+					default: Console.WriteLine("commands: screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, quit"); break;
 				}
 			}
 		}
@@ -52,6 +56,8 @@ namespace Host
 			string line = new string(' ', depth * 2) + g.name;
 			Text text = g.GetComponent<Text>();
 			if (text != null && text.enabled && text.text != "") line += "  \"" + text.text.Replace("\n", "\\n") + "\"";
+			InputField field = g.GetComponent<InputField>();
+			if (field != null) line += "  [input: \"" + field.text + "\"]";
 			Button button = g.GetComponent<Button>();
 			if (button != null) line += button.interactable && button.enabled ? "  [button]" : "  [button, off]";
 			Console.WriteLine(line);
@@ -92,6 +98,18 @@ namespace Host
 			var click = Handler<IPointerClickHandler>(g); if (click != null) click.OnPointerClick(data);
 			Raise(g, EventTriggerType.PointerClick, data);
 			EventSystem.hovered.Clear();
+			Program.Run(0.25f);
+		}
+
+		/// <summary>Types text into an input field.</summary>
+		public static void Type(string name, string text)
+		{
+			GameObject g = Find(name);
+			InputField field = g == null ? null : g.GetComponent<InputField>();
+			if (field == null) { Console.WriteLine("no input field named " + name); return; }
+			field.text = text;
+			field.onValueChanged.Invoke(text);
+			field.onEndEdit.Invoke(text);
 			Program.Run(0.25f);
 		}
 

@@ -1,6 +1,6 @@
 // The host: does Unity's part for the game's scripts. It registers a builder per scene and the
 // prefabs the scripts load by path, loads "Loading", runs frames, and reads typed commands:
-// screen, tap NAME, drag NAME NAME, key escape, wait SECONDS, quit.
+// screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, quit.
 // Usage: Host.exe --server http://127.0.0.1:PORT/ [--data DIR] [--facebook ID:NAME[:FRIEND_ID,...]]
 using System;
 using System.IO;
@@ -27,6 +27,10 @@ namespace Host
 				else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
 			}
 			Application.persistentDataPath = Path.GetFullPath(data);
+			Directory.CreateDirectory(Application.persistentDataPath);
+			string device = Path.Combine(Application.persistentDataPath, "device-id");
+			if (!File.Exists(device)) File.WriteAllText(device, Guid.NewGuid().ToString("N"));
+			SystemInfo.deviceUniqueIdentifier = File.ReadAllText(device).Trim();
 			Resources.root = FindResources();
 			Application.quitting += () => quit = true;
 			Scenes.Register();

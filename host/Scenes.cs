@@ -1,19 +1,123 @@
 // The host's scene builders: each creates the objects and wiring that a scene's scripts use, as
-// the scene file would in Unity, and the prefabs the scripts load by path.
+// the scene file would in Unity. Objects the scripts only read for art are left to blank objects.
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
+using static Host.Build;
 
 namespace Host
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static void Register()
 		{
 			Engine.RegisterScene("Loading", Loading);
+			Engine.RegisterScene("Entrada", Entrada);
+			Engine.RegisterScene("Register", RegisterScene);
+			Engine.RegisterScene("Home", Home);
+			Prefabs.Register();
 		}
 
+		/// <summary>
+		/// The services and the managers kept for the whole run, and Loading, which starts the game.
+		/// </summary>
 		static void Loading()
 		{
-			new GameObject("Loading");
+			GameObject services = Root("Services");
+			Services s = Add<Services>(services);
+			s.urlDEV = s.urlSTAGING = s.urlRELEASE = Program.Server;
+			s.urlVersion = "v1";
+
+			GameObject managers = Root("Managers");
+			Add<PushServiceManager>(managers);
+			Add<RarityDontDestroy>(managers);
+			DivisionManager divisions = Add<DivisionManager>(managers);
+			divisions.rangeDivision = new List<DivisionManager.ColorDivisionRange>
+			{
+				new DivisionManager.ColorDivisionRange { min = 20, max = 15, color = new Color(0.365f, 0.788f, 1f) },
+				new DivisionManager.ColorDivisionRange { min = 14, max = 9, color = new Color(0.427f, 0.494f, 0.561f) },
+				new DivisionManager.ColorDivisionRange { min = 8, max = 5, color = new Color(0.922f, 0.922f, 0.922f) },
+				new DivisionManager.ColorDivisionRange { min = 4, max = 1, color = new Color(1f, 0.84f, 0f) }
+			};
+			divisions.divisionesConPopup = new[] { 15, 10, 5 };
+			Add<FaceLoader>(managers);
+			managers.AddComponent<AudioSource>();
+			Add<SoundManager>(managers);
+			Add<SoundMenu>(managers);
+			Add<Autenticacion>(managers);
+			Add<PRINOTRARateMyAppWrapper>(managers);
+			Add<FixGUITextCS>(managers);
+			Add<AnalyticsPRINOTRA>(managers);
+
+			GameObject loading = Root("Loading");
+			Add<Loading>(loading);
+			GameObject canvas = Canvas(null);
+			Label("Loading", canvas, "Loading...");
+			Wake(services, managers, canvas, loading);
+		}
+
+		/// <summary>The logos; their clip's end event (OnLogosEnd) comes after a few seconds.</summary>
+		static void Entrada()
+		{
+			GameObject canvas = Canvas(null);
+			GameObject logos = Obj("LegalYLogos", canvas);
+			Add<LegalYLogos>(logos).spinner.SetActive(false);
+			Clip(logos, "", 3f, "OnLogosEnd");
+			Wake(canvas);
+		}
+
+		static void RegisterScene()
+		{
+			GameObject canvas = Canvas(null);
+			GameObject screen = Obj("RegisterScreen", canvas);
+			global::Register register = screen.AddComponent<global::Register>();
+			Label("Title", screen, "Welcome! Choose your name");
+			register.nameField = Obj("NameField", screen).AddComponent<InputField>();
+			Engine.FillBlanks(register);
+			Btn("RegisterButton", screen, register, "RegisterAnonymous");
+			Btn("FacebookButton", screen, register, "RegisterFacebook");
+			Wake(canvas);
+		}
+
+		/// <summary>Home: the main section with its buttons, pop-ups and the header (coin bar).</summary>
+		static void Home()
+		{
+			GameObject canvas = Canvas(null, "Canvas");
+			GameObject overlay = Canvas(canvas);
+			GameObject homeObject = Obj("Home", canvas);
+			global::Home home = homeObject.AddComponent<global::Home>();
+			home.mainCanvasOverlay = overlay.transform;
+			home.barraCoinsPrefab = Prefabs.CoinBar;
+
+			home.homeParent = Obj("HomeParent", homeObject);
+			home.homeSection = Obj("HomeSection", home.homeParent);
+			home.btPlay = Btn("PlayButton", home.homeSection, home, "LoadGame");
+			home.btShop = Btn("ShopButton", home.homeSection, home, "LoadPacks");
+			home.btLineup = Btn("LineupButton", home.homeSection, home, "LoadSelection");
+			home.btCollection = Btn("CollectionButton", home.homeSection, home, "LoadCollection");
+			home.btTorneo = Btn("TournamentButton", home.homeSection, home, "LoadTorneo");
+			home.offerButton = Btn("OfferButton", home.homeSection, home, "LoadOffer");
+			home.lineupSection = Obj("LineupSection", homeObject, false);
+			home.collectionSection = Obj("CollectionSection", homeObject, false);
+			home.shopSection = Obj("ShopSection", homeObject, false);
+			home.offerSection = Obj("OfferSection", homeObject, false);
+
+			home.popupObject = Obj("Popup", homeObject, false);
+			home.popupText = Label("PopupText", home.popupObject, "");
+			Btn("ClosePopupButton", home.popupObject, home, "ClosePopup");
+			home.popupFacebook = Obj("PopupFacebook", homeObject, false);
+			Btn("FacebookLoginButton", home.popupFacebook, home, "FacebookLogin");
+			home.accountParent = Obj("AccountParent", homeObject, false);
+			home.AccountManager = Add<AccountManager>(home.accountParent);
+			home.backButton = Obj("BackButton", homeObject, false);
+			Click(home.backButton, home, "CloseAccount");
+			home.accButton = Obj("AccountButton", homeObject);
+			Click(home.accButton, home, "OpenAccount");
+			foreach (GameObject animated in new[] { home.homeParent, home.accountParent, home.accButton })
+				animated.AddComponent<Animator>();
+			Engine.FillBlanks(home);
+			home.plusImg.AddComponent<Animator>();
+			Wake(canvas);
 		}
 	}
 }

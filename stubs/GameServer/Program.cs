@@ -34,6 +34,9 @@ namespace GameServer
 				return 2;
 			}
 			for (int i = 1; i + 1 < args.Length; i++) if (args[i] == "--data") DataDir = args[i + 1];
+			Catalogue.Load();
+			Accounts.Load();
+			Start.Register();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -64,7 +67,9 @@ namespace GameServer
 		public static JsonData Handle(Request request)
 		{
 			Func<Request, JsonData> handler;
-			return Handlers.TryGetValue(request.Service + "/" + request.Op, out handler) ? handler(request) : null;
+			if (!Handlers.TryGetValue(request.Service + "/" + request.Op, out handler)) return null;
+			if (request["ticket"] != "" && Accounts.Of(request) == null) return Start.Reply(Status.SessionLost);
+			return handler(request);
 		}
 
 		static void Serve(HttpListenerContext context)

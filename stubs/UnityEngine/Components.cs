@@ -184,9 +184,9 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		class Event { public string key, message; public float seconds; }
-		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		readonly List<Event> events = new List<Event>();
-		readonly List<KeyValuePair<float, Event>> pending = new List<KeyValuePair<float, Event>>();
+		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		List<Event> events = new List<Event>();
+		[NonSerialized] readonly List<KeyValuePair<float, Event>> pending = new List<KeyValuePair<float, Event>>();
 		string state = "";
 		float stateTime;
 

@@ -276,8 +276,14 @@ namespace UnityEngine
 			if (from is Behaviour) ((Behaviour)to).enabled = ((Behaviour)from).enabled;
 		}
 
-		static object Remap(object v, Dictionary<Object, Object> map)
+		/// <summary>
+		/// What a copy holds for a field, as Unity's serialization copies: references inside the copied
+		/// hierarchy point at their copies, and arrays, lists and serializable classes and structs are
+		/// copied in depth (their [NonSerialized] fields left empty).
+		/// </summary>
+		static object Remap(object v, Dictionary<Object, Object> map, int depth = 0)
 		{
+			if (v == null) return null;
 			if (v is Object)
 			{
 				Object mapped;
@@ -286,30 +292,65 @@ namespace UnityEngine
 			if (v is Array)
 			{
 				var a = (Array)((Array)v).Clone();
-				for (int i = 0; i < a.Length; i++) a.SetValue(Remap(a.GetValue(i), map), i);
+				for (int i = 0; i < a.Length; i++) a.SetValue(Remap(a.GetValue(i), map, depth + 1), i);
 				return a;
 			}
 			if (v is IList && v.GetType().IsGenericType)
 			{
 				var l = (IList)Activator.CreateInstance(v.GetType());
-				foreach (object x in (IList)v) l.Add(Remap(x, map));
+				foreach (object x in (IList)v) l.Add(Remap(x, map, depth + 1));
 				return l;
 			}
-			return v;
+			Type t = v.GetType();
+			if (depth > 6 || t.IsPrimitive || t.IsEnum || v is string || v is Delegate || !t.IsSerializable || t.Assembly == typeof(object).Assembly) return v;
+			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+			for (Type ft = t; ft != null && ft != typeof(object) && ft != typeof(ValueType); ft = ft.BaseType)
+				foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					f.SetValue(copy, f.IsNotSerialized ? null : Remap(f.GetValue(v), map, depth + 1));
+			return copy;
 		}
 
-		/// <summary>Gives each unassigned engine-typed inspector field of a component a blank object.</summary>
+		/// <summary>
+		/// Gives each unassigned inspector field of a component (public or [SerializeField]) what a
+		/// scene gives it: a blank object for an engine type, an empty string, array or list, and the
+		/// same for the fields of nested serializable structs and classes. Null slots of arrays of an
+		/// engine type get blanks too.
+		/// </summary>
 		public static T FillBlanks<T>(T c) where T : Component
 		{
-			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			FillFields(c, c.GetType(), c.transform, 0);
+			return c;
+		}
+
+		static void FillFields(object target, Type type, Transform parent, int depth)
+		{
+			for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsNotSerialized || f.GetValue(c) != null) continue;
-					object blank = Blank(f.FieldType, f.Name, c.transform);
-					if (blank != null) f.SetValue(c, blank);
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsNotSerialized || f.IsInitOnly) continue;
+					object value = f.GetValue(target);
+					if (value == null)
+					{
+						value = Blank(f.FieldType, f.Name, parent);
+						if (value != null) f.SetValue(target, value);
+					}
+					else if (value is Array && IsEngineObject(f.FieldType.GetElementType()))
+					{
+						var a = (Array)value;
+						for (int i = 0; i < a.Length; i++)
+							if (a.GetValue(i) == null) a.SetValue(Blank(a.GetType().GetElementType(), f.Name + i, parent), i);
+					}
+					else if (depth < 3 && !(value is Object) && f.FieldType.GetCustomAttribute<SerializableAttribute>() != null && f.FieldType.Assembly != typeof(Object).Assembly)
+					{
+						FillFields(value, f.FieldType, parent, depth + 1);
+						if (f.FieldType.IsValueType) f.SetValue(target, value);
+					}
 				}
-			return c;
+		}
+
+		static bool IsEngineObject(Type type)
+		{
+			return type.Assembly == typeof(Object).Assembly && !type.IsAbstract && typeof(Object).IsAssignableFrom(type);
 		}
 
 		static object Blank(Type type, string name, Transform parent)
@@ -317,7 +358,7 @@ namespace UnityEngine
 			if (type == typeof(string)) return "";
 			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-			if (type.Assembly != typeof(Object).Assembly || type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
+			if (!IsEngineObject(type)) return null;
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				var g = new GameObject(name);
@@ -351,7 +392,7 @@ namespace UnityEngine
 		{
 			object w = c.waitFor;
 			if (w is WaitForEndOfFrame) return endOfFrame;
-			if (endOfFrame) return false;
+			if (endOfFrame || c.yieldFrame == Time.frameCount) return false;
 			if (w is WaitForSeconds) return Time.time >= ((WaitForSeconds)w).until;
 			if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= ((WaitForSecondsRealtime)w).until;
 			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
@@ -376,10 +417,11 @@ namespace UnityEngine
 					continue;
 				}
 				object w = top.Current;
-				if (w is IEnumerator) { c.stack.Push((IEnumerator)w); continue; }
+				if (w is IEnumerator && !(w is CustomYieldInstruction)) { c.stack.Push((IEnumerator)w); continue; }
 				if (w is WaitForSeconds) ((WaitForSeconds)w).until = Time.time + ((WaitForSeconds)w).seconds;
 				if (w is WaitForSecondsRealtime) ((WaitForSecondsRealtime)w).until = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)w).seconds;
 				c.waitFor = w;
+				c.yieldFrame = Time.frameCount;
 				return;
 			}
 		}

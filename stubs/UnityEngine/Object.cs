@@ -198,6 +198,7 @@ namespace UnityEngine
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal string methodName;
 		internal object waitFor;
+		internal int yieldFrame;
 		internal bool done;
 	}
 

@@ -11,29 +11,67 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	public class UnityEvent
+	/// <summary>A call set in the inspector: a method of an object, by name; Instantiate points it at the copy.</summary>
+	[Serializable]
+	public class PersistentCall
 	{
-		readonly List<UnityAction> listeners = new List<UnityAction>();
-		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public int GetPersistentEventCount() { return listeners.Count; }
+		public Object target;
+		public string methodName;
+		public object argument;
+
+		public void Invoke(object eventArg)
+		{
+			if (!target) return;
+			var m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1);
+			if (m == null) { Debug.LogError("No method " + methodName + " on " + target); return; }
+			try { m.Invoke(target, m.GetParameters().Length == 0 ? new object[0] : new[] { argument ?? eventArg }); }
+			catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+		}
+	}
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		public List<PersistentCall> persistentCalls = new List<PersistentCall>();
+		public void AddPersistentListener(Object target, string methodName, object argument = null)
+		{
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+		}
+		public int GetPersistentEventCount() { return persistentCalls.Count; }
+		protected void InvokePersistent(object arg)
+		{
+			foreach (PersistentCall c in persistentCalls.ToList()) c.Invoke(arg);
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		[NonSerialized] List<UnityAction> listeners;
+		List<UnityAction> Listeners { get { return listeners ?? (listeners = new List<UnityAction>()); } }
+		public void AddListener(UnityAction call) { Listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
+		public void RemoveAllListeners() { Listeners.Clear(); }
 		public void Invoke()
 		{
-			foreach (UnityAction l in listeners.ToList())
+			InvokePersistent(null);
+			foreach (UnityAction l in Listeners.ToList())
 				try { l(); } catch (Exception e) { Debug.LogException(e); }
 		}
 	}
 
-	public class UnityEvent<T0>
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
 	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
+		[NonSerialized] List<UnityAction<T0>> listeners;
+		List<UnityAction<T0>> Listeners { get { return listeners ?? (listeners = new List<UnityAction<T0>>()); } }
+		public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { Listeners.Remove(call); }
+		public void RemoveAllListeners() { Listeners.Clear(); }
 		public void Invoke(T0 arg)
 		{
-			foreach (UnityAction<T0> l in listeners.ToList())
+			InvokePersistent(arg);
+			foreach (UnityAction<T0> l in Listeners.ToList())
 				try { l(arg); } catch (Exception e) { Debug.LogException(e); }
 		}
 	}
@@ -128,8 +166,8 @@ namespace UnityEngine.EventSystems
 
 	public class EventTrigger : MonoBehaviour
 	{
-		public class TriggerEvent : UnityEvent<BaseEventData> { }
-		public class Entry
+		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+		[Serializable] public class Entry
 		{
 			public EventTriggerType eventID = EventTriggerType.PointerClick;
 			public TriggerEvent callback = new TriggerEvent();
@@ -215,7 +253,7 @@ namespace UnityEngine.UI
 	public class Button : Selectable, IPointerClickHandler
 	{
 		public SpriteState spriteState { get; set; }
-		public class ButtonClickedEvent : UnityEvent { }
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 		public void OnPointerClick(PointerEventData eventData)
 		{
@@ -227,7 +265,7 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler
 	{
-		public class ToggleEvent : UnityEvent<bool> { }
+		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 		bool on;
 		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
 		public Graphic graphic { get; set; }
@@ -241,7 +279,7 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public class SubmitEvent : UnityEvent<string> { }
+		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		string value = "";
 		public string text { get { return value; } set { this.value = value ?? ""; } }
 		public int characterLimit { get; set; }

@@ -1,0 +1,116 @@
+// The server stand-in's answers to starting the game: the URL, the start data (config, catalogue,
+// products, and the account when the device has one), registering and the device token.
+using System;
+using LitJson;
+
+namespace GameServer
+{
+	public static class Start
+	{
+		public static void Register()
+		{
+			Program.Handlers["PRINOTRAConfig/getURL"] = r => Reply(0);
+			Program.Handlers["PRINOTRAConfig/getData"] = GetData;
+			Program.Handlers["PRINOTRAConfig/refreshTicket"] = RefreshTicket;
+			Program.Handlers["Users/register"] = RegisterUser;
+			Program.Handlers["PRINOTRAConfig/registerDeviceToken"] = DeviceToken;
+			Program.Handlers["Users/logout"] = r => Reply(0);
+		}
+
+		public static JsonData Reply(int status)
+		{
+			var reply = new JsonData();
+			reply["status"] = status;
+			return reply;
+		}
+
+		/// <summary>Config, catalogue and products; with an account, its ticket and data too.</summary>
+		public static JsonData LoginReply(Account account)
+		{
+			JsonData reply = Reply(0);
+			var users = new JsonData();
+			users["ticket"] = account == null ? "" : Accounts.NewTicket(account);
+			reply["Users"] = users;
+			reply["PRINOTRAConfig"] = Catalogue.Config;
+			reply["coleccion_general"] = Catalogue.CardsJson;
+			reply["purchases"] = Products(account);
+			if (account != null)
+			{
+				reply["usuario"] = Accounts.ToJson(account);
+				reply["access_token"] = account.access_token;
+				// The client plays the tutorial the one time it is told to.
+				account.tutorial = false;
+				Accounts.Save();
+			}
+			return reply;
+		}
+
+		/// <summary>The products, the offer with the seconds it has left for this account.</summary>
+		static JsonData Products(Account account)
+		{
+			JsonData products = JsonMapper.ToObject(Catalogue.Products.ToJson());
+			for (int i = 0; i < products.Count; i++)
+			{
+				if (!products[i].Keys.Contains("offer")) continue;
+				JsonData offer = products[i]["offer"];
+				double end = account == null ? 0 : account.register_date + Catalogue.Int(offer["hours"]) * 3600;
+				offer["seconds"] = Math.Max(0, (int)(end - Accounts.Now()));
+				offer["bought"] = account != null && account.offer_bought;
+			}
+			return products;
+		}
+
+		static JsonData GetData(Request request)
+		{
+			return LoginReply(Accounts.Of(request));
+		}
+
+		static JsonData RefreshTicket(Request request)
+		{
+			Account account = Accounts.Of(request);
+			if (account == null) return Reply(1);
+			JsonData reply = Reply(0);
+			var config = new JsonData();
+			config["ticket"] = Accounts.NewTicket(account);
+			reply["PRINOTRAConfig"] = config;
+			return reply;
+		}
+
+		/// <summary>A new account; with Facebook, the account already linked to that id if there is one.</summary>
+		static JsonData RegisterUser(Request request)
+		{
+			Account account = null;
+			if (request["tipo_login"] == "2" && request["id_fb"] != "")
+				account = Accounts.All.Find(a => a.id_fb == request["id_fb"]);
+			if (account == null)
+			{
+				account = Accounts.Create(request);
+				if (request["tipo_login"] == "2")
+				{
+					account.id_fb = request["id_fb"];
+					account.email = request["email"];
+				}
+			}
+			account.deviceuid = request["deviceuid"];
+			Accounts.Save();
+			return LoginReply(account);
+		}
+
+		/// <summary>Kept for the account, once the device has one.</summary>
+		static JsonData DeviceToken(Request request)
+		{
+			Account account = Accounts.Of(request);
+			JsonData reply = Reply(0);
+			if (account == null) return reply;
+			account.device_token = request["token"];
+			Accounts.Save();
+			reply["access_token"] = account.access_token;
+			return reply;
+		}
+	}
+
+	public static class Status
+	{
+		public const int SessionLost = -5, Ok = 0, CustomMessage = 1, NotEnoughCoins = 3, OpenPack = 51, EmptyTournament = 501;
+	}
+}
