@@ -45,9 +45,9 @@ namespace Host
 		}
 
 		/// <summary>A button whose click calls a method of a component, as set in the inspector.</summary>
-		public static Button Btn(string name, GameObject parent, Object target, string method, object argument = null)
+		public static Button Btn(string name, GameObject parent, Object target, string method, object argument = null, bool active = true)
 		{
-			return Click(Obj(name, parent), target, method, argument);
+			return Click(Obj(name, parent, active), target, method, argument);
 		}
 
 		/// <summary>Makes an object a button (or adds a call to its button).</summary>

@@ -44,32 +44,75 @@ namespace Host
 			}
 		}
 
-		/// <summary>Prints the active hierarchy: names, texts, buttons.</summary>
+		/// <summary>Prints the active hierarchy: the objects that show something (texts, buttons,
+		/// fields, cards, tokens) and those holding them.</summary>
 		public static void Screen()
 		{
 			Console.WriteLine("--- screen: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " ---");
-			foreach (GameObject root in Engine.Roots().Where(g => g.activeInHierarchy)) Print(root, 0);
+			foreach (GameObject root in Engine.Roots().Where(g => g.activeInHierarchy))
+				foreach (string line in Lines(root, 0)) Console.WriteLine(line);
 		}
 
-		static void Print(GameObject g, int depth)
+		static List<string> Lines(GameObject g, int depth)
 		{
-			string line = new string(' ', depth * 2) + g.name;
+			string indent = new string(' ', depth * 2), shown = Shows(g);
+			var lines = new List<string>();
+			if (g.GetComponent<CardUI>() == null && g.GetComponent<PlayerToken>() == null)
+				foreach (Transform child in g.transform)
+					if (child.gameObject.activeSelf) lines.AddRange(Lines(child.gameObject, depth + 1));
+			if (g.GetComponent<CardUI>() != null && shown == "") return lines;
+			if (lines.Count > 0 || shown != "" || depth == 0) lines.Insert(0, indent + g.name + shown);
+			return lines;
+		}
+
+		/// <summary>What an object shows: its text, its button, its field, its card or token.</summary>
+		static string Shows(GameObject g)
+		{
+			string line = "";
 			Text text = g.GetComponent<Text>();
 			if (text != null && text.enabled && text.text != "") line += "  \"" + text.text.Replace("\n", "\\n") + "\"";
 			InputField field = g.GetComponent<InputField>();
 			if (field != null) line += "  [input: \"" + field.text + "\"]";
 			Button button = g.GetComponent<Button>();
 			if (button != null) line += button.interactable && button.enabled ? "  [button]" : "  [button, off]";
-			Console.WriteLine(line);
-			foreach (Transform child in g.transform)
-				if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1);
+			CardUI card = g.GetComponent<CardUI>();
+			if (card != null && !OnScreen(g)) return "";
+			if (card != null && card.getCardData() != null) line += "  [card " + Sides(card.getCardData(), 0) + "]";
+			PlayerToken token = g.GetComponent<PlayerToken>();
+			if (token != null && token.getData() != null)
+			{
+				Cell cell = g.GetComponentInParent<Cell>();
+				int bonus = cell == null ? 0 : cell.GetBonus();
+				line += "  [token " + (token.owner == GameManager.instance.userPlayer ? "yours" : "rival's") + " " + Sides(token.getData(), bonus) + "]";
+			}
+			return line;
 		}
 
-		/// <summary>The active object with that name (or path ending), the last created first.</summary>
+		/// <summary>Cards held off the screen (the rival's hand) are not seen.</summary>
+		static bool OnScreen(GameObject g)
+		{
+			Vector3 p = g.transform.position;
+			return p.x >= 0 && p.y >= 0 && p.x <= UnityEngine.Screen.width && p.y <= UnityEngine.Screen.height;
+		}
+
+		static string Sides(CardData d, int bonus)
+		{
+			return d.Name + " top " + (d.Top + bonus) + " left " + (d.Left + bonus) + " bottom " + (d.Bottom + bonus) + " right " + (d.Right + bonus);
+		}
+
+		/// <summary>
+		/// The active object with that name or path ending (the last created first); NAME#N is the
+		/// N-th of the objects with that name, in the order the screen lists them.
+		/// </summary>
 		public static GameObject Find(string name)
 		{
-			GameObject g = Engine.SceneObjects().Reverse().FirstOrDefault(o => o.activeInHierarchy && (o.name == name || ("/" + Engine.PathOf(o)).EndsWith("/" + name)));
-			if (g == null) Console.WriteLine("no active object named " + name);
+			int n = 0, hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+			Func<GameObject, bool> named = o => o.activeInHierarchy && (o.name == name || ("/" + Engine.PathOf(o)).EndsWith("/" + name));
+			GameObject g = n > 0
+				? Engine.Roots().SelectMany(Engine.Tree).Where(named).Skip(n - 1).FirstOrDefault()
+				: Engine.SceneObjects().Reverse().FirstOrDefault(named);
+			if (g == null) Console.WriteLine("no active object named " + name + (n > 0 ? "#" + n : ""));
 			return g;
 		}
 

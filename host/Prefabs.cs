@@ -41,6 +41,50 @@ namespace Host
 				Add<I18N>(Label("CancelText", o.btnCancel.gameObject, "Cancel").gameObject).key = "btn_no";
 				return g;
 			});
+			Prefab("UI/Prefabs/FinalGame/FinalScreenNormal", () =>
+			{
+				var g = new GameObject("FinalScreenNormal");
+				FinalScreenNormal screen = g.AddComponent<FinalScreenNormal>();
+				screen.starParent = Obj("Stars", g);
+				FinalButtons(g, screen, out screen.btn_Continuar, out screen.btn_Compuesto, out screen.btn_2XCoins);
+				Stars(out screen.fullStarPrefab, out screen.emptyStarPrefab, out screen.winStarPrefab, out screen.loseStarPrefab);
+				Engine.FillBlanks(screen);
+				return g;
+			});
+			Prefab("UI/Prefabs/FinalGame/FinalScreenLegend", () =>
+			{
+				var g = new GameObject("FinalScreenLegend");
+				FinalScreenLegend screen = g.AddComponent<FinalScreenLegend>();
+				FinalButtons(g, screen, out screen.btn_Continuar, out screen.btn_Compuesto, out screen.btn_2XCoins);
+				Engine.FillBlanks(screen);
+				return g;
+			});
+			Prefab("UI/Prefabs/FinalGame/FinalScreenFriends", () =>
+			{
+				var g = new GameObject("FinalScreenFriends");
+				FinalScreenFriends screen = g.AddComponent<FinalScreenFriends>();
+				screen.winMatch = Add<FriendScreenCtrl>(Obj("WinMatch", g, false));
+				screen.drawMatch = Add<FriendScreenCtrl>(Obj("DrawMatch", g, false));
+				screen.loseMatch = Add<FriendScreenCtrl>(Obj("LoseMatch", g, false));
+				Btn("ContinueButton", g, screen, "BackHome");
+				screen.FbShareButton = Btn("ShareButton", g, screen, "FacebookSharing").gameObject;
+				screen.FbInviteFriendsButton = Btn("InviteButton", g, screen, "InviteFriends").gameObject;
+				Engine.FillBlanks(screen);
+				return g;
+			});
+			Prefab("UI/Prefabs/FinalGame/FinalScreenTournament", () =>
+			{
+				var g = new GameObject("FinalScreenTournament");
+				FinalScreenTournament screen = g.AddComponent<FinalScreenTournament>();
+				foreach (string result in new[] { "winMatch", "drawMatch", "loseMatch" })
+					typeof(FinalScreenTournament).GetField(result).SetValue(screen, Obj(result, g, false));
+				screen.btnContinue = Btn("ContinueButton", g, screen, "BackTorneo").gameObject;
+				Add<I18N>(Label("ContinueText", screen.btnContinue, "Continue").gameObject).key = "bt_continue";
+				screen.btnVolveraJugar = Btn("PlayAgainButton", g, screen, "PlayMatch").gameObject;
+				screen.btn2xCoins = Btn("DoubleCoinsButton", g, screen, "boton_dobleCoins", null, false).gameObject;
+				Engine.FillBlanks(screen);
+				return g;
+			});
 			CoinBar = Engine.BuildAsset(() =>
 			{
 				var g = new GameObject("CoinBar");
@@ -57,6 +101,36 @@ namespace Host
 				Engine.FillBlanks(header);
 				return g;
 			});
+		}
+
+		/// <summary>The buttons of a final screen, hidden until the result shows one: continue (back Home),
+		/// continue-and-share after a win, and the coins doubled by a video.</summary>
+		static void FinalButtons(GameObject g, MonoBehaviour screen, out GameObject continueButton, out GameObject composite, out GameObject doubleCoins)
+		{
+			continueButton = Btn("ContinueButton", g, screen, "BackHome", null, false).gameObject;
+			Add<I18N>(Label("ContinueText", continueButton, "Continue").gameObject).key = "bt_continue";
+			composite = Obj("WinButtons", g, false);
+			BtnComp share = Add<BtnComp>(composite);
+			share.ActivateFacebook = Obj("ShareToggle", composite).AddComponent<Toggle>();
+			Btn("WinContinueButton", composite, share, "Continuar");
+			Btn("ShareFriendsButton", composite, share, "CompartirAmigos");
+			doubleCoins = Btn("DoubleCoinsButton", g, screen, "boton_dobleCoins", null, false).gameObject;
+		}
+
+		static void Stars(out GameObject full, out GameObject empty, out GameObject win, out GameObject lose)
+		{
+			full = Star("FullStar");
+			empty = Star("EmptyStar");
+			win = Star("WinStar");
+			lose = Star("LoseStar");
+		}
+
+		/// <summary>A star of the final screens, named for what it shows.</summary>
+		static GameObject Star(string name)
+		{
+			var g = new GameObject(name);
+			g.AddComponent<Text>().text = "*";
+			return g;
 		}
 
 		/// <summary>A message overlay: title, message and the button that closes it.</summary>

@@ -15,6 +15,12 @@ namespace Host
 			Engine.RegisterScene("Entrada", Entrada);
 			Engine.RegisterScene("Register", RegisterScene);
 			Engine.RegisterScene("Home", Home);
+			Engine.RegisterScene("Game", () =>
+			{
+				GameObject canvas = Root("Canvas");
+				Match<GameManager, HandManager, BoardManager, RemotePlayer>(canvas);
+				Wake(canvas);
+			});
 			Prefabs.Register();
 		}
 
@@ -101,6 +107,8 @@ namespace Host
 			home.collectionSection = Obj("CollectionSection", homeObject, false);
 			home.shopSection = Obj("ShopSection", homeObject, false);
 			home.offerSection = Obj("OfferSection", homeObject, false);
+			foreach (GameObject section in new[] { home.lineupSection, home.collectionSection, home.shopSection, home.offerSection })
+				Btn("HomeButton", section, home, "LoadHome");
 
 			home.popupObject = Obj("Popup", homeObject, false);
 			home.popupText = Label("PopupText", home.popupObject, "");

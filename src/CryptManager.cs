@@ -6,8 +6,8 @@ using System.Text;
 using UnityEngine;
 public class CryptManager
 {
-    private string key = "BASE64_KEY_PLACEHOLDER";
-    private string iv = "BASE64_IV_PLACEHOLDER";
+    private string key = "RA50nYh7hp0qsycc2YBeBwCuQ3/Pe9QQMR6zTVRN6BQ=";
+    private string iv = "wLa6xsK1Gr6I3C/HPW0rmxguJ3sFQxXL+D+j6bcc0hg=";
     static CryptManager _instance = null;
     public static CryptManager instance
     {

@@ -74,6 +74,8 @@ public class RemotePlayer : Player
 
     public virtual void PlayCard()
     {
+        if (!gameManager.IsPlayerTurn(this))
+            return;
         GameObject card = Instantiate(cardPrefab, transform.position, Quaternion.identity);
         card.transform.SetParent(transform);
 
@@ -87,7 +89,7 @@ public class RemotePlayer : Player
 
         gameManager.GetBoardManager().PlayCard(cardUI, cell);
 
-        CardUI cu = card.GetComponent<CardUI>();
+        CardUI cu = Instantiate(cardPrefab, transform.position, Quaternion.identity, transform).GetComponent<CardUI>();
         cu.Init(this, DrawCard());
         handCards.Add(cu);
     }

@@ -31,6 +31,7 @@ namespace GameServer
 		public int max_league = 20;
 		public int stars;
 		public int legend_rank;
+		public int legend_points;
 		public int pending_packs;
 		public int pending_packs_premium;
 		public string season_reward = "0";

@@ -37,6 +37,7 @@ namespace GameServer
 			Catalogue.Load();
 			Accounts.Load();
 			Start.Register();
+			Matches.Register();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();

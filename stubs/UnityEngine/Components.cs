@@ -57,11 +57,12 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
+		Material[] slots = { new Material() };
 		public bool enabled { get; set; } = true;
-		public Material material { get; set; } = new Material();
+		public Material material { get { return slots[0]; } set { slots[0] = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return new[] { material }; } set { material = value.FirstOrDefault(); } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+		public Material[] materials { get { return slots; } set { slots = value; } }
+		public Material[] sharedMaterials { get { return slots; } set { slots = value; } }
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; }
 	}

@@ -42,6 +42,12 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		{
+			T o = Instantiate(original, position, rotation);
+			Engine.TransformOf(o).SetParent(parent, true);
+			return o;
+		}
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
