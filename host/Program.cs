@@ -26,19 +26,28 @@ namespace Host
 				else if (args[i] == "--facebook") FB.HostIdentity = args[i + 1];
 				else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
 			}
-			Application.persistentDataPath = Path.GetFullPath(data);
-			Directory.CreateDirectory(Application.persistentDataPath);
-			string device = Path.Combine(Application.persistentDataPath, "device-id");
-			if (!File.Exists(device)) File.WriteAllText(device, Guid.NewGuid().ToString("N"));
-			SystemInfo.deviceUniqueIdentifier = File.ReadAllText(device).Trim();
-			Resources.root = FindResources();
-			Application.quitting += () => quit = true;
-			Scenes.Register();
+			Setup(data);
 			SceneManager.LoadScene("Loading");
 			Run(1f);
 			Commands.Screen();
 			Commands.Read(Console.In, () => quit);
 			return 0;
+		}
+
+		/// <summary>What the host sets before the first scene: the data folder (PlayerPrefs and this
+		/// device's id), the Resources folder and the scene builders.</summary>
+		public static void Setup(string data)
+		{
+			Application.persistentDataPath = Path.GetFullPath(data);
+			Directory.CreateDirectory(Application.persistentDataPath);
+			PlayerPrefs.Reload();
+			string device = Path.Combine(Application.persistentDataPath, "device-id");
+			if (!File.Exists(device)) File.WriteAllText(device, Guid.NewGuid().ToString("N"));
+			SystemInfo.deviceUniqueIdentifier = File.ReadAllText(device).Trim();
+			Resources.root = FindResources();
+			quit = false;
+			Application.quitting += () => quit = true;
+			Scenes.Register();
 		}
 
 		/// <summary>src/Resources, found from the host's folder upwards.</summary>

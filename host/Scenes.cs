@@ -24,10 +24,18 @@ namespace Host
 			Prefabs.Register();
 		}
 
-		/// <summary>
-		/// The services and the managers kept for the whole run, and Loading, which starts the game.
-		/// </summary>
+		/// <summary>Loading, which starts the game, and the services and managers kept for the whole run.</summary>
 		static void Loading()
+		{
+			Managers();
+			GameObject loading = Root("Loading");
+			Add<Loading>(loading);
+			GameObject canvas = Canvas(null);
+			Label("Loading", canvas, "Loading...");
+			Wake(canvas, loading);
+		}
+
+		public static void Managers()
 		{
 			GameObject services = Root("Services");
 			Services s = Add<Services>(services);
@@ -54,12 +62,7 @@ namespace Host
 			Add<PRINOTRARateMyAppWrapper>(managers);
 			Add<FixGUITextCS>(managers);
 			Add<AnalyticsPRINOTRA>(managers);
-
-			GameObject loading = Root("Loading");
-			Add<Loading>(loading);
-			GameObject canvas = Canvas(null);
-			Label("Loading", canvas, "Loading...");
-			Wake(services, managers, canvas, loading);
+			Wake(services, managers);
 		}
 
 		/// <summary>The logos; their clip's end event (OnLogosEnd) comes after a few seconds.</summary>

@@ -34,6 +34,15 @@ namespace GameServer
 				return 2;
 			}
 			for (int i = 1; i + 1 < args.Length; i++) if (args[i] == "--data") DataDir = args[i + 1];
+			Listen(port);
+			Console.WriteLine("game server on http://127.0.0.1:" + port + "/ (data in " + DataDir + ")");
+			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+			return 0;
+		}
+
+		/// <summary>Loads the data and answers requests on 127.0.0.1:port, on a background thread.</summary>
+		public static HttpListener Listen(int port)
+		{
 			Catalogue.Load();
 			Accounts.Load();
 			Start.Register();
@@ -41,13 +50,18 @@ namespace GameServer
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
-			Console.WriteLine("game server on http://127.0.0.1:" + port + "/ (data in " + DataDir + ")");
-			while (true)
+			new System.Threading.Thread(() =>
 			{
-				HttpListenerContext context = listener.GetContext();
-				try { Serve(context); }
-				catch (Exception e) { Console.WriteLine("error: " + e); }
-			}
+				while (listener.IsListening)
+				{
+					HttpListenerContext context;
+					try { context = listener.GetContext(); }
+					catch (HttpListenerException) { return; }
+					try { Serve(context); }
+					catch (Exception e) { Console.WriteLine("error: " + e); }
+				}
+			}) { IsBackground = true }.Start();
+			return listener;
 		}
 
 		public static Request Parse(string path, string body)

@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game as the host runs it: the server stand-in in this process, the host's scenes, and a
+/// fresh device (data folder) for each test.
+/// </summary>
+public static class World
+{
+    static string server;
+
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    public static string NewFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>Nothing left of the last test: no objects, no player, a new device.</summary>
+    public static void Reset()
+    {
+        if (server == null)
+        {
+            GameServer.Program.DataDir = NewFolder();
+            int port = FreePort();
+            GameServer.Program.Listen(port);
+            server = "http://127.0.0.1:" + port + "/";
+        }
+        Host.Program.Server = server;
+        Engine.Step();
+        foreach (GameObject root in Engine.Roots().ToList()) UnityEngine.Object.DestroyImmediate(root);
+        Host.Program.Setup(NewFolder());
+        User.Remove();
+        Services.userTicket = null;
+        GameManager.turn = 0;
+        Time.timeScale = 1f;
+    }
+
+    /// <summary>A new player, registered on the server stand-in, as the register screen does it.</summary>
+    public static void Login()
+    {
+        Reset();
+        Host.Scenes.Managers();
+        UnityEngine.Object.Instantiate(Resources.Load("Networking/PhotonManager"));
+        Services.instance.registerNewUser("Tester", "en", string.Empty, string.Empty, string.Empty);
+        Assert.True(RunUntil(() => User.instance.id != 0, 2));
+        Engine.Step();
+    }
+
+    /// <summary>The Game scene, built and awake; its scripts start on the next frame.</summary>
+    public static GameManager Game()
+    {
+        SceneManager.LoadScene("Game");
+        Engine.Step();
+        return GameManager.instance;
+    }
+
+    public static void Run(float seconds)
+    {
+        Host.Program.Run(seconds);
+    }
+
+    /// <summary>Runs frames until the condition holds, at most the given game seconds.</summary>
+    public static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds; t += Time.step)
+        {
+            if (condition()) return true;
+            Engine.Step();
+        }
+        return condition();
+    }
+
+    public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+}
