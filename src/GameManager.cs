@@ -260,7 +260,8 @@ public class GameManager : MonoBehaviour
             netUIManager.LookingForOpponent();
             instance.ResetStatus();
 
-            if (ShouldPlayAgainstBot())
+            bool playAgainstBot = ShouldPlayAgainstBot();
+            if (playAgainstBot)
             {
                 ConfigureEasyBot();
             }
@@ -276,7 +277,7 @@ public class GameManager : MonoBehaviour
                 ConfigureTournamentBot();
             }
 
-            if (ShouldPlayAgainstBot())
+            if (playAgainstBot)
             {
                 return;
             }

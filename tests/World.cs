@@ -57,6 +57,7 @@ public static class World
     public static void Login()
     {
         Reset();
+        I18NDictionary.InitXML();
         Host.Scenes.Managers();
         UnityEngine.Object.Instantiate(Resources.Load("Networking/PhotonManager"));
         Services.instance.registerNewUser("Tester", "en", string.Empty, string.Empty, string.Empty);

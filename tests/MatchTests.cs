@@ -1,0 +1,70 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+    static string FirstEmptyCell(GameManager gm)
+    {
+        Cell cell = gm.board.GetFirstEmptyCell();
+        return "Cell" + cell.row + cell.column;
+    }
+
+    [Fact]
+    public void AMatchAgainstTheEasyBotIsPlayedToTheEndAndPaid()
+    {
+        World.Login();
+        int coins = User.instance.coins;
+        GameManager gm = World.Game();
+
+        Assert.True(World.RunUntil(() => gm.gameStarted, 30));
+        for (int play = 0; play < 20 && !gm.gameEnded; play++)
+        {
+            Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
+            World.Run(1f);
+            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", FirstEmptyCell(gm));
+        }
+        Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenNormal>() != null, 10));
+
+        int flips = gm.userPlayer.getScore(), rival = gm.remotePlayer.getScore();
+        int bonus = flips > rival ? Config.coinsWin : flips == rival ? Config.coinsDraw : 0;
+        Assert.Equal(coins + flips * Config.coinsFlip + bonus, User.instance.coins);
+        Assert.Equal(User.instance.coins, GameServer.Accounts.All.Single(a => a.id == User.instance.id).coins);
+        Assert.Equal(User.instance.stars, GameServer.Accounts.All.Single(a => a.id == User.instance.id).stars);
+    }
+
+    [Fact]
+    public void LettingTheTurnRunOutPlaysForTheUserAndAFourthTimeLosesTheMatch()
+    {
+        World.Login();
+        GameManager gm = World.Game();
+        Assert.True(World.RunUntil(() => gm.gameStarted, 30));
+
+        Assert.True(World.RunUntil(() => gm.board.GetCell(0, 0).getPlayerToken() != null && gm.userPlayer.afkPlayCounter > 0 || gm.userPlayer.afkPlayCounter > 1, 60));
+        Assert.True(World.RunUntil(() => gm.gameEnded, 120));
+        Assert.Equal(GameManager.maxAfkTurns + 1, gm.userPlayer.afkPlayCounter);
+        Assert.Equal(0, gm.userPlayer.getScore());
+        Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenNormal>() != null, 10));
+        Assert.Contains("DEFEAT", Object.FindObjectOfType<FinalScreenNormal>().victoryText.text);
+    }
+
+    [Theory]
+    [InlineData(1, 1, 20, 2)]
+    [InlineData(1, 2, 19, 0)]
+    [InlineData(0, 1, 20, 1)]
+    [InlineData(2, 1, 20, 0)]
+    public void TheFinalScreenPaysTheFlipsAndTheResultAndMovesTheStars(int result, int stars, int league, int newStars)
+    {
+        World.Login();
+        World.Game();
+        User.instance.stars = stars;
+        int coins = User.instance.coins;
+
+        CtrlFinPartida.LoadNormal(result, 3, false, GameManager.instance.OverlayPosition);
+
+        int bonus = result == 1 ? Config.coinsWin : result == 0 ? Config.coinsDraw : 0;
+        Assert.Equal(coins + 3 * Config.coinsFlip + bonus, User.instance.coins);
+        Assert.Equal(league, User.instance.league);
+        Assert.Equal(newStars, User.instance.stars);
+    }
+}
