@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -77,7 +78,11 @@ namespace Host
 			if (button != null) line += button.interactable && button.enabled ? "  [button]" : "  [button, off]";
 			CardUI card = g.GetComponent<CardUI>();
 			if (card != null && !OnScreen(g)) return "";
-			if (card != null && card.getCardData() != null) line += "  [card " + Sides(card.getCardData(), 0) + "]";
+			if (card != null && card.getCardData() != null)
+			{
+				bool blocked = (bool)typeof(IngameCardController).GetField("isBlocked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card.GetComponent<IngameCardController>());
+				line += "  [card " + Sides(card.getCardData(), 0) + (blocked ? ", blocked" : "") + "]";
+			}
 			PlayerToken token = g.GetComponent<PlayerToken>();
 			if (token != null && token.getData() != null)
 			{

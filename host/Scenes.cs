@@ -15,6 +15,7 @@ namespace Host
 			Engine.RegisterScene("Entrada", Entrada);
 			Engine.RegisterScene("Register", RegisterScene);
 			Engine.RegisterScene("Home", Home);
+			Engine.RegisterScene("Tutorial", Tutorial);
 			Engine.RegisterScene("Game", () =>
 			{
 				GameObject canvas = Root("Canvas");
