@@ -93,8 +93,8 @@ namespace GameServer
 			return request["deviceuid"] == "" ? null : All.FirstOrDefault(a => a.deviceuid == request["deviceuid"]);
 		}
 
-		/// <summary>A new account: the starting coins, a line-up of 16 common cards (none of the tutorial
-		/// bot's) and one pack to open.</summary>
+		/// <summary>A new account: the starting coins, a line-up of the 16 commonest cards (none of the
+		/// tutorial bot's) and one pack to open.</summary>
 		public static Account Create(Request request)
 		{
 			var account = new Account
@@ -108,7 +108,7 @@ namespace GameServer
 				tutorial = Catalogue.Config["config_tutorial_active"].ToString() == "1"
 			};
 			account.name = request["nombre"] == "" ? "Player" + account.id : request["nombre"];
-			foreach (int cardId in Catalogue.Cards.Where(c => Catalogue.Int(c["rarity"]) <= 2 && Catalogue.Int(c["tutorial_bot"]) == 0).Select(c => Catalogue.Int(c["id"])).OrderBy(c => random.Next()).Take(16))
+			foreach (int cardId in Catalogue.Cards.Where(c => Catalogue.Int(c["tutorial_bot"]) == 0).OrderBy(c => Catalogue.Int(c["rarity"])).ThenBy(c => random.Next()).Select(c => Catalogue.Int(c["id"])).Take(16))
 			{
 				account.AddCard(cardId, false);
 				account.line_up.Add(cardId);
