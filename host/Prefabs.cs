@@ -85,6 +85,28 @@ namespace Host
 				Engine.FillBlanks(screen);
 				return g;
 			});
+			Prefab("UI/Prefabs/OverlayScreenshotFichas", () =>
+			{
+				var g = new GameObject("OverlayScreenshotFichas");
+				FichasScreenshoot screenshot = g.AddComponent<FichasScreenshoot>();
+				screenshot.fichas = new System.Collections.Generic.List<TokenTextureController>();
+				for (int i = 1; i <= 5; i++)
+				{
+					GameObject token = Obj("Token" + i, g);
+					Scenes.TokenMaterials(token);
+					screenshot.fichas.Add(token.AddComponent<TokenTextureController>());
+				}
+				Label("ShareText", g, "Sharing your new cards...");
+				return g;
+			});
+			Prefab("Tutorial/WelcomeLineUpTutorial", () =>
+			{
+				var g = new GameObject("WelcomeLineUpTutorial");
+				WelcomeLineUpMessage message = g.AddComponent<WelcomeLineUpMessage>();
+				Label("WelcomeText", g, "Your new players can join your line-up!");
+				Btn("GoToLineUpButton", g, message, "Close");
+				return g;
+			});
 			CoinBar = Engine.BuildAsset(() =>
 			{
 				var g = new GameObject("CoinBar");

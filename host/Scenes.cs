@@ -111,7 +111,8 @@ namespace Host
 			home.collectionSection = Obj("CollectionSection", homeObject, false);
 			home.shopSection = Obj("ShopSection", homeObject, false);
 			home.offerSection = Obj("OfferSection", homeObject, false);
-			foreach (GameObject section in new[] { home.lineupSection, home.collectionSection, home.shopSection, home.offerSection })
+			Shop(home, home.shopSection);
+			foreach (GameObject section in new[] { home.lineupSection, home.collectionSection, home.offerSection })
 				Btn("HomeButton", section, home, "LoadHome");
 
 			home.popupObject = Obj("Popup", homeObject, false);

@@ -47,6 +47,7 @@ namespace GameServer
 			Accounts.Load();
 			Start.Register();
 			Matches.Register();
+			Packs.Register();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();

@@ -11,7 +11,7 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
-		string objName;
+		string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 		public HideFlags hideFlags { get; set; }

@@ -1,0 +1,64 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    /// <summary>A new player at Home, where the first visit opens the pack shop.</summary>
+    static void AtTheShop()
+    {
+        World.Login();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+        World.Run(1f);
+        Assert.True(Packs.instance.isActiveAndEnabled);
+    }
+
+    static GameServer.Account Account()
+    {
+        return GameServer.Accounts.All.Single(a => a.id == User.instance.id);
+    }
+
+    [Fact]
+    public void APackBoughtWithCoinsIsOpenedIntoFiveCardsOfTheCollection()
+    {
+        AtTheShop();
+        int coins = User.instance.coins, cards = User.instance.collection.Values.Sum(c => c.counter);
+
+        Host.Commands.Tap("BuyWithCoinsButton");
+        Assert.Equal(coins - Config.packPrice, User.instance.coins);
+        Assert.Equal(2, User.instance.pendingPacks);
+        Assert.Equal("2", Packs.instance.pendingPacks.text);
+
+        Host.Commands.Tap("OpenPackButton");
+        Assert.True(World.RunUntil(() => VisionFichas.instance._escenaFichas.activeInHierarchy, 3));
+        World.Run(0.5f);
+        Assert.Equal(1, User.instance.pendingPacks);
+        Assert.Equal(cards + 5, User.instance.collection.Values.Sum(c => c.counter));
+        Assert.Equal(Account().collection.Sum(c => c.counter), User.instance.collection.Values.Sum(c => c.counter));
+        Assert.Equal(Account().coins, User.instance.coins);
+        Assert.NotEqual("", VisionFichas.instance._Nombre.text);
+        Host.Commands.Tap("CloseCardsButton");
+        World.Run(1.5f);
+
+        Host.Commands.Tap("PremiumPacksButton");
+        Host.Commands.Tap("PremiumPacks/BuyWithCoinsButton");   // 200 coins, a premium pack costs 300
+        Assert.Equal(coins - Config.packPrice, User.instance.coins);
+        Assert.Equal(0, User.instance.pendingPacksPremium);
+        Assert.NotNull(GameObject.Find("ErrorCoinsOverlay(Clone)"));
+    }
+
+    [Fact]
+    public void APackBoughtWithMoneyEndsUnpaidAndCreditsNothing()
+    {
+        AtTheShop();
+        int coins = User.instance.coins, packs = User.instance.pendingPacks;
+
+        Host.Commands.Tap("Button5");
+        World.Run(1f);
+
+        Assert.False(Payments.instance.IsPaying());
+        Assert.Equal(packs, User.instance.pendingPacks);
+        Assert.Equal(coins, User.instance.coins);
+        Assert.Equal(packs, Account().pending_packs);
+    }
+}
