@@ -41,9 +41,12 @@ public class ShopTests
         World.Run(1.5f);
 
         Host.Commands.Tap("PremiumPacksButton");
-        Host.Commands.Tap("PremiumPacks/BuyWithCoinsButton");   // 200 coins, a premium pack costs 300
-        Assert.Equal(coins - Config.packPrice, User.instance.coins);
-        Assert.Equal(0, User.instance.pendingPacksPremium);
+        Host.Commands.Tap("PremiumPacks/BuyWithCoinsButton");
+        Assert.Equal(coins - Config.packPrice - Config.premiumPackPrice, User.instance.coins);
+        Assert.Equal(1, User.instance.pendingPacksPremium);
+        Host.Commands.Tap("PremiumPacks/BuyWithCoinsButton");   // too few coins left: nothing is sent
+        Assert.Equal(1, User.instance.pendingPacksPremium);
+        Assert.Equal(Account().coins, User.instance.coins);
         Assert.NotNull(GameObject.Find("ErrorCoinsOverlay(Clone)"));
     }
 

@@ -102,7 +102,7 @@ namespace GameServer
 				id = All.Count == 0 ? 1 : All.Max(a => a.id) + 1,
 				deviceuid = request["deviceuid"],
 				access_token = Guid.NewGuid().ToString("N"),
-				coins = 300,
+				coins = 500,
 				pending_packs = 1,
 				register_date = Now(),
 				tutorial = Catalogue.Config["config_tutorial_active"].ToString() == "1"
