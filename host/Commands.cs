@@ -139,6 +139,7 @@ namespace Host
 			var data = new PointerEventData(EventSystem.current) { position = g.transform.position, pointerPress = g };
 			EventSystem.hovered.Clear();
 			EventSystem.hovered.Add(g);
+			Input.SetTouches(new Touch { position = data.position, phase = TouchPhase.Began });
 			var down = Handler<IPointerDownHandler>(g); if (down != null) down.OnPointerDown(data);
 			Raise(g, EventTriggerType.PointerDown, data);
 			var up = Handler<IPointerUpHandler>(g); if (up != null) up.OnPointerUp(data);
@@ -146,6 +147,7 @@ namespace Host
 			var click = Handler<IPointerClickHandler>(g); if (click != null) click.OnPointerClick(data);
 			Raise(g, EventTriggerType.PointerClick, data);
 			EventSystem.hovered.Clear();
+			Input.SetTouches();
 			Program.Run(0.25f);
 		}
 
@@ -171,6 +173,7 @@ namespace Host
 			EventSystem.hovered.Clear();
 			EventSystem.hovered.Add(from);
 			Input.QueueTouches(new Touch { position = start, phase = TouchPhase.Began });
+			Input.SetTouches(new Touch { position = start, phase = TouchPhase.Began });
 			var down = Handler<IPointerDownHandler>(from); if (down != null) down.OnPointerDown(data);
 			Raise(from, EventTriggerType.PointerDown, data);
 			Program.Run(Time.step);

@@ -91,5 +91,94 @@ namespace Host
 			packs.animatorDoor = packs.puertasPremium = section.GetComponent<Animator>();
 			Engine.FillBlanks(packs);
 		}
+	
+		/// <summary>A card of Home's pages, made from the card prefab as the scene holds it.</summary>
+		static GameObject PageCard(string name, GameObject parent)
+		{
+			GameObject card = Object.Instantiate(CardPrefab, parent.transform);
+			card.name = name;
+			return card;
+		}
+
+		/// <summary>
+		/// The line-up: the album of the collection less the line-up (three panels that slide, the
+		/// one in the middle on screen), the 16 line-up slots, and the line-up lesson.
+		/// </summary>
+		static void Lineup(global::Home home, GameObject section)
+		{
+			GameObject holder = Obj("LineupHolder", section);
+			GameObject albumObject = Obj("AlbumController", holder);
+			albumController album = albumObject.AddComponent<albumController>();
+			album.pageSize = 6;
+			album.cardPrefab = CardPrefab;
+			album.barraCoinsPrefab = Prefabs.CoinBar;
+			album.padreBarra = Obj("CoinBarParent", holder);
+			album.centralPosition = Obj("Center", holder).transform;
+			album.centralPosition.localPosition = new Vector3(540, 1300, 0);
+			string[] panels = { "albumPanel", "prevAlbumPanel", "nextAlbumPanel" };
+			float[] x = { 540, -2000.9f, 2000.5f };
+			for (int p = 0; p < 3; p++)
+			{
+				GameObject panel = Obj(panels[p], holder);
+				panel.transform.localPosition = new Vector3(x[p], 1300, 0);
+				var cards = new GameObject[album.pageSize];
+				for (int i = 0; i < cards.Length; i++)
+				{
+					cards[i] = PageCard("AlbumCard" + (i + 1), panel);
+					cards[i].transform.localPosition = new Vector3((i % 3 - 1) * 300, i < 3 ? 150 : -150, 0);
+				}
+				typeof(albumController).GetField(panels[p]).SetValue(album, panel);
+				typeof(albumController).GetField(new[] { "pageCards", "prevPageCards", "nextPageCards" }[p]).SetValue(album, cards);
+			}
+			album.leftButton = Btn("PreviousPageButton", holder, album, "GoLeft");
+			album.rightButton = Btn("NextPageButton", holder, album, "GoRight");
+			album.paginationText = Label("Pages", holder, "");
+			album.vacancyText = Label("LineupCount", holder, "");
+			Btn("SaveLineupButton", holder, album, "GoMainMenu");
+			GameObject slots = Obj("Lineup", holder);
+			album.lineUpCards = new LineUpCardUI[16];
+			for (int i = 0; i < 16; i++)
+			{
+				GameObject slotObject = Obj("Slot" + (i + 1), slots);
+				slotObject.transform.localPosition = new Vector3(60 + i % 8 * 130, 500 - i / 8 * 200, 0);
+				LineUpCardUI slot = album.lineUpCards[i] = slotObject.AddComponent<LineUpCardUI>();
+				slot.album = album;
+				slot.cardPrefab = CardPrefab;
+				slot.nameText = Label("Name", slotObject, "");
+				Engine.FillBlanks(slot);
+				On(slotObject, UnityEngine.EventSystems.EventTriggerType.PointerDown, slot, "PointerDown");
+				On(slotObject, UnityEngine.EventSystems.EventTriggerType.BeginDrag, slot, "BeginDrag");
+				On(slotObject, UnityEngine.EventSystems.EventTriggerType.PointerUp, slot, "PointerUp");
+			}
+			GameObject lesson = Obj("LineupLesson", holder, false);
+			album.selectionTutorial = lesson.AddComponent<SelectionTutorial>();
+			string[] phases = { "Tap a player of your line-up to take him out.", "Take a player out of your line-up.", "Good! Now your line-up has room.", "Tap a new player to add him.", "Your line-up is complete again!" };
+			string[] next = { "PhaseTwo", null, "PhaseFour", null, "Finish" };
+			for (int i = 0; i < 5; i++)
+			{
+				GameObject phase = Obj("Phase" + (i + 1), lesson, false);
+				Label("PhaseText", phase, phases[i]);
+				if (next[i] != null) Btn("NextPhaseButton", phase, album.selectionTutorial, next[i], next[i] == "Finish" ? (object)false : null);
+				typeof(SelectionTutorial).GetField("phase" + new[] { "One", "Two", "Three", "Four", "Five" }[i]).SetValue(album.selectionTutorial, phase);
+			}
+			Engine.FillBlanks(album);
+		}
+
+		/// <summary>The collection: one page of cards with its counts, paging, and the sale of repeated cards.</summary>
+		static void Collection(global::Home home, GameObject section)
+		{
+			GameObject holder = Obj("CollectionHolder", section);
+			CollectionController collection = holder.AddComponent<CollectionController>();
+			collection.page = Obj("Page", holder).AddComponent<CollectionPage>();
+			collection.page.pageCards = new CardUI[8];
+			for (int i = 0; i < 8; i++)
+			{
+				collection.page.pageCards[i] = PageCard("CollectionCard" + (i + 1), collection.page.gameObject).GetComponent<CardUI>();
+				collection.page.pageCards[i].transform.localPosition = new Vector3(150 + i % 4 * 250, 1400 - i / 4 * 350, 0);
+			}
+			Btn("PreviousPageButton", holder, collection, "PreviousPage");
+			Btn("NextPageButton", holder, collection, "NextPage");
+			Btn("SellRepeatedButton", holder, collection, "SellRepeated");
+		}
 	}
 }

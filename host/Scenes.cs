@@ -1,6 +1,7 @@
 // The host's scene builders: each creates the objects and wiring that a scene's scripts use, as
 // the scene file would in Unity. Objects the scripts only read for art are left to blank objects.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.Build;
@@ -112,8 +113,12 @@ namespace Host
 			home.shopSection = Obj("ShopSection", homeObject, false);
 			home.offerSection = Obj("OfferSection", homeObject, false);
 			Shop(home, home.shopSection);
-			foreach (GameObject section in new[] { home.lineupSection, home.collectionSection, home.offerSection })
-				Btn("HomeButton", section, home, "LoadHome");
+			Lineup(home, home.lineupSection);
+			Collection(home, home.collectionSection);
+			Btn("HomeButton", home.collectionSection, home, "LoadHome");
+			Btn("HomeButton", home.offerSection, home, "LoadHome");
+			ImagenesAlineacion slotImages = homeObject.AddComponent<ImagenesAlineacion>();
+			slotImages.imagenesAlineacionSprite = Enumerable.Range(0, 6).Select(r => new Sprite { name = "slot" + r }).ToArray();
 
 			home.popupObject = Obj("Popup", homeObject, false);
 			home.popupText = Label("PopupText", home.popupObject, "");

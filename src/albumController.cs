@@ -396,7 +396,7 @@ public class albumController : MonoBehaviour {
     CardData eCard = card.getCardData();
     if(User.instance.lineUpCards.Count < TOTAL_PLAYERS_IN_LINEUP){
         User.instance.lineUpCards.Add(eCard.Id, eCard);
-        localCollection.Remove(new KeyValuePair<int, CardData>(eCard.Id, eCard));
+        localCollection.RemoveAll(pair => pair.Key == eCard.Id);
         SortLists();
 
         if(selectionTutorial.gameObject.activeInHierarchy && selectionTutorial.phase == 4){

@@ -48,6 +48,7 @@ namespace GameServer
 			Start.Register();
 			Matches.Register();
 			Packs.Register();
+			Collection.Register();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();

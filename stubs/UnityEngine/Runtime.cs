@@ -167,6 +167,13 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 
 		public static void PressKey(KeyCode key) { pressedNext.Add(key); }
+		/// <summary>The touches of now, while the host delivers pointer events.</summary>
+		public static void SetTouches(params Touch[] touches)
+		{
+			touchList.Clear();
+			touchList.AddRange(touches);
+			if (touchList.Count > 0) mousePosition = touchList[0].position;
+		}
 		/// <summary>Queues the touches of one coming frame (an empty array: no finger).</summary>
 		public static void QueueTouches(params Touch[] touches) { touchFrames.Enqueue(touches); }
 		internal static void BeginFrame()
