@@ -76,12 +76,13 @@ namespace Host
 			if (field != null) line += "  [input: \"" + field.text + "\"]";
 			Button button = g.GetComponent<Button>();
 			if (button != null) line += button.interactable && button.enabled ? "  [button]" : "  [button, off]";
+			if (!OnScreen(g)) return "";
 			CardUI card = g.GetComponent<CardUI>();
-			if (card != null && !OnScreen(g)) return "";
 			if (card != null && card.getCardData() != null)
 			{
 				bool blocked = (bool)typeof(IngameCardController).GetField("isBlocked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card.GetComponent<IngameCardController>());
-				line += "  [card " + Sides(card.getCardData(), 0) + (blocked ? ", blocked" : "") + "]";
+				line += "  [card " + Sides(card.getCardData(), 0) + (card.getCardData().counter > 1 && card.isColeccion ? ", x" + card.getCardData().counter : "")
+					+ (card.isActive ? "" : ", locked") + (blocked ? ", blocked" : "") + "]";
 			}
 			PlayerToken token = g.GetComponent<PlayerToken>();
 			if (token != null && token.getData() != null)
@@ -93,7 +94,7 @@ namespace Host
 			return line;
 		}
 
-		/// <summary>Cards held off the screen (the rival's hand) are not seen.</summary>
+		/// <summary>What lies off the screen (the rival's hand, the album's other pages) is neither seen nor touched.</summary>
 		static bool OnScreen(GameObject g)
 		{
 			Vector3 p = g.transform.position;
@@ -113,7 +114,7 @@ namespace Host
 		{
 			int n = 0, hash = name.LastIndexOf('#');
 			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
-			Func<GameObject, bool> named = o => o.activeInHierarchy && (o.name == name || ("/" + Engine.PathOf(o)).EndsWith("/" + name));
+			Func<GameObject, bool> named = o => o.activeInHierarchy && OnScreen(o) && (o.name == name || ("/" + Engine.PathOf(o)).EndsWith("/" + name));
 			GameObject g = n > 0
 				? Engine.Roots().SelectMany(Engine.Tree).Where(named).Skip(n - 1).FirstOrDefault()
 				: Engine.SceneObjects().Reverse().FirstOrDefault(named);

@@ -107,6 +107,34 @@ namespace Host
 				Btn("GoToLineUpButton", g, message, "Close");
 				return g;
 			});
+			Prefab("UI/Prefabs/OverlaySellCard", () =>
+			{
+				var g = new GameObject("OverlaySellCard");
+				UIOverlaySellCard sell = g.AddComponent<UIOverlaySellCard>();
+				sell.cardUIPrefab = Scenes.CardPrefab.GetComponent<CardUI>();
+				sell.parentTransform = (RectTransform)Obj("Card", g).transform;
+				Label("SellText", g, "Sell this card for");
+				sell.price = Label("Price", g, "");
+				sell.btnAccept = Btn("SellButton", g, sell, "venderCarta");
+				sell.cancel = Btn("CancelButton", g, sell, "cancelAction");
+				return g;
+			});
+			Prefab("UI/Prefabs/OverlaySellRepeat", () =>
+			{
+				var g = new GameObject("OverlaySellRepeat");
+				UIOverlaySellRepeat sell = g.AddComponent<UIOverlaySellRepeat>();
+				sell.message = Label("Message", g, "");
+				foreach (string rarity in new[] { "Pro", "Star", "Superstar", "Legend", "Mitica" })
+				{
+					GameObject row = Obj(rarity, g);
+					typeof(UIOverlaySellRepeat).GetField("number" + rarity).SetValue(sell, Label("Cards", row, ""));
+					typeof(UIOverlaySellRepeat).GetField("coins" + rarity).SetValue(sell, Label("Coins", row, ""));
+				}
+				sell.coins = Label("TotalCoins", g, "");
+				sell.btnAccept = Btn("SellButton", g, sell, "venderCartas");
+				sell.btnCancel = Btn("CancelButton", g, sell, "cancelAction");
+				return g;
+			});
 			CoinBar = Engine.BuildAsset(() =>
 			{
 				var g = new GameObject("CoinBar");
