@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -71,7 +72,7 @@ namespace Host
 		{
 			string line = "";
 			Text text = g.GetComponent<Text>();
-			if (text != null && text.enabled && text.text != "") line += "  \"" + text.text.Replace("\n", "\\n") + "\"";
+			if (text != null && text.enabled && text.text != "") line += "  \"" + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", "\\n") + "\"";
 			InputField field = g.GetComponent<InputField>();
 			if (field != null) line += "  [input: \"" + field.text + "\"]";
 			Button button = g.GetComponent<Button>();

@@ -180,5 +180,58 @@ namespace Host
 			Btn("NextPageButton", holder, collection, "NextPage");
 			Btn("SellRepeatedButton", holder, collection, "SellRepeated");
 		}
+	
+		/// <summary>A row of the missions list: title, progress, reward, the completed tick.</summary>
+		static ItemListadoMisiones MissionRow(string name, GameObject parent)
+		{
+			GameObject g = Obj(name, parent);
+			ItemListadoMisiones row = g.AddComponent<ItemListadoMisiones>();
+			row.txTitulo = Label("Title", g, "");
+			row.txProgreso = Label("Progress", g, "");
+			row.txReward = Label("Reward", g, "");
+			row.tickCompletado = Label("Done", g, "Done!").gameObject;
+			row.flechaSeleccion = Obj("Arrow", g, false);
+			Engine.FillBlanks(row);
+			return row;
+		}
+
+		/// <summary>
+		/// The daily missions overlay: active when Home starts (it shows new missions by itself, else
+		/// hides), with its waiting, finished, collect, missions and replace blocks.
+		/// </summary>
+		static void DailyMissions(GameObject parent)
+		{
+			GameObject g = Obj("DailyMissions", parent);
+			DailyRewardOverlayController missions = g.AddComponent<DailyRewardOverlayController>();
+			missions.goHeader = Obj("Header", g);
+			missions.txHeaderTitle = Label("Title", missions.goHeader, "");
+			missions.btnClose = Btn("CloseMissionsButton", g, missions, "Hide").gameObject;
+			missions.WaitingBlock = Obj("Waiting", g, false);
+			missions.txTiempoRestanteEspera = Label("NextMissionsIn", missions.WaitingBlock, "");
+			missions.Finished1Block = Obj("MissionDone", g, false);
+			Label("MissionDoneText", missions.Finished1Block, "Mission complete!");
+			Btn("ContinueMissionsButton", missions.Finished1Block, missions, "Reload");
+			missions.MisionesBlock = Obj("Missions", g, false);
+			missions.mision1 = MissionRow("Mission1", missions.MisionesBlock);
+			missions.mision2 = MissionRow("Mission2", missions.MisionesBlock);
+			missions.mision3 = MissionRow("Mission3", missions.MisionesBlock);
+			missions.txRewardText = Label("MissionsReward", missions.MisionesBlock, "");
+			missions.goReemplazar = Btn("ReplaceMissionButton", missions.MisionesBlock, missions, "ShowReemplazar").gameObject;
+			missions.goReemplazarWaiting = Obj("ReplaceWaiting", missions.MisionesBlock);
+			missions.txReemplazarTime = Label("ReplaceIn", missions.goReemplazarWaiting, "");
+			missions.cartaRecompensa = PageCard("RewardCard", missions.MisionesBlock).GetComponent<CardUI>();
+			missions.ReemplazarBlock = Obj("Replace", g, false);
+			missions.mision1Reemplazar = MissionRow("ReplaceMission1", missions.ReemplazarBlock);
+			missions.mision2Reemplazar = MissionRow("ReplaceMission2", missions.ReemplazarBlock);
+			missions.mision3Reemplazar = MissionRow("ReplaceMission3", missions.ReemplazarBlock);
+			for (int slot = 0; slot < 3; slot++)
+				Click(new[] { missions.mision1Reemplazar, missions.mision2Reemplazar, missions.mision3Reemplazar }[slot].gameObject, missions, "ReplaceSlot", slot);
+			Btn("BackToMissionsButton", missions.ReemplazarBlock, missions, "HideReemplazar");
+			missions.RecogerBlock = Obj("Collect", g, false);
+			missions.txRewardTextRecoger = Label("CollectReward", missions.RecogerBlock, "");
+			missions.cartaRecompensaRecoger = PageCard("CollectCard", missions.RecogerBlock).GetComponent<CardUI>();
+			Btn("CollectRewardButton", missions.RecogerBlock, missions, "GetReward");
+			Engine.FillBlanks(missions);
+		}
 	}
 }

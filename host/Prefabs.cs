@@ -148,6 +148,9 @@ namespace Host
 				header.legentScoreText = Label("LegendRank", g, "");
 				header.dailyRewardsReady = Obj("DailyRewardsReady", g);
 				Click(header.dailyRewardsReady, header.dailyRewardsReady.AddComponent<DailyRewardsHomeButton>(), "OpenRewardsOverlay");
+				header.dailyRewardsWaiting = Obj("DailyRewardsWaiting", g);
+				Click(header.dailyRewardsWaiting, header.dailyRewardsWaiting.AddComponent<DailyRewardsHomeButton>(), "OpenRewardsOverlay");
+				header.dailyRewardsRemainingTime = Label("NextMissionsIn", header.dailyRewardsWaiting, "");
 				Engine.FillBlanks(header);
 				return g;
 			});

@@ -115,6 +115,7 @@ namespace Host
 			Shop(home, home.shopSection);
 			Lineup(home, home.lineupSection);
 			Collection(home, home.collectionSection);
+			DailyMissions(overlay);
 			Btn("HomeButton", home.collectionSection, home, "LoadHome");
 			Btn("HomeButton", home.offerSection, home, "LoadHome");
 			ImagenesAlineacion slotImages = homeObject.AddComponent<ImagenesAlineacion>();

@@ -75,10 +75,6 @@ public class FyberPRINOTRA
 
     private void OnAdFinished(AdResult result)
     {
-        if (UIOverlaySpinner.instance != null)
-        {
-            UIOverlayManager.DestroySpinner();
-        }
         Action callback = pendingCallback;
         pendingCallback = null;
         if (result.Status == AdStatus.OK && result.Message == "CLOSE_FINISHED" && callback != null)

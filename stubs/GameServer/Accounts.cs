@@ -43,6 +43,8 @@ namespace GameServer
 		public List<OwnedCard> collection = new List<OwnedCard>();
 		public List<int> line_up = new List<int>();
 		public List<int> tournament_line_up = new List<int>();
+		public List<Mission> missions = new List<Mission>();
+		public double missions_next_day, missions_next_replace;
 
 		public OwnedCard Card(int cardId) { return collection.FirstOrDefault(c => c.id == cardId); }
 
@@ -157,6 +159,7 @@ namespace GameServer
 			user["collection"] = collection;
 			user["line_up"] = Ids(a.line_up);
 			user["tournament_line_up"] = Ids(a.tournament_line_up);
+			user["daily_rewards"] = DailyRewards.State(a);
 			return user;
 		}
 

@@ -78,6 +78,7 @@ namespace GameServer
 			}
 			account.coins += coins;
 			if (!friend) Progress(account, !left && local > away, left || local < away);
+			DailyRewards.Progress(account, stats);
 			Accounts.Save();
 			JsonData reply = Start.Reply(0);
 			var match = new JsonData();

@@ -49,6 +49,7 @@ namespace GameServer
 			Matches.Register();
 			Packs.Register();
 			Collection.Register();
+			DailyRewards.Register();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
