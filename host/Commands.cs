@@ -40,8 +40,12 @@ namespace Host
 						if (words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Program.Run(s);
 						else Console.WriteLine("usage: wait SECONDS");
 						break;
+					case "notifications":
+						foreach (var n in VoxelBusters.NativePlugins.NPBinding.NotificationService.Scheduled)
+							Console.WriteLine(n.FireDate.ToString("yyyy-MM-dd HH:mm") + "  " + n.AlertBody);
+						break;
 					case "quit": return;
-					default: Console.WriteLine("commands: screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, quit"); break;
+					default: Console.WriteLine("commands: screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, notifications, quit"); break;
 				}
 			}
 		}
@@ -73,6 +77,8 @@ namespace Host
 			string line = "";
 			Text text = g.GetComponent<Text>();
 			if (text != null && text.enabled && text.text != "") line += "  \"" + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", "\\n") + "\"";
+			TextMesh mesh = g.GetComponent<TextMesh>();
+			if (mesh != null && mesh.text != "") line += "  \"" + mesh.text + "\"";
 			InputField field = g.GetComponent<InputField>();
 			if (field != null) line += "  [input: \"" + field.text + "\"]";
 			Button button = g.GetComponent<Button>();

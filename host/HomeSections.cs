@@ -233,5 +233,39 @@ namespace Host
 			Btn("CollectRewardButton", missions.RecogerBlock, missions, "GetReward");
 			Engine.FillBlanks(missions);
 		}
+	
+		/// <summary>The offer: its countdown, the items it gives and the button that buys it.</summary>
+		static void Offer(global::Home home, GameObject section)
+		{
+			OfferManager offer = section.AddComponent<OfferManager>();
+			offer.itemControllers = new OfferItemController[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject item = Obj("OfferItem" + (i + 1), section);
+				OfferItemController controller = offer.itemControllers[i] = item.AddComponent<OfferItemController>();
+				controller.quantityText = Label("Quantity", item, "");
+				controller.typeText = Label("Type", item, "");
+				controller.typeItems = new List<OfferItemController.TypeItem>
+				{
+					new OfferItemController.TypeItem { type = RewardTypes.Coins, name = "COINS", sprite = new Sprite() },
+					new OfferItemController.TypeItem { type = RewardTypes.Packs, name = "PACKS", sprite = new Sprite() },
+					new OfferItemController.TypeItem { type = RewardTypes.Player, name = "PLAYER", sprite = new Sprite() }
+				};
+				Engine.FillBlanks(controller);
+			}
+			Countdown<CountdownOffer>(Obj("Countdown", section));
+			Btn("BuyOfferButton", section, offer, "Comprar");
+			Btn("HomeButton", section, home, "LoadHome");
+			Countdown<CountdownOfferHome>(home.offerButton.gameObject);
+		}
+
+		static void Countdown<T>(GameObject g) where T : CountdownOffer
+		{
+			T countdown = g.AddComponent<T>();
+			countdown.elements = new List<Text>();
+			foreach (string unit in typeof(T) == typeof(CountdownOffer) ? new[] { "Days", "Hours", "Minutes", "Seconds" } : new[] { "Time" })
+				countdown.elements.Add(Label(unit, g, ""));
+			Engine.FillBlanks(countdown);
+		}
 	}
 }

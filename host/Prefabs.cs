@@ -135,6 +135,7 @@ namespace Host
 				sell.btnCancel = Btn("CancelButton", g, sell, "cancelAction");
 				return g;
 			});
+			Prefab("UI/Prefabs/SeasonReward", SeasonReward);
 			CoinBar = Engine.BuildAsset(() =>
 			{
 				var g = new GameObject("CoinBar");
@@ -183,6 +184,56 @@ namespace Host
 		{
 			var g = new GameObject(name);
 			g.AddComponent<Text>().text = "*";
+			return g;
+		}
+
+		/// <summary>
+		/// The season reward: the intro, three balls that burst (their clip's events) into the coin,
+		/// star and card rewards, and the level-up that starts the season.
+		/// </summary>
+		static GameObject SeasonReward()
+		{
+			var g = new GameObject("SeasonReward");
+			SeasonRewardCtrl season = g.AddComponent<SeasonRewardCtrl>();
+			season._inicio = Obj("Intro", g);
+			Label("IntroText", season._inicio, "A new season begins! Here is your reward.");
+			Btn("OpenRewardsButton", season._inicio, season, "ChargeReward");
+			season._recompensa = Obj("Rewards", g, false);
+			season._bg_de_recompensas = Obj("Balls", season._recompensa);
+			for (int i = 1; i <= 3; i++)
+			{
+				GameObject ball = Obj("Ball" + i, season._bg_de_recompensas, false);
+				Rewar_Btn_AS events = ball.AddComponent<Rewar_Btn_AS>();
+				events.Reward_Number = i;
+				events.Ctrl = season;
+				Click(ball, season, "Abrir_Recompensa_" + i);
+				Clip(ball, "Explosión_pelota", 0.5f, "Fin_animacion1");
+				Clip(ball, "Explosión_pelota", 0.6f, "Fin_animacion");
+				typeof(SeasonRewardCtrl).GetField("_recompensa_" + i).SetValue(season, ball.GetComponent<Animator>());
+			}
+			season._boton_Continuar = Btn("ContinueSeasonButton", g, season, "Continuar", null, false).gameObject;
+			season._levelUp = Obj("LevelUp", g, false).AddComponent<LevelUpReward>();
+			Label("LevelUpText", season._levelUp.gameObject, "Your new division:");
+			season._levelUp.divisionText = Label("NewDivision", season._levelUp.gameObject, "");
+			season._levelUp.starsGroup = Obj("Stars", season._levelUp.gameObject);
+			Btn("StartSeasonButton", season._levelUp.gameObject, season._levelUp, "HideStarsAndStartFinishSection");
+
+			var coins = new GameObject("CoinsReward");
+			coins.AddComponent<RewarCoins>().Text_valor = Label("Coins", coins, "");
+			season.recompensaCoinPrefab = coins;
+			var stars = new GameObject("StarsReward");
+			stars.AddComponent<RewarStar>().Text_valor = Label("Stars", stars, "");
+			Clip(stars, "estaranimation", 1f, "Nex");
+			season.recompensaStarPrefab = stars;
+			var card = new GameObject("CardReward");
+			RewarCard reward = card.AddComponent<RewarCard>();
+			reward.Card3D = Obj("Card3D", card);
+			reward.Card3D.AddComponent<MeshRenderer>();
+			reward.Card3D.AddComponent<ControlDeTextura>();
+			foreach (string side in new[] { "topText", "bottomText", "rightText", "leftText", "nameText", "teamText", "positionText" })
+				typeof(RewarCard).GetField(side).SetValue(reward, Obj(side, card).AddComponent<TextMesh>());
+			season.recompensaPlayerPrefab = card;
+			Engine.FillBlanks(season);
 			return g;
 		}
 

@@ -46,7 +46,7 @@ namespace Host
 
 			GameObject managers = Root("Managers");
 			Add<PushServiceManager>(managers);
-			Add<RarityDontDestroy>(managers);
+			Add<RarityDontDestroy>(managers).rarezas = Enumerable.Range(1, 5).Select(r => new Texture2D { name = "rarity" + r }).ToArray();
 			DivisionManager divisions = Add<DivisionManager>(managers);
 			divisions.rangeDivision = new List<DivisionManager.ColorDivisionRange>
 			{
@@ -117,7 +117,7 @@ namespace Host
 			Collection(home, home.collectionSection);
 			DailyMissions(overlay);
 			Btn("HomeButton", home.collectionSection, home, "LoadHome");
-			Btn("HomeButton", home.offerSection, home, "LoadHome");
+			Offer(home, home.offerSection);
 			ImagenesAlineacion slotImages = homeObject.AddComponent<ImagenesAlineacion>();
 			slotImages.imagenesAlineacionSprite = Enumerable.Range(0, 6).Select(r => new Sprite { name = "slot" + r }).ToArray();
 

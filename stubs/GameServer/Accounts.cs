@@ -45,6 +45,8 @@ namespace GameServer
 		public List<int> tournament_line_up = new List<int>();
 		public List<Mission> missions = new List<Mission>();
 		public double missions_next_day, missions_next_replace;
+		public int season_index;
+		public List<string> deep_links = new List<string>();
 
 		public OwnedCard Card(int cardId) { return collection.FirstOrDefault(c => c.id == cardId); }
 
@@ -136,11 +138,10 @@ namespace GameServer
 			user["device_token"] = a.device_token;
 			user["season_reward"] = a.season_reward;
 			user["register_date"] = a.register_date;
-			double now = Now(), week = 7 * 24 * 3600;
-			double start = a.register_date + Math.Floor((now - a.register_date) / (4 * week)) * 4 * week;
+			double start = a.register_date + a.season_index * Season.Length;
 			user["season_start"] = start;
-			user["season_end"] = start + 4 * week;
-			user["season_next"] = start + 4 * week + 3600;
+			user["season_end"] = start + Season.Length;
+			user["season_next"] = start + Season.Length + 3600;
 			user["coins_limit_reached"] = false;
 			user["free_tournament"] = a.free_tournament;
 			user["id_franchise"] = a.id_franchise;

@@ -15,6 +15,7 @@ namespace GameServer
 			Program.Handlers["Users/register"] = RegisterUser;
 			Program.Handlers["PRINOTRAConfig/registerDeviceToken"] = DeviceToken;
 			Program.Handlers["Users/logout"] = r => Reply(0);
+			Program.Handlers["DeepLinks/processLink"] = ProcessLink;
 		}
 
 		public static JsonData Reply(int status)
@@ -36,7 +37,9 @@ namespace GameServer
 			reply["purchases"] = Products(account);
 			if (account != null)
 			{
+				Season.Turn(account);
 				reply["usuario"] = Accounts.ToJson(account);
+				if (account.season_reward != "0") Season.Apply(account);
 				reply["access_token"] = account.access_token;
 				// The client plays the tutorial the one time it is told to.
 				account.tutorial = false;
@@ -94,6 +97,23 @@ namespace GameServer
 			account.deviceuid = request["deviceuid"];
 			Accounts.Save();
 			return LoginReply(account);
+		}
+
+		/// <summary>A link's gift of 100 coins, once per link and account; the reply holds the coins now.</summary>
+		static JsonData ProcessLink(Request request)
+		{
+			Account account = Accounts.Of(request);
+			if (!account.deep_links.Contains(request["deep_link_id"]))
+			{
+				account.deep_links.Add(request["deep_link_id"]);
+				account.coins += 100;
+				Accounts.Save();
+			}
+			JsonData reply = Reply(0);
+			var user = new JsonData();
+			user["coins"] = account.coins;
+			reply["usuario"] = user;
+			return reply;
 		}
 
 		/// <summary>Kept for the account, once the device has one.</summary>

@@ -41,7 +41,7 @@ namespace UnityEngine
 		public Material(Shader shader) { }
 		public Texture mainTexture { get; set; }
 		public Color color { get; set; } = Color.white;
-		public Shader shader { get; set; }
+		public Shader shader { get; set; } = new Shader { name = "Standard" };
 		public void SetTexture(string n, Texture t) { props[n] = t; }
 		public Texture GetTexture(string n) { object v; return props.TryGetValue(n, out v) ? (Texture)v : null; }
 		public void SetColor(string n, Color c) { props[n] = c; }

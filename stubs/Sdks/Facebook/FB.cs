@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK. It logs in only as the identity that the host gives
-// (FB.HostIdentity, from --facebook ID:NAME[:FRIEND_ID,...]); without one, login is cancelled.
+// (FB.HostIdentity, from --facebook ID:NAME[:FRIEND_ID,...]); without one, login is cancelled. The
+// app link the app was opened with comes from FB.HostAppLink (--deep-link ID).
 // The Graph API answers /me and /me/friends from that identity; app events print one line.
 using System;
 using System.Collections.Generic;
@@ -56,6 +57,8 @@ namespace Facebook.Unity
 	{
 		/// <summary>Host: "ID:NAME[:FRIEND_ID,...]", the only identity that can log in; null cancels every login.</summary>
 		public static string HostIdentity;
+		/// <summary>Host: the id of the app link the app was opened with (none: no link).</summary>
+		public static string HostAppLink;
 
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
@@ -127,7 +130,7 @@ namespace Facebook.Unity
 
 		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
 		{
-			if (callback != null) callback(new Result());
+			if (callback != null) callback(new Result { Ref = HostAppLink ?? "", Url = HostAppLink == null ? "" : "app://link/" + HostAppLink });
 		}
 
 		public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
