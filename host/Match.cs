@@ -193,6 +193,7 @@ namespace Host
 			Clip(intro, "fullOut", 0.5f, "CloseAndContinue");
 			gm.moneda_Pref = CoinPrefab.GetComponent<CtrlMoneda>();
 			gm.moneda_pos = Obj("CoinPosition", canvas).transform;
+			gm.congratulationsPrefab = Congratulations();
 
 			GameObject options = Obj("Options", canvas);
 			OptionsManager optionsManager = options.AddComponent<OptionsManager>();

@@ -80,7 +80,7 @@ namespace Host
 					typeof(FinalScreenTournament).GetField(result).SetValue(screen, Obj(result, g, false));
 				screen.btnContinue = Btn("ContinueButton", g, screen, "BackTorneo").gameObject;
 				Add<I18N>(Label("ContinueText", screen.btnContinue, "Continue").gameObject).key = "bt_continue";
-				screen.btnVolveraJugar = Btn("PlayAgainButton", g, screen, "PlayMatch").gameObject;
+				screen.btnVolveraJugar = Btn("PlayAgainButton", g, screen, "PlayMatch", null, false).gameObject;
 				screen.btn2xCoins = Btn("DoubleCoinsButton", g, screen, "boton_dobleCoins", null, false).gameObject;
 				Engine.FillBlanks(screen);
 				return g;

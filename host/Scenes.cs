@@ -17,6 +17,7 @@ namespace Host
 			Engine.RegisterScene("Register", RegisterScene);
 			Engine.RegisterScene("Home", Home);
 			Engine.RegisterScene("Tutorial", Tutorial);
+			Engine.RegisterScene("Torneo", Torneo);
 			Engine.RegisterScene("Game", () =>
 			{
 				GameObject canvas = Root("Canvas");
@@ -24,6 +25,7 @@ namespace Host
 				Wake(canvas);
 			});
 			Prefabs.Register();
+			TorneoPrefabs();
 		}
 
 		/// <summary>Loading, which starts the game, and the services and managers kept for the whole run.</summary>

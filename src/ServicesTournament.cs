@@ -131,7 +131,7 @@ public class ServicesTournament {
 				AnalyticsPRINOTRA.Enter_Tournament_Coins (user.legendRank);
 			}
 		} else {
-			user.FreeTournament = true;
+			user.FreeTournament = false;
 			AnalyticsPRINOTRA.Enter_Tournament_Free ();
 		}
 			

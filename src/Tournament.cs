@@ -407,7 +407,7 @@ public class TournamentController : MonoBehaviour {
 		jugarPartido.gameObject.SetActive(false);
 		if(!HasWonAnyReward())
 		{
-			recogerRecompensa.GetComponentInChildren<I18N>().key = "bt_continue";
+			recogerRecompensa.GetComponentInChildren<I18N>(true).key = "bt_continue";
 		}
 		recogerRecompensa.gameObject.SetActive(true);
 	}

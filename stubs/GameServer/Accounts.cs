@@ -43,6 +43,7 @@ namespace GameServer
 		public List<OwnedCard> collection = new List<OwnedCard>();
 		public List<int> line_up = new List<int>();
 		public List<int> tournament_line_up = new List<int>();
+		public int tournament_status, tournament_round = 1, tournament_round_status;
 		public List<Mission> missions = new List<Mission>();
 		public double missions_next_day, missions_next_replace;
 		public int season_index;

@@ -50,6 +50,7 @@ namespace GameServer
 			Packs.Register();
 			Collection.Register();
 			DailyRewards.Register();
+			Tournaments.Register();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();

@@ -184,7 +184,7 @@ namespace UnityEngine
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		class Event { public string key, message; public float seconds; }
+		class Event { public string key, message; public float seconds; public object argument; }
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		List<Event> events = new List<Event>();
 		[NonSerialized] readonly List<KeyValuePair<float, Event>> pending = new List<KeyValuePair<float, Event>>();
@@ -197,10 +197,10 @@ namespace UnityEngine
 		public bool applyRootMotion { get; set; }
 		public string currentState { get { return state; } }
 
-		/// <summary>Host: after <paramref name="seconds"/> in state (or after trigger/bool) <paramref name="key"/>, send <paramref name="message"/>.</summary>
-		public Animator AddEvent(string key, float seconds, string message)
+		/// <summary>Host: after <paramref name="seconds"/> in state (or after trigger/bool) <paramref name="key"/>, send <paramref name="message"/> (with the clip event's argument).</summary>
+		public Animator AddEvent(string key, float seconds, string message, object argument = null)
 		{
-			events.Add(new Event { key = key, seconds = seconds, message = message });
+			events.Add(new Event { key = key, seconds = seconds, message = message, argument = argument });
 			if (key == state && isActiveAndEnabled) pending.Add(new KeyValuePair<float, Event>(Time.time + seconds, events.Last()));
 			return this;
 		}
@@ -220,7 +220,7 @@ namespace UnityEngine
 			foreach (var p in pending.Where(p => p.Key <= Time.time).ToList())
 			{
 				pending.Remove(p);
-				if (gameObject.activeInHierarchy) gameObject.SendMessage(p.Value.message, null, SendMessageOptions.DontRequireReceiver);
+				if (gameObject.activeInHierarchy) gameObject.SendMessage(p.Value.message, p.Value.argument, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

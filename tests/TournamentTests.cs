@@ -1,0 +1,125 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TournamentTests
+{
+    static GameServer.Account Account()
+    {
+        return GameServer.Accounts.All.Single(a => a.id == User.instance.id);
+    }
+
+    static void AtHomeInLeague(int league)
+    {
+        World.Login();
+        Account().league = league;
+        PlayerPrefs.SetInt("primerSobre", 1);
+        Services.instance.getData();
+        Assert.True(World.RunUntil(() => World.Scene == "Home", 3));
+        World.Run(1f);
+    }
+
+    static string FirstEmptyCell(GameManager gm)
+    {
+        Cell cell = gm.board.GetFirstEmptyCell();
+        return "Cell" + cell.row + cell.column;
+    }
+
+    [Fact]
+    public void APaidEntryPlaysTheFirstRoundAgainstTheBotAndTheTournamentShowsItsResult()
+    {
+        AtHomeInLeague(15);
+        Account().free_tournament = false;
+        User.instance.FreeTournament = false;
+        int coins = User.instance.coins;
+
+        Object.FindObjectOfType<Home>().LoadTorneo();
+        Assert.True(World.RunUntil(() => PopupOverlay.instance != null, 3));
+        Host.Commands.Tap("CoinsButton");
+        Assert.True(World.RunUntil(() => World.Scene == "Torneo", 3));
+        Assert.Equal(coins - Config.tournamentRegisterPrice, User.instance.coins);
+        Assert.Equal(16, User.instance.tournamentLineUpCards.Count);
+        World.Run(3f);
+        Assert.All(TournamentController.instance.lineUpCards, s => Assert.NotEqual("", s.nameText.text));
+
+        Host.Commands.Tap("PlayButton");
+        Assert.True(World.RunUntil(() => World.Scene == "Game", 2));
+        GameManager gm = GameManager.instance;
+        Assert.True(World.RunUntil(() => gm.gameStarted, 60));
+        for (int play = 0; play < 20 && !gm.gameEnded; play++)
+        {
+            Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
+            World.Run(1f);
+            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", FirstEmptyCell(gm));
+        }
+        Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenTournament>() != null, 10));
+        int flips = gm.userPlayer.getScore(), rival = gm.remotePlayer.getScore();
+        Object.FindObjectOfType<FinalScreenTournament>().BackTorneo();
+        Assert.True(World.RunUntil(() => World.Scene == "Torneo", 3));
+        World.Run(1f);
+
+        TournamentRound round = flips > rival ? TournamentRound.semiFinals : TournamentRound.quarterFinals;
+        TournamentRoundStatus status = flips < rival ? TournamentRoundStatus.lost : TournamentRoundStatus.notPlayed;
+        Assert.Equal(new object[] { round, status }, new object[] { Tournament.round, Tournament.roundStatus });
+        Assert.Equal(flips < rival, TournamentController.instance.recogerRecompensa.gameObject.activeSelf);
+        Assert.Equal(flips > rival, TournamentController.instance.ticIzquierdo.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(1, 2, 0, "Eliminated", 0, 0)]
+    [InlineData(2, 2, 1, "Good tournament!", 100, 0)]
+    [InlineData(3, 2, 2, "Well played!", 0, 2)]
+    [InlineData(3, 1, 3, "Congratulations!", 0, 5)]
+    public void TheRewardOverlayShowsAndPaysTheRoundsWon(int round, int roundStatus, int wins, string title, int coins, int packs)
+    {
+        AtHomeInLeague(15);
+        Account().tournament_status = 1;
+        Account().tournament_round = round;
+        Account().tournament_round_status = roundStatus;
+        int serverCoins = Account().coins, pendingPacks = User.instance.pendingPacks;
+
+        ServicesTournament.GetInstance().GetTournamentData();
+        Assert.True(World.RunUntil(() => World.Scene == "Torneo", 3));
+        World.Run(1f);
+        Assert.Equal(wins, TournamentController.instance.GetNumWins());
+        Host.Commands.Tap("CollectRewardButton");
+        Assert.True(World.RunUntil(() => Object.FindObjectOfType<OverlayFinalTorneo>() != null, 3));
+
+        Assert.Equal(title, Object.FindObjectOfType<OverlayFinalTorneo>().titulo.text);
+        Assert.Equal(serverCoins + coins, Account().coins);
+        Assert.Equal(pendingPacks + packs, User.instance.pendingPacks);
+        Assert.Equal(0, Account().tournament_status);
+    }
+
+    [Fact]
+    public void BelowTheLeagueThePopUpIsLockedAndAboveItAnAccountWithoutEntryIsOfferedOne()
+    {
+        AtHomeInLeague(16);
+        Object.FindObjectOfType<Home>().LoadTorneo();
+        World.Run(1f);
+        Assert.True(PopupOverlay.instance.lockedBlock.activeSelf);
+        Assert.False(PopupOverlay.instance.btnFree.activeSelf || PopupOverlay.instance.btnCoins.gameObject.activeSelf);
+
+        Host.Commands.Tap("CloseButton");
+        Account().league = 15;
+        User.instance.league = 15;
+        Object.FindObjectOfType<Home>().LoadTorneo();
+        World.Run(1f);
+        Assert.Equal("Home", World.Scene);
+        Assert.True(PopupOverlay.instance.btnFree.activeSelf);
+    }
+
+    [Fact]
+    public void APromotionIntoTheTournamentLeagueShowsTheCongratulationsAndGoesHome()
+    {
+        AtHomeInLeague(16);
+        World.Game();
+        User.instance.IncreaseDivisionLeague();
+        BtnComp share = new GameObject("WinButtons").AddComponent<BtnComp>();
+        share.ActivateFacebook = share.gameObject.AddComponent<UnityEngine.UI.Toggle>();
+        share.Continuar();
+        Host.Commands.Tap("FinalScreenCongratulations(Clone)/HomeButton");
+        Assert.True(World.RunUntil(() => World.Scene == "Home", 3));
+        Assert.False(User.instance.JustAllowAccessTournaments());
+    }
+}
