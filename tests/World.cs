@@ -50,6 +50,7 @@ public static class World
         User.Remove();
         Services.userTicket = null;
         GameManager.turn = 0;
+        PhotonManager.isTournamentMatch = false;
         Time.timeScale = 1f;
     }
 
