@@ -40,7 +40,7 @@ namespace Host
 				GameObject round = Obj(rounds[r].Replace("-", ""), root);
 				RewardUIController reward = round.AddComponent<RewardUIController>();
 				reward.textField = Label("Reward", round, "");
-				reward.tickLoser = Label("Lost", round, "lost").gameObject;
+				reward.tickLoser = Label("LostMark", round, "x").gameObject;
 				reward.tickLoser.SetActive(false);
 				reward.padlock = Obj("Padlock", round).AddComponent<Animator>();
 				Engine.FillBlanks(reward);
