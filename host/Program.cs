@@ -1,7 +1,7 @@
 // The host: does Unity's part for the game's scripts. It registers a builder per scene and the
 // prefabs the scripts load by path, loads "Loading", runs frames, and reads typed commands:
 // screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, notifications, quit.
-// Usage: Host.exe --server http://127.0.0.1:PORT/ [--data DIR] [--facebook ID:NAME[:FRIEND_ID,...]] [--deep-link ID]
+// Usage: Host.exe --server http://127.0.0.1:PORT/ [--data DIR] [--facebook ID:NAME[:FRIEND_ID,...]] [--deep-link ID] [--photon HOST:PORT]
 using System;
 using System.IO;
 using System.Linq;
@@ -25,6 +25,7 @@ namespace Host
 				else if (args[i] == "--data") data = args[i + 1];
 				else if (args[i] == "--facebook") FB.HostIdentity = args[i + 1];
 				else if (args[i] == "--deep-link") FB.HostAppLink = args[i + 1];
+				else if (args[i] == "--photon") PhotonNetwork.RelayAddress = args[i + 1];
 				else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
 			}
 			Setup(data);

@@ -1,6 +1,6 @@
 // Stand-in for the game's backend: an HTTP server on 127.0.0.1 that answers
 // POST <any base>/services/<Service>/<op> (url-encoded form) with JSON computed from the request and
-// its accounts. Usage: GameServer.exe PORT [--data DIR]
+// its accounts. Usage: GameServer.exe PORT [--data DIR] [--relay PORT] (the Photon stand-in's relay)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,11 +30,12 @@ namespace GameServer
 		{
 			if (args.Length < 1 || !int.TryParse(args[0], out int port))
 			{
-				Console.Error.WriteLine("usage: GameServer.exe PORT [--data DIR]");
+				Console.Error.WriteLine("usage: GameServer.exe PORT [--data DIR] [--relay PORT]");
 				return 2;
 			}
 			for (int i = 1; i + 1 < args.Length; i++) if (args[i] == "--data") DataDir = args[i + 1];
 			Listen(port);
+			for (int i = 1; i + 1 < args.Length; i++) if (args[i] == "--relay") { Relay.Listen(int.Parse(args[i + 1])); Console.WriteLine("relay on 127.0.0.1:" + args[i + 1]); }
 			Console.WriteLine("game server on http://127.0.0.1:" + port + "/ (data in " + DataDir + ")");
 			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
 			return 0;

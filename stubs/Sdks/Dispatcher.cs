@@ -10,7 +10,7 @@ namespace Sdks
 		static Dispatcher instance;
 		readonly Queue<Action> queue = new Queue<Action>();
 
-		/// <summary>Queues a callback for the next frame.</summary>
+		/// <summary>Queues a callback for the next frame (from any thread, once the dispatcher exists).</summary>
 		public static void Later(Action action)
 		{
 			if (!instance)
@@ -19,14 +19,15 @@ namespace Sdks
 				DontDestroyOnLoad(g);
 				instance = g.AddComponent<Dispatcher>();
 			}
-			instance.queue.Enqueue(action);
+			lock (instance.queue) instance.queue.Enqueue(action);
 		}
 
 		void Update()
 		{
 			for (int n = queue.Count; n > 0; n--)
 			{
-				Action a = queue.Dequeue();
+				Action a;
+				lock (queue) a = queue.Dequeue();
 				try { a(); } catch (Exception e) { Debug.LogException(e); }
 			}
 		}

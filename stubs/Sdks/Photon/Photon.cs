@@ -1,5 +1,6 @@
 // Stand-in for Photon PUN (classic). Offline: a client alone on its own master server. It connects,
 // creates rooms and joins the ones it created; random joins find nothing and friends are offline.
+// With the host's --photon setting it plays through the relay of stubs/GameServer (Relay.cs).
 // Callbacks reach the PunBehaviours and SendMonoMessageTargets on a later frame, while the message
 // queue runs.
 using System;
@@ -63,7 +64,8 @@ public class RoomInfo
 	public int playerCount { get { return players.Count; } }
 	public byte maxPlayers { get; set; }
 	public bool open { get; set; } = true;
-	public bool visible { get; set; } = true;
+	bool isVisible = true;
+	public bool visible { get { return isVisible; } set { isVisible = value; if (this == PhotonNetwork.room) PhotonNetwork.SendVisible(value); } }
 	public Hashtable customProperties { get; internal set; } = new Hashtable();
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 }
@@ -85,7 +87,7 @@ public class NetworkingPeer
 
 public class RaiseEventOptions { }
 
-public static class PhotonNetwork
+public static partial class PhotonNetwork
 {
 	public delegate void EventCallback(byte eventCode, object content, int senderId);
 
@@ -129,6 +131,7 @@ public static class PhotonNetwork
 	{
 		if (connectionState != ConnectionState.Disconnected) return false;
 		gameVersion = version;
+		if (RelayAddress != null && !ConnectRelay()) return true;
 		connectionState = ConnectionState.Connected;
 		networkingPeer.server = ServerConnection.MasterServer;
 		Callback("OnConnectedToPhoton");
@@ -140,11 +143,14 @@ public static class PhotonNetwork
 	public static void Disconnect()
 	{
 		if (!connected) return;
+		if (relay != null) { relay.Close(); relay = null; }
 		if (room != null) { room = null; Callback("OnLeftRoom"); }
 		connectionState = ConnectionState.Disconnected;
 		insideLobby = false;
 		Callback("OnDisconnectedFromPhoton");
 	}
+
+	internal static void SendVisible(bool value) { if (relay != null) Send("visible", value ? 1 : 0); }
 
 	public static bool JoinLobby() { if (!connected) return false; insideLobby = true; Callback("OnJoinedLobby"); return true; }
 	public static bool LeaveLobby() { if (!insideLobby) return false; insideLobby = false; Callback("OnLeftLobby"); return true; }
@@ -152,6 +158,12 @@ public static class PhotonNetwork
 	public static bool CreateRoom(string roomName, RoomOptions options, TypedLobby lobby)
 	{
 		if (!connected || room != null) return false;
+		if (relay != null)
+		{
+			string props = options.customRoomProperties == null ? "" : string.Join(";", options.customRoomProperties.Select(kv => kv.Key + "=" + kv.Value).ToArray());
+			Send("create", roomName, options.maxPlayers, options.isVisible ? 1 : 0, props);
+			return true;
+		}
 		room = new Room { name = roomName, maxPlayers = options.maxPlayers, open = options.isOpen, visible = options.isVisible };
 		if (options.customRoomProperties != null) foreach (var kv in options.customRoomProperties) room.customProperties[kv.Key] = kv.Value;
 		room.players.Add(player);
@@ -161,12 +173,17 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	public static bool JoinOrCreateRoom(string roomName, RoomOptions options, TypedLobby lobby) { return CreateRoom(roomName, options, lobby); }
+	public static bool JoinOrCreateRoom(string roomName, RoomOptions options, TypedLobby lobby)
+	{
+		if (connected && room == null && relay != null) { Send("join-or-create", roomName, options.maxPlayers, options.isVisible ? 1 : 0, ""); return true; }
+		return CreateRoom(roomName, options, lobby);
+	}
 
 	/// <summary>Alone, there is no room of another player to join.</summary>
 	public static bool JoinRoom(string roomName)
 	{
 		if (!connected || room != null) return false;
+		if (relay != null) { Send("join", roomName); return true; }
 		Callback("OnPhotonJoinRoomFailed", new object[] { new object[] { (short)32758, "Game does not exist" } });
 		return true;
 	}
@@ -174,6 +191,7 @@ public static class PhotonNetwork
 	public static bool JoinRandomRoom(Hashtable expectedProperties, byte expectedMaxPlayers, MatchmakingMode mode, TypedLobby lobby, string sqlLobbyFilter, string[] expectedUsers = null)
 	{
 		if (!connected || room != null) return false;
+		if (relay != null) { Send("random", sqlLobbyFilter ?? ""); return true; }
 		Callback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } });
 		return true;
 	}
@@ -181,6 +199,7 @@ public static class PhotonNetwork
 	public static bool LeaveRoom()
 	{
 		if (room == null) return false;
+		if (relay != null) Send("leave");
 		room = null;
 		networkingPeer.server = ServerConnection.MasterServer;
 		Callback("OnLeftRoom");
@@ -190,12 +209,14 @@ public static class PhotonNetwork
 
 	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
 	{
-		return room != null;   // nobody else is in the room
+		if (room != null && relay != null) Send("event", eventCode, Encode(eventContent));
+		return room != null;
 	}
 
 	public static bool FindFriends(string[] friendsToFind)
 	{
 		if (!connected) return false;
+		if (relay != null) { Send("friends", string.Join(",", friendsToFind)); return true; }
 		Friends = friendsToFind.Select(f => new FriendInfo { Name = f, IsOnline = false }).ToList();
 		Callback("OnUpdatedFriendList");
 		return true;
