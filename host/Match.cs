@@ -207,9 +207,39 @@ namespace Host
 			Btn("QuitButton", optionsManager.optionsPanel, optionsManager, "QuitGame");
 			Btn("ContinueButton", optionsManager.optionsPanel, optionsManager, "ContinueGame");
 			Engine.FillBlanks(optionsManager);
-			Add<EmojiMenuController>(Obj("Emojis", canvas));
+			Emojis(canvas);
 			Engine.FillBlanks(gm);
 			return gm;
 		}
-	}
+	
+		/// <summary>The quick chat: the menu of emojis and phrases, what was sent and received, and
+		/// the rival's mute.</summary>
+		static void Emojis(GameObject canvas)
+		{
+			GameObject root = Obj("Emojis", canvas);
+			EmojiMenuController chat = root.AddComponent<EmojiMenuController>();
+			Btn("ChatButton", root, chat, "ShowMenu");
+			chat.iconSilencioRival = Btn("MuteRivalButton", root, chat, "SilenceRival").gameObject.AddComponent<Image>();
+			chat.EmojiMenu = Obj("EmojiMenu", root, false);
+			string[] names = System.Enum.GetNames(typeof(EmojiMenuController.Emojis));
+			for (int i = 1; i < names.Length; i++)
+				Btn(names[i], chat.EmojiMenu, chat, "SendEmoji").gameObject.AddComponent<EmojiButton>().emoji = (EmojiMenuController.Emojis)i;
+			foreach (string side in new[] { "Sent", "Received" })
+			{
+				GameObject emojis = Obj(side + "Emojis", root, false);
+				typeof(EmojiMenuController).GetField(side + "EmojisParent").SetValue(chat, emojis);
+				typeof(EmojiMenuController).GetField(side + "Emojis").SetValue(chat, Enumerable.Range(1, 5).Select(e => Label(names[e], emojis, names[e]).gameObject).ToArray());
+				GameObject text = Obj(side + "Text", root, false);
+				Label("Text", text, "");
+				typeof(EmojiMenuController).GetField(side + "Text").SetValue(chat, text);
+			}
+			chat.TextHolaOptions = new[] { "chat_hola" };
+			chat.TextBienJugadoOptions = new[] { "chat_bien_jugado" };
+			chat.TextGraciasOptions = new[] { "chat_gracias" };
+			chat.TextAmenazaOptions = new[] { "chat_amenaza" };
+			chat.TextUpsOptions = new[] { "chat_ups" };
+			chat.TextAdiosOptions = new[] { "chat_adios" };
+			Engine.FillBlanks(chat);
+		}
+}
 }
