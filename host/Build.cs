@@ -59,11 +59,11 @@ namespace Host
 		}
 
 		/// <summary>Wires a pointer event to a method, as an EventTrigger entry set in the inspector.</summary>
-		public static void On(GameObject g, EventTriggerType type, Object target, string method)
+		public static void On(GameObject g, EventTriggerType type, Object target, string method, object argument = null)
 		{
 			EventTrigger trigger = g.GetComponent<EventTrigger>() ?? g.AddComponent<EventTrigger>();
 			var entry = new EventTrigger.Entry { eventID = type };
-			entry.callback.AddPersistentListener(target, method);
+			entry.callback.AddPersistentListener(target, method, argument);
 			trigger.triggers.Add(entry);
 		}
 

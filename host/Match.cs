@@ -68,6 +68,8 @@ namespace Host
 					token.bonusTexts = new[] { Obj("BonusText", token.bonusTag).AddComponent<TextMesh>() };
 					foreach (string glow in new[] { "playerGlow", "enemyGlow", "protectedGlow", "rarityGlow" })
 						typeof(PlayerToken).GetField(glow).SetValue(token, Obj(glow, g, false));
+					On(g, EventTriggerType.PointerDown, token, "ShowCard", g);
+					On(g, EventTriggerType.PointerUp, token, "HideCard");
 					Engine.FillBlanks(token);
 					return g;
 				}));

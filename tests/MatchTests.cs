@@ -34,6 +34,26 @@ public class MatchTests
     }
 
     [Fact]
+    public void PressingATokenShowsItsCardOverTheBoardUntilReleased()
+    {
+        World.Login();
+        GameManager gm = World.Game();
+        Assert.True(World.RunUntil(() => gm.gameStarted && gm.IsPlayerTurn(gm.userPlayer), 30));
+        World.Run(1f);
+        Host.Commands.Drag("Hand/Card(Clone)#1", "Cell11");
+        Assert.True(World.RunUntil(() => gm.board.GetCell(1, 1).getPlayerToken() != null, 5));
+        var trigger = gm.board.GetCell(1, 1).getPlayerToken().GetComponent<UnityEngine.EventSystems.EventTrigger>();
+        Input.SetTouches(new Touch { position = Vector2.zero });
+
+        trigger.Raise(UnityEngine.EventSystems.EventTriggerType.PointerDown, null);
+        CardUI preview = gm.canvasOverlay.GetComponentInChildren<CardUI>();
+        Assert.Equal(gm.board.GetCell(1, 1).getPlayerToken().getData(), preview.getCardData());
+        trigger.Raise(UnityEngine.EventSystems.EventTriggerType.PointerUp, null);
+        World.Run(0.1f);
+        Assert.Null(gm.canvasOverlay.GetComponentInChildren<CardUI>());
+    }
+
+    [Fact]
     public void LettingTheTurnRunOutPlaysForTheUserAndAFourthTimeLosesTheMatch()
     {
         World.Login();
