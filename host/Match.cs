@@ -127,7 +127,8 @@ namespace Host
 					cell.row = row;
 					cell.column = column;
 					cell.selectedHighlight = Obj("Selected", cellObject, false);
-					cell.blockedObject = Obj("Blocked", cellObject, false);
+					cell.blockedObject = Label("Blocked", cellObject, "blocked").gameObject;
+					cell.blockedObject.SetActive(false);
 					cell.bonusText = Label("Bonus", cellObject, "");
 				}
 
