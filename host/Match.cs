@@ -215,8 +215,8 @@ namespace Host
 			return gm;
 		}
 	
-		/// <summary>The quick chat: the menu of emojis and phrases, what was sent and received, and
-		/// the rival's mute.</summary>
+		/// <summary>The quick chat: the menu of emojis and phrases, what was sent and received (hidden
+		/// by its clip after three seconds), and the rival's mute.</summary>
 		static void Emojis(GameObject canvas)
 		{
 			GameObject root = Obj("Emojis", canvas);
@@ -234,6 +234,11 @@ namespace Host
 				typeof(EmojiMenuController).GetField(side + "Emojis").SetValue(chat, Enumerable.Range(1, 5).Select(e => Label(names[e], emojis, names[e]).gameObject).ToArray());
 				GameObject text = Obj(side + "Text", root, false);
 				Label("Text", text, "");
+				foreach (GameObject shown in new[] { emojis, text })
+				{
+					shown.AddComponent<DisableSelf>();
+					Clip(shown, "", 3f, "DisableMe");
+				}
 				typeof(EmojiMenuController).GetField(side + "Text").SetValue(chat, text);
 			}
 			chat.TextHolaOptions = new[] { "chat_hola" };
