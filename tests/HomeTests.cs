@@ -6,26 +6,13 @@ using Xunit;
 
 public class HomeTests
 {
-    static GameServer.Account Account()
-    {
-        return GameServer.Accounts.All.Single(a => a.id == User.instance.id);
-    }
-
-    static void ReloadAtHome()
-    {
-        PlayerPrefs.SetInt("primerSobre", 1);
-        Services.instance.getData();
-        Assert.True(World.RunUntil(() => World.Scene == "Home", 3));
-        World.Run(1f);
-    }
-
     [Fact]
     public void ATurnedSeasonPaysItsRewardAndStartsInTheDivisionItsStarsReach()
     {
         World.Login();
-        Account().register_date -= GameServer.Season.Length + 60;
-        Account().max_league = 12;                                  // 8 stars, 450 coins
-        ReloadAtHome();
+        World.Account().register_date -= GameServer.Season.Length + 60;
+        World.Account().max_league = 12;                                  // 8 stars, 450 coins
+        World.ReloadAtHome();
         int coins = User.instance.coins;
 
         foreach (string tap in new[] { "OpenRewardsButton", "Ball1", "Ball2", "Ball3" }) Host.Commands.Tap(tap);
@@ -39,7 +26,7 @@ public class HomeTests
         Assert.Equal(coins + 450, User.instance.coins);
         Assert.Equal(18, User.instance.league);
         Assert.Equal(2, User.instance.stars);                       // 3 stars leave 20, 3 leave 19, 2 left in 18
-        Assert.Equal(new[] { Account().coins, Account().league, Account().stars }, new[] { User.instance.coins, User.instance.league, User.instance.stars });
+        Assert.Equal(new[] { World.Account().coins, World.Account().league, World.Account().stars }, new[] { User.instance.coins, User.instance.league, User.instance.stars });
     }
 
     [Fact]
@@ -47,7 +34,7 @@ public class HomeTests
     {
         World.Login();
         PlayerPrefs.SetInt("openPackRecently", 1);
-        ReloadAtHome();
+        World.ReloadAtHome();
         Home home = Home.instance;
         PlayerPrefs.SetInt("openPackRecently", 1);
         var shown = new System.Collections.Generic.List<string>();
@@ -65,8 +52,8 @@ public class HomeTests
     public void LocalNotificationsAreScheduledFromTheSeasonDates()
     {
         World.Login();
-        GameServer.Account account = Account();
-        ReloadAtHome();
+        GameServer.Account account = World.Account();
+        World.ReloadAtHome();
         double now = (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         User.instance.registerDate = now - 5 * 86400;                // an account of five days
         User.instance.season_start = now - 2 * 86400;                // two days into the season

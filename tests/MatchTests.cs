@@ -4,12 +4,6 @@ using Xunit;
 
 public class MatchTests
 {
-    static string FirstEmptyCell(GameManager gm)
-    {
-        Cell cell = gm.board.GetFirstEmptyCell();
-        return "Cell" + cell.row + cell.column;
-    }
-
     [Fact]
     public void AMatchAgainstTheEasyBotIsPlayedToTheEndAndPaid()
     {
@@ -22,15 +16,15 @@ public class MatchTests
         {
             Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
             World.Run(1f);
-            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", FirstEmptyCell(gm));
+            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", World.FirstEmptyCell(gm));
         }
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenNormal>() != null, 10));
 
         int flips = gm.userPlayer.getScore(), rival = gm.remotePlayer.getScore();
         int bonus = flips > rival ? Config.coinsWin : flips == rival ? Config.coinsDraw : 0;
         Assert.Equal(coins + flips * Config.coinsFlip + bonus, User.instance.coins);
-        Assert.Equal(User.instance.coins, GameServer.Accounts.All.Single(a => a.id == User.instance.id).coins);
-        Assert.Equal(User.instance.stars, GameServer.Accounts.All.Single(a => a.id == User.instance.id).stars);
+        Assert.Equal(User.instance.coins, World.Account().coins);
+        Assert.Equal(User.instance.stars, World.Account().stars);
     }
 
     [Fact]

@@ -9,14 +9,11 @@ public class MissionTests
     public void CompletedMissionsAreCollectedForTheirCoinsAndCardThenTheNextDayIsAwaited()
     {
         World.Login();
-        GameServer.Account account = GameServer.Accounts.All.Single(a => a.id == User.instance.id);
+        GameServer.Account account = World.Account();
         account.missions.ForEach(m => m.quantity = m.quantity_required);
         int rewardCoins = account.missions.Where(m => m.reward_type == 1).Sum(m => m.reward_quantity);
         int rewardCard = account.missions.Single(m => m.reward_type == 3).reward_quantity;
-        PlayerPrefs.SetInt("primerSobre", 1);
-        Services.instance.getData();
-        Assert.True(World.RunUntil(() => World.Scene == "Home", 3));
-        World.Run(1f);
+        World.ReloadAtHome();
         int coins = User.instance.coins, copies = User.instance.hasCard(rewardCard) ? User.instance.GetCard(rewardCard).counter : 0;
 
         Host.Commands.Tap("HomeParent/CoinBar(Clone)/DailyRewardsReady");

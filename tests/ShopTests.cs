@@ -13,11 +13,6 @@ public class ShopTests
         Assert.True(Packs.instance.isActiveAndEnabled);
     }
 
-    static GameServer.Account Account()
-    {
-        return GameServer.Accounts.All.Single(a => a.id == User.instance.id);
-    }
-
     [Fact]
     public void APackBoughtWithCoinsIsOpenedIntoFiveCardsOfTheCollection()
     {
@@ -34,8 +29,8 @@ public class ShopTests
         World.Run(0.5f);
         Assert.Equal(1, User.instance.pendingPacks);
         Assert.Equal(cards + 5, User.instance.collection.Values.Sum(c => c.counter));
-        Assert.Equal(Account().collection.Sum(c => c.counter), User.instance.collection.Values.Sum(c => c.counter));
-        Assert.Equal(Account().coins, User.instance.coins);
+        Assert.Equal(World.Account().collection.Sum(c => c.counter), User.instance.collection.Values.Sum(c => c.counter));
+        Assert.Equal(World.Account().coins, User.instance.coins);
         Assert.NotEqual("", VisionFichas.instance._Nombre.text);
         Host.Commands.Tap("CloseCardsButton");
         World.Run(1.5f);
@@ -46,7 +41,7 @@ public class ShopTests
         Assert.Equal(1, User.instance.pendingPacksPremium);
         Host.Commands.Tap("PremiumPacks/BuyWithCoinsButton");   // too few coins left: nothing is sent
         Assert.Equal(1, User.instance.pendingPacksPremium);
-        Assert.Equal(Account().coins, User.instance.coins);
+        Assert.Equal(World.Account().coins, User.instance.coins);
         Assert.NotNull(GameObject.Find("ErrorCoinsOverlay(Clone)"));
     }
 
@@ -62,6 +57,6 @@ public class ShopTests
         Assert.False(Payments.instance.IsPaying());
         Assert.Equal(packs, User.instance.pendingPacks);
         Assert.Equal(coins, User.instance.coins);
-        Assert.Equal(packs, Account().pending_packs);
+        Assert.Equal(packs, World.Account().pending_packs);
     }
 }

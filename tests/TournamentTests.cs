@@ -4,32 +4,18 @@ using Xunit;
 
 public class TournamentTests
 {
-    static GameServer.Account Account()
-    {
-        return GameServer.Accounts.All.Single(a => a.id == User.instance.id);
-    }
-
     static void AtHomeInLeague(int league)
     {
         World.Login();
-        Account().league = league;
-        PlayerPrefs.SetInt("primerSobre", 1);
-        Services.instance.getData();
-        Assert.True(World.RunUntil(() => World.Scene == "Home", 3));
-        World.Run(1f);
-    }
-
-    static string FirstEmptyCell(GameManager gm)
-    {
-        Cell cell = gm.board.GetFirstEmptyCell();
-        return "Cell" + cell.row + cell.column;
+        World.Account().league = league;
+        World.ReloadAtHome();
     }
 
     [Fact]
     public void APaidEntryPlaysTheFirstRoundAgainstTheBotAndTheTournamentShowsItsResult()
     {
         AtHomeInLeague(15);
-        Account().free_tournament = false;
+        World.Account().free_tournament = false;
         User.instance.FreeTournament = false;
         int coins = User.instance.coins;
 
@@ -50,7 +36,7 @@ public class TournamentTests
         {
             Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
             World.Run(1f);
-            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", FirstEmptyCell(gm));
+            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", World.FirstEmptyCell(gm));
         }
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenTournament>() != null, 10));
         int flips = gm.userPlayer.getScore(), rival = gm.remotePlayer.getScore();
@@ -73,10 +59,10 @@ public class TournamentTests
     public void TheRewardOverlayShowsAndPaysTheRoundsWon(int round, int roundStatus, int wins, string title, int coins, int packs)
     {
         AtHomeInLeague(15);
-        Account().tournament_status = 1;
-        Account().tournament_round = round;
-        Account().tournament_round_status = roundStatus;
-        int serverCoins = Account().coins, pendingPacks = User.instance.pendingPacks;
+        World.Account().tournament_status = 1;
+        World.Account().tournament_round = round;
+        World.Account().tournament_round_status = roundStatus;
+        int serverCoins = World.Account().coins, pendingPacks = User.instance.pendingPacks;
 
         ServicesTournament.GetInstance().GetTournamentData();
         Assert.True(World.RunUntil(() => World.Scene == "Torneo", 3));
@@ -86,9 +72,9 @@ public class TournamentTests
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<OverlayFinalTorneo>() != null, 3));
 
         Assert.Equal(title, Object.FindObjectOfType<OverlayFinalTorneo>().titulo.text);
-        Assert.Equal(serverCoins + coins, Account().coins);
+        Assert.Equal(serverCoins + coins, World.Account().coins);
         Assert.Equal(pendingPacks + packs, User.instance.pendingPacks);
-        Assert.Equal(0, Account().tournament_status);
+        Assert.Equal(0, World.Account().tournament_status);
     }
 
     [Fact]
@@ -101,7 +87,7 @@ public class TournamentTests
         Assert.False(PopupOverlay.instance.btnFree.activeSelf || PopupOverlay.instance.btnCoins.gameObject.activeSelf);
 
         Host.Commands.Tap("CloseButton");
-        Account().league = 15;
+        World.Account().league = 15;
         User.instance.league = 15;
         Object.FindObjectOfType<Home>().LoadTorneo();
         World.Run(1f);

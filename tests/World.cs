@@ -91,4 +91,26 @@ public static class World
     }
 
     public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+    /// <summary>The logged-in player's account on the server stand-in.</summary>
+    public static GameServer.Account Account()
+    {
+        return GameServer.Accounts.All.Single(a => a.id == User.instance.id);
+    }
+
+    /// <summary>The player at Home, after the server's account data was loaded again.</summary>
+    public static void ReloadAtHome()
+    {
+        PlayerPrefs.SetInt("primerSobre", 1);
+        Services.instance.getData();
+        Assert.True(RunUntil(() => Scene == "Home", 3));
+        Run(1f);
+    }
+
+    /// <summary>The host's name of the board's first empty cell.</summary>
+    public static string FirstEmptyCell(GameManager gm)
+    {
+        Cell cell = gm.board.GetFirstEmptyCell();
+        return "Cell" + cell.row + cell.column;
+    }
 }

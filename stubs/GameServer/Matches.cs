@@ -24,7 +24,7 @@ namespace GameServer
 			Program.Handlers["Matches/duplicateCoins"] = DuplicateCoins;
 		}
 
-		static JsonData WithKey(JsonData reply)
+		public static JsonData WithKey(JsonData reply)
 		{
 			reply["key"] = Guid.NewGuid().ToString("N");
 			return reply;

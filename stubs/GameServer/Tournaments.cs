@@ -15,7 +15,7 @@ namespace GameServer
 		{
 			Program.Handlers["Tournaments/getData"] = GetData;
 			Program.Handlers["Tournaments/register"] = RegisterAccount;
-			Program.Handlers["Tournaments/startMatch"] = r => { JsonData reply = Start.Reply(0); reply["key"] = Guid.NewGuid().ToString("N"); return reply; };
+			Program.Handlers["Tournaments/startMatch"] = r => Matches.WithKey(Start.Reply(0));
 			Program.Handlers["Tournaments/storeMatchResult"] = StoreMatchResult;
 			Program.Handlers["Tournaments/getTournamentReward"] = GetReward;
 		}
