@@ -52,6 +52,7 @@ namespace GameServer
 			Collection.Register();
 			DailyRewards.Register();
 			Tournaments.Register();
+			Social.Register();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -106,7 +107,7 @@ namespace GameServer
 				Write(context, 404, "{\"error\":\"unknown op\"}");
 				return;
 			}
-			Console.WriteLine(request.Service + "/" + request.Op);
+			if (request.Op != "poll") Console.WriteLine(request.Service + "/" + request.Op);
 			Write(context, 200, reply.ToJson());
 		}
 

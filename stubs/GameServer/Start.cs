@@ -14,7 +14,6 @@ namespace GameServer
 			Program.Handlers["PRINOTRAConfig/refreshTicket"] = RefreshTicket;
 			Program.Handlers["Users/register"] = RegisterUser;
 			Program.Handlers["PRINOTRAConfig/registerDeviceToken"] = DeviceToken;
-			Program.Handlers["Users/logout"] = r => Reply(0);
 			Program.Handlers["DeepLinks/processLink"] = ProcessLink;
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK. It logs in only as the identity that the host gives
 // (FB.HostIdentity, from --facebook ID:NAME[:FRIEND_ID,...]); without one, login is cancelled. The
 // app link the app was opened with comes from FB.HostAppLink (--deep-link ID).
-// The Graph API answers /me and /me/friends from that identity; app events print one line.
+// Login answers on a later frame, as the real SDK does. The Graph API answers /me and /me/friends from that identity; app events print one line.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,12 +84,12 @@ namespace Facebook.Unity
 				result.AccessToken = AccessToken.CurrentAccessToken;
 				result.RawResult = "{\"user_id\":\"" + id[0] + "\"}";
 			}
-			if (callback != null) callback(result);
+			if (callback != null) Sdks.Dispatcher.Later(() => callback(result));
 		}
 		public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { LogInWithReadPermissions(permissions, callback); }
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 
-		/// <summary>Answers "me" (id, name, email) and "me/friends" (data: id, name) for the host's identity.</summary>
+		/// <summary>Answers "me" (id, name, email) and "me/friends" (data: id, name, installed: the friends play) for the host's identity.</summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
 			var result = new Result();
@@ -98,10 +98,10 @@ namespace Facebook.Unity
 			else if (query.TrimStart('/').StartsWith("me/friends"))
 			{
 				var friends = (id.Length > 2 ? id[2].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
-					.Select(f => (object)new Dictionary<string, object> { { "id", f }, { "name", "Friend " + f } }).ToList();
+					.Select(f => (object)new Dictionary<string, object> { { "id", f }, { "name", "Friend " + f }, { "installed", true } }).ToList();
 				result.ResultDictionary["data"] = friends;
 				result.ResultList = friends;
-				result.RawResult = "{\"data\":[" + string.Join(",", friends.Cast<Dictionary<string, object>>().Select(f => "{\"id\":\"" + f["id"] + "\",\"name\":\"" + f["name"] + "\"}")) + "]}";
+				result.RawResult = "{\"data\":[" + string.Join(",", friends.Cast<Dictionary<string, object>>().Select(f => "{\"id\":\"" + f["id"] + "\",\"name\":\"" + f["name"] + "\",\"installed\":true}")) + "]}";
 			}
 			else if (query.TrimStart('/').StartsWith("me"))
 			{

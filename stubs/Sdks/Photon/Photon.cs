@@ -143,7 +143,7 @@ public static partial class PhotonNetwork
 	public static void Disconnect()
 	{
 		if (!connected) return;
-		if (relay != null) { relay.Close(); relay = null; }
+		if (relay != null) { System.Net.Sockets.TcpClient closing = relay; relay = null; closing.Close(); }
 		if (room != null) { room = null; Callback("OnLeftRoom"); }
 		connectionState = ConnectionState.Disconnected;
 		insideLobby = false;

@@ -45,7 +45,7 @@ public static partial class PhotonNetwork
 				while ((line = reader.ReadLine()) != null) Receive(line.Split('\t'));
 			}
 			catch (Exception) { }
-			Receive(new[] { "closed" });
+			if (relay == client) Receive(new[] { "closed" });
 		}) { IsBackground = true }.Start();
 		return true;
 	}

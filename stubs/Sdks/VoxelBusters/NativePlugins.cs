@@ -1,5 +1,6 @@
 // Stand-in for VoxelBusters' Native Plugins: notifications (local ones kept in a list the host
-// prints; a device token is handed out on registration), sharing (the sheet closes), game services
+// prints; a device token is handed out on registration, then the pushes the server queued for it
+// are asked for every few seconds and raised as remote notifications), sharing (the sheet closes), game services
 // (the local user signs in; achievements and scores print one line) and billing (every purchase
 // ends failed: unpaid).
 using System;
@@ -65,14 +66,42 @@ namespace VoxelBusters.NativePlugins
 
 		/// <summary>The scheduled local notifications, which the host can print.</summary>
 		public readonly List<CrossPlatformNotification> Scheduled = new List<CrossPlatformNotification>();
-		/// <summary>The token this device registers with (the host may set it).</summary>
-		public static string DeviceToken = "device-" + SystemInfo.deviceUniqueIdentifier;
+		/// <summary>The token this device registers with.</summary>
+		public static string DeviceToken { get { return "device-" + SystemInfo.deviceUniqueIdentifier; } }
+		/// <summary>The host: the server whose pushes this device receives (none: no pushes).</summary>
+		public static string PushServer;
+		static bool polling;
 
 		public void ClearNotifications() { }
 		public void RegisterNotificationTypes(NotificationType types) { }
 		public void RegisterForRemoteNotifications()
 		{
 			Dispatcher.Later(() => { if (DidFinishRegisterForRemoteNotificationEvent != null) DidFinishRegisterForRemoteNotificationEvent(DeviceToken, null); });
+			if (PushServer == null || polling) return;
+			polling = true;
+			new System.Threading.Thread(PollPushes) { IsBackground = true }.Start();
+		}
+
+		/// <summary>Every three seconds, the server's pushes for this token, each raised on a later frame.</summary>
+		static void PollPushes()
+		{
+			using (var web = new System.Net.WebClient())
+				while (true)
+				{
+					System.Threading.Thread.Sleep(3000);
+					try
+					{
+						web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+						LitJson.JsonData reply = LitJson.JsonMapper.ToObject(web.UploadString(PushServer + "services/Push/poll", "token=" + Uri.EscapeDataString(DeviceToken)));
+						foreach (LitJson.JsonData push in reply["pushes"])
+						{
+							var info = new Dictionary<string, string>();
+							foreach (string key in push.Keys) info[key] = push[key].ToString();
+							Dispatcher.Later(() => Receive(new CrossPlatformNotification { UserInfo = info }));
+						}
+					}
+					catch (System.Net.WebException) { }
+				}
 		}
 		public string ScheduleLocalNotification(CrossPlatformNotification notification)
 		{
