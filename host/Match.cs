@@ -174,6 +174,7 @@ namespace Host
 				if (side == "User") gm.vsUIManager.userDivisionContainer = division; else gm.vsUIManager.rivalDivisionContainer = division;
 			}
 			Engine.FillBlanks(gm.vsUIManager);
+			foreach (Image mask in new[] { gm.vsUIManager.maskUser, gm.vsUIManager.maskRival }) Obj("UserPicture", mask.gameObject).AddComponent<Image>();
 			gm.userTimeBar = Add<TimeBar>(Obj("UserTimeBar", canvas));
 			gm.rivalTimeBar = Add<TimeBar>(Obj("RivalTimeBar", canvas));
 

@@ -29,6 +29,7 @@ namespace Host
 				else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
 			}
 			Setup(data);
+			VoxelBusters.NativePlugins.NotificationService.PushServer = Server;
 			SceneManager.LoadScene("Loading");
 			Run(1f);
 			Commands.Screen();

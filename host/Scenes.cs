@@ -18,6 +18,7 @@ namespace Host
 			Engine.RegisterScene("Home", Home);
 			Engine.RegisterScene("Tutorial", Tutorial);
 			Engine.RegisterScene("Torneo", Torneo);
+			Engine.RegisterScene("Friends", Friends);
 			Engine.RegisterScene("Game", () =>
 			{
 				GameObject canvas = Root("Canvas");
@@ -26,6 +27,7 @@ namespace Host
 			});
 			Prefabs.Register();
 			TorneoPrefabs();
+			FriendsPrefabs();
 		}
 
 		/// <summary>Loading, which starts the game, and the services and managers kept for the whole run.</summary>
@@ -129,11 +131,12 @@ namespace Host
 			home.popupFacebook = Obj("PopupFacebook", homeObject, false);
 			Btn("FacebookLoginButton", home.popupFacebook, home, "FacebookLogin");
 			home.accountParent = Obj("AccountParent", homeObject, false);
-			home.AccountManager = Add<AccountManager>(home.accountParent);
 			home.backButton = Obj("BackButton", homeObject, false);
 			Click(home.backButton, home, "CloseAccount");
 			home.accButton = Obj("AccountButton", homeObject);
 			Click(home.accButton, home, "OpenAccount");
+			Account(home);
+			FriendsButton(home);
 			foreach (GameObject animated in new[] { home.homeParent, home.accountParent, home.accButton })
 				animated.AddComponent<Animator>();
 			Engine.FillBlanks(home);

@@ -148,7 +148,8 @@ public class FacebookFacade
     }
 
     /// <summary>
-    /// Reads the friends who play the game from Facebook, then asks the server their divisions.
+    /// Reads the friends from Facebook (those who installed the game play it), then asks the server
+    /// their divisions.
     /// </summary>
     public static void GetFriends()
     {
@@ -156,7 +157,7 @@ public class FacebookFacade
         {
             return;
         }
-        FB.API("me/friends", HttpMethod.GET, result =>
+        FB.API("me/friends?fields=id,name,installed", HttpMethod.GET, result =>
         {
             if (!string.IsNullOrEmpty(result.Error))
             {
@@ -173,7 +174,7 @@ public class FacebookFacade
                     id = id,
                     name = data["name"] as string,
                     img = string.Empty,
-                    registered = known != null && known.registered,
+                    registered = data.ContainsKey("installed") && (bool)data["installed"],
                     division = known != null ? known.division : 0,
                     status = known != null ? known.status : 0
                 });

@@ -184,6 +184,12 @@ public class NetworkManager : Photon.PunBehaviour
         ProcessEvent(PhotonManager.Events.FailedJoinRoom);
     }
 
+    public override void OnPhotonJoinRoomFailed(object[] codeAndMsg)
+    {
+        base.OnPhotonJoinRoomFailed(codeAndMsg);
+        ProcessEvent(PhotonManager.Events.FailedJoinRoom);
+    }
+
     public void SendCardPlayedEv(CardUI card, Cell cell)
     {
         if (!PhotonNetwork.inRoom)
