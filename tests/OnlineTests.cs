@@ -8,13 +8,6 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public class OnlineTests
 {
-    static int relayPort;
-
-    static string Encode(object value)
-    {
-        return (string)typeof(PhotonNetwork).GetMethod("Encode", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new[] { value });
-    }
-
     static Hashtable Play(int row, int column, int top, int left, int bottom, int right)
     {
         int card = User.instance.lineUpCards.Keys.First();
@@ -24,31 +17,23 @@ public class OnlineTests
     [Fact]
     public void ACardPlayedByTheOtherPlayerLandsOnTheSameCellWithTheSameFlips()
     {
-        if (relayPort == 0) GameServer.Relay.Listen(relayPort = World.FreePort());
         World.Login();
         PlayerPrefs.SetInt("easyBotPlayed", 1);
-        PhotonNetwork.Disconnect();
-        PhotonNetwork.RelayAddress = "127.0.0.1:" + relayPort;
-        var peer = new TcpClient("127.0.0.1", relayPort);
+        TcpClient peer;
+        StreamWriter send = World.RelayPeer("99", out peer);
         try
         {
-            PhotonManager.instance.Connect();
-            Assert.True(World.RunUntil(() => PhotonNetwork.connected, 3));
             GameManager gm = World.Game();
             Assert.True(World.RunUntil(() => PhotonNetwork.inRoom, 3));
-
-            var send = new StreamWriter(peer.GetStream()) { AutoFlush = true, NewLine = "\n" };
-            var props = new Hashtable { { "league", User.instance.league }, { "fbId", "" }, { "name", "Peer" }, { "userId", "99" }, { "pais", "ES" }, { "team", 0 } };
-            send.WriteLine("hello\t99\t" + Encode(props));
             send.WriteLine("random\tC0 = " + User.instance.league);
             Assert.True(World.RunUntil(() => gm.gameStarted, 30));
 
-            if (!gm.IsPlayerTurn(gm.userPlayer)) send.WriteLine("event\t1\t" + Encode(Play(2, 2, 1, 1, 1, 1)));
+            if (!gm.IsPlayerTurn(gm.userPlayer)) send.WriteLine("event\t1\t" + World.Encode(Play(2, 2, 1, 1, 1, 1)));
             Assert.True(World.RunUntil(() => gm.IsPlayerTurn(gm.userPlayer), 10));
             World.Run(1f);
             Host.Commands.Drag("Hand/Card(Clone)#1", "Cell00");
             Assert.True(World.RunUntil(() => !gm.IsPlayerTurn(gm.userPlayer), 5));
-            send.WriteLine("event\t1\t" + Encode(Play(0, 1, 1, 11, 1, 1)));
+            send.WriteLine("event\t1\t" + World.Encode(Play(0, 1, 1, 11, 1, 1)));
             Assert.True(World.RunUntil(() => gm.board.GetCell(0, 1).getPlayerToken() != null, 5));
             World.Run(3f);
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,6 +17,7 @@ using Xunit;
 public static class World
 {
     static string server;
+    static int relayPort;
 
     public static int FreePort()
     {
@@ -50,7 +52,10 @@ public static class World
         User.Remove();
         Services.userTicket = null;
         GameManager.turn = 0;
-        PhotonManager.isTournamentMatch = false;
+        PhotonManager.isTournamentMatch = PhotonManager.isPrivateMatch = false;
+        Facebook.Unity.FB.HostIdentity = null;
+        FacebookFacade.LogOut();
+        FriendRequestManager.GetInstance().FinishRequest();
         Time.timeScale = 1f;
     }
 
@@ -66,6 +71,31 @@ public static class World
         Engine.Step();
     }
 
+    /// <summary>The Photon stand-in's encoding of a value, as the relay carries it.</summary>
+    public static string Encode(object value)
+    {
+        return (string)typeof(PhotonNetwork).GetMethod("Encode", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new[] { value });
+    }
+
+    /// <summary>
+    /// The player connected to a relay in this process, and another player (the peer, with that
+    /// Photon user id) connected to it too: the lines written reach the relay. Close the peer and
+    /// Disconnect after the test.
+    /// </summary>
+    public static StreamWriter RelayPeer(string userId, out TcpClient peer)
+    {
+        if (relayPort == 0) GameServer.Relay.Listen(relayPort = FreePort());
+        PhotonNetwork.Disconnect();
+        PhotonNetwork.RelayAddress = "127.0.0.1:" + relayPort;
+        PhotonManager.instance.Connect();
+        Assert.True(RunUntil(() => PhotonNetwork.connected, 3));
+        peer = new TcpClient("127.0.0.1", relayPort);
+        var send = new StreamWriter(peer.GetStream()) { AutoFlush = true, NewLine = "\n" };
+        var props = new ExitGames.Client.Photon.Hashtable { { "league", User.instance.league }, { "fbId", userId }, { "name", "Peer" }, { "userId", userId }, { "pais", "ES" }, { "team", 0 } };
+        send.WriteLine("hello\t" + userId + "\t" + Encode(props));
+        return send;
+    }
+
     /// <summary>The Game scene, built and awake; its scripts start on the next frame.</summary>
     public static GameManager Game()
     {
@@ -79,12 +109,14 @@ public static class World
         Host.Program.Run(seconds);
     }
 
-    /// <summary>Runs frames until the condition holds, at most the given game seconds.</summary>
+    /// <summary>Runs frames until the condition holds, at most the given game seconds; a frame takes
+    /// at least a real millisecond, for what comes over the network.</summary>
     public static bool RunUntil(Func<bool> condition, float seconds)
     {
         for (float t = 0; t < seconds; t += Time.step)
         {
             if (condition()) return true;
+            System.Threading.Thread.Sleep(1);
             Engine.Step();
         }
         return condition();
