@@ -1,5 +1,5 @@
 // The server stand-in's answers to starting the game: the URL, the start data (config, catalogue,
-// products, and the account when the device has one), registering and the device token.
+// products, and the account when the device has one), registering, the device token and the team.
 using System;
 using LitJson;
 
@@ -15,6 +15,7 @@ namespace GameServer
 			Program.Handlers["Users/register"] = RegisterUser;
 			Program.Handlers["PRINOTRAConfig/registerDeviceToken"] = DeviceToken;
 			Program.Handlers["DeepLinks/processLink"] = ProcessLink;
+			Program.Handlers["Users/selectFranchise"] = SelectFranchise;
 		}
 
 		public static JsonData Reply(int status)
@@ -113,6 +114,14 @@ namespace GameServer
 			user["coins"] = account.coins;
 			reply["usuario"] = user;
 			return reply;
+		}
+
+		/// <summary>The team the player chose.</summary>
+		static JsonData SelectFranchise(Request request)
+		{
+			Accounts.Of(request).id_franchise = request.Int("id_franchise");
+			Accounts.Save();
+			return Reply(0);
 		}
 
 		/// <summary>Kept for the account, once the device has one.</summary>

@@ -153,15 +153,19 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool playOnAwake { get; set; } = true;
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float end;
+		/// <summary>Playing while enabled and active, a clip that does not loop until its length has passed.</summary>
+		public bool isPlaying { get { return playing && isActiveAndEnabled && (loop || Time.time < end); } }
 		public float time { get; set; }
-		public void Play() { isPlaying = clip != null; }
+		public void Play() { playing = clip != null; end = Time.time + (clip == null ? 0 : clip.length); }
 		public void PlayDelayed(float delay) { Play(); }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = clip != null; }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void UnPause() { playing = clip != null; }
+		void OnEnable() { if (playOnAwake) Play(); }
 	}
 
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
