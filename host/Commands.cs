@@ -40,12 +40,16 @@ namespace Host
 						if (words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Program.Run(s);
 						else Console.WriteLine("usage: wait SECONDS");
 						break;
+					case "load":
+						if (words.Length > 1) { UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]); Program.Run(0.25f); }
+						else Console.WriteLine("usage: load SCENE");
+						break;
 					case "notifications":
 						foreach (var n in VoxelBusters.NativePlugins.NPBinding.NotificationService.Scheduled)
 							Console.WriteLine(n.FireDate.ToString("yyyy-MM-dd HH:mm") + "  " + n.AlertBody);
 						break;
 					case "quit": return;
-					default: Console.WriteLine("commands: screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, notifications, quit"); break;
+					default: Console.WriteLine("commands: screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, load SCENE, notifications, quit"); break;
 				}
 			}
 		}
@@ -81,6 +85,9 @@ namespace Host
 			if (mesh != null && mesh.text != "") line += "  \"" + mesh.text + "\"";
 			InputField field = g.GetComponent<InputField>();
 			if (field != null) line += "  [input: \"" + field.text + "\"]";
+			AudioSource sound = g.GetComponent<AudioSource>();
+			if (sound != null && sound.isPlaying) line += "  [playing " + sound.clip.name + "]";
+			if (g.GetComponent<NBATeamTint>() != null) line += "  [tint #" + ColorUtility.ToHtmlStringRGB(g.GetComponent<Image>().color) + "]";
 			Button button = g.GetComponent<Button>();
 			if (button != null) line += button.interactable && button.enabled ? "  [button]" : "  [button, off]";
 			if (!OnScreen(g)) return "";

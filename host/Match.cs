@@ -202,6 +202,8 @@ namespace Host
 			GameObject options = Obj("Options", canvas);
 			OptionsManager optionsManager = options.AddComponent<OptionsManager>();
 			optionsManager.SM = gm.sound;
+			optionsManager.backgroundSound = Sound("BackgroundMusic", canvas, "match music", true).gameObject;
+			gm.sound.musics = new[] { optionsManager.backgroundSound.GetComponent<AudioSource>() };
 			Btn("OptionsButton", options, optionsManager, "OpenOptionsPanel");
 			optionsManager.optionsPanel = Obj("OptionsPanel", options);
 			optionsManager.musicBtn = Btn("MusicButton", optionsManager.optionsPanel, optionsManager, "SwitchMusic").gameObject;

@@ -1,6 +1,6 @@
 // The host: does Unity's part for the game's scripts. It registers a builder per scene and the
 // prefabs the scripts load by path, loads "Loading", runs frames, and reads typed commands:
-// screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, notifications, quit.
+// screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, load SCENE, notifications, quit.
 // Usage: Host.exe --server http://127.0.0.1:PORT/ [--data DIR] [--facebook ID:NAME[:FRIEND_ID,...]] [--deep-link ID] [--photon HOST:PORT]
 using System;
 using System.IO;

@@ -19,6 +19,7 @@ namespace Host
 			Engine.RegisterScene("Tutorial", Tutorial);
 			Engine.RegisterScene("Torneo", Torneo);
 			Engine.RegisterScene("Friends", Friends);
+			Engine.RegisterScene("TeamSelector", TeamSelector);
 			Engine.RegisterScene("Game", () =>
 			{
 				GameObject canvas = Root("Canvas");
@@ -28,6 +29,7 @@ namespace Host
 			Prefabs.Register();
 			TorneoPrefabs();
 			FriendsPrefabs();
+			AccountPrefabs();
 		}
 
 		/// <summary>Loading, which starts the game, and the services and managers kept for the whole run.</summary>
@@ -62,13 +64,24 @@ namespace Host
 			divisions.divisionesConPopup = new[] { 15, 10, 5 };
 			Add<FaceLoader>(managers);
 			managers.AddComponent<AudioSource>();
-			Add<SoundManager>(managers);
-			Add<SoundMenu>(managers);
+			SoundManager sound = Add<SoundManager>(managers);
+			sound.effects = new[] { Sound("ClickSound", managers, "click", false) };
+			sound.musics = new AudioSource[0];
+			Add<SoundMenu>(managers).audio = Sound("Music", managers, "menu music", true);
 			Add<Autenticacion>(managers);
 			Add<PRINOTRARateMyAppWrapper>(managers);
 			Add<FixGUITextCS>(managers);
 			Add<AnalyticsPRINOTRA>(managers);
 			Wake(services, managers);
+		}
+
+		/// <summary>A sound: music loops and plays when enabled, an effect plays when asked.</summary>
+		static AudioSource Sound(string name, GameObject parent, string clip, bool music)
+		{
+			AudioSource source = Obj(name, parent).AddComponent<AudioSource>();
+			source.clip = new AudioClip { name = clip };
+			source.loop = source.playOnAwake = music;
+			return source;
 		}
 
 		/// <summary>The logos; their clip's end event (OnLogosEnd) comes after a few seconds.</summary>
@@ -137,6 +150,7 @@ namespace Host
 			Click(home.accButton, home, "OpenAccount");
 			Account(home);
 			FriendsButton(home);
+			HomeTexts(home);
 			foreach (GameObject animated in new[] { home.homeParent, home.accountParent, home.accButton })
 				animated.AddComponent<Animator>();
 			Engine.FillBlanks(home);

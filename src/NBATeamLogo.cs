@@ -17,7 +17,7 @@ public class NBATeamLogo : MonoBehaviour {
     }
 
     public void SetLogo(int teamID) {
-        if (img == null || teamID >= logos.Count)
+        if (img == null || teamID > logos.Count)
             return;
         img.sprite = logos[teamID-1];
     }

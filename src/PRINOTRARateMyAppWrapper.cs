@@ -62,6 +62,10 @@ public class PRINOTRARateMyAppWrapper : RateMyApp {
     {
         OnPressingRateMyApp();
     }
+    public new void AskForReview()
+    {
+        UIOverlayManager.ValoraApp();
+    }
     public void MostrarAhora()
     {
         AskForReviewNow();

@@ -1,6 +1,6 @@
 /*
  * The team selector: each TeamSelectorElement reports the team tapped, the confirmation shows it,
- * and confirming makes it the player's team (sent to the server) and goes back Home.
+ * and confirming makes it the player's team (sent to the server and to analytics) and goes back Home.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,6 +32,7 @@ public class TeamSelectorAdapter : MonoBehaviour
     {
         User.instance.SetFranchiseID(selectedTeam);
         Services.instance.SetFranchiseID();
+        AnalyticsPRINOTRA.Team_Selected(selectedTeam.ToString());
         PhotonNetwork.isMessageQueueRunning = false;
         SceneManager.LoadScene("Home");
     }
