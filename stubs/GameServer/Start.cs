@@ -7,6 +7,9 @@ namespace GameServer
 {
 	public static class Start
 	{
+		/// <summary>Device tokens by device, for the account the device registers later.</summary>
+		static readonly System.Collections.Generic.Dictionary<string, string> deviceTokens = new System.Collections.Generic.Dictionary<string, string>();
+
 		public static void Register()
 		{
 			Program.Handlers["PRINOTRAConfig/getURL"] = r => Reply(0);
@@ -95,6 +98,8 @@ namespace GameServer
 				}
 			}
 			account.deviceuid = request["deviceuid"];
+			string token;
+			if (deviceTokens.TryGetValue(account.deviceuid, out token)) account.device_token = token;
 			Accounts.Save();
 			return LoginReply(account);
 		}
@@ -124,10 +129,11 @@ namespace GameServer
 			return Reply(0);
 		}
 
-		/// <summary>Kept for the account, once the device has one.</summary>
+		/// <summary>Kept for the device, and for its account once it has one.</summary>
 		static JsonData DeviceToken(Request request)
 		{
 			Account account = Accounts.Of(request);
+			deviceTokens[request["deviceuid"]] = request["token"];
 			JsonData reply = Reply(0);
 			if (account == null) return reply;
 			account.device_token = request["token"];
