@@ -77,9 +77,7 @@ public class FriendsTests
         }
         finally
         {
-            peer.Close();
-            PhotonNetwork.Disconnect();
-            PhotonNetwork.RelayAddress = null;
+            World.CloseRelay(peer);
         }
     }
 
@@ -108,9 +106,7 @@ public class FriendsTests
         }
         finally
         {
-            peer.Close();
-            PhotonNetwork.Disconnect();
-            PhotonNetwork.RelayAddress = null;
+            World.CloseRelay(peer);
         }
     }
 

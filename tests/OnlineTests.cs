@@ -43,9 +43,7 @@ public class OnlineTests
         }
         finally
         {
-            peer.Close();
-            PhotonNetwork.Disconnect();
-            PhotonNetwork.RelayAddress = null;
+            World.CloseRelay(peer);
         }
     }
 

@@ -79,8 +79,7 @@ public static class World
 
     /// <summary>
     /// The player connected to a relay in this process, and another player (the peer, with that
-    /// Photon user id) connected to it too: the lines written reach the relay. Close the peer and
-    /// Disconnect after the test.
+    /// Photon user id) connected to it too: the lines written reach the relay. CloseRelay after the test.
     /// </summary>
     public static StreamWriter RelayPeer(string userId, out TcpClient peer)
     {
@@ -94,6 +93,14 @@ public static class World
         var props = new ExitGames.Client.Photon.Hashtable { { "league", User.instance.league }, { "fbId", userId }, { "name", "Peer" }, { "userId", userId }, { "pais", "ES" }, { "team", 0 } };
         send.WriteLine("hello\t" + userId + "\t" + Encode(props));
         return send;
+    }
+
+    /// <summary>The peer gone and the player offline again.</summary>
+    public static void CloseRelay(TcpClient peer)
+    {
+        peer.Close();
+        PhotonNetwork.Disconnect();
+        PhotonNetwork.RelayAddress = null;
     }
 
     /// <summary>The Game scene, built and awake; its scripts start on the next frame.</summary>
