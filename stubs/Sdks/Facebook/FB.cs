@@ -101,16 +101,15 @@ namespace Facebook.Unity
 					.Select(f => (object)new Dictionary<string, object> { { "id", f }, { "name", "Friend " + f }, { "installed", true } }).ToList();
 				result.ResultDictionary["data"] = friends;
 				result.ResultList = friends;
-				result.RawResult = "{\"data\":[" + string.Join(",", friends.Cast<Dictionary<string, object>>().Select(f => "{\"id\":\"" + f["id"] + "\",\"name\":\"" + f["name"] + "\",\"installed\":true}")) + "]}";
 			}
 			else if (query.TrimStart('/').StartsWith("me"))
 			{
 				result.ResultDictionary["id"] = id[0];
 				result.ResultDictionary["name"] = id.Length > 1 ? id[1] : id[0];
 				result.ResultDictionary["email"] = id[0] + "@facebook.invalid";
-				result.RawResult = "{\"id\":\"" + id[0] + "\",\"name\":\"" + result.ResultDictionary["name"] + "\",\"email\":\"" + result.ResultDictionary["email"] + "\"}";
 			}
 			else result.Error = "Unknown query " + query;
+			if (result.Error == null) result.RawResult = LitJson.JsonMapper.ToJson(result.ResultDictionary);
 			if (callback != null) callback(result);
 		}
 
