@@ -177,10 +177,10 @@ public class Card : MonoBehaviour
             }
 
             nameText.text = data.Name.ToString();
-            teamText.text = data.Team.ToString();
+            teamText.text = data.team.ToString();
 
 
-            switch (data.Position)
+            switch (data.position)
             {
                 case 1:
                     positionText.text = "GK";

@@ -197,8 +197,8 @@ public class TutorialCard : MonoBehaviour
         }
 
         nameText.text = data.Name.ToString();
-        teamText.text = data.Team.ToString();
-        switch (data.Position)
+        teamText.text = data.team.ToString();
+        switch (data.position)
         {
             case 1:
                 positionText.text = "GK";

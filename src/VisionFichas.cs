@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public partial class VisionFichas : MonoBehaviour {
+public class VisionFichas : MonoBehaviour {
     private const int DEFAULT_TOKENS_POSITION = 1;
 
     public static VisionFichas instance;
@@ -289,5 +289,13 @@ public partial class VisionFichas : MonoBehaviour {
         }
         Animator animatorFicha = tokensParent.transform.GetChild (_indice - 1).GetComponent<Animator> ();
         animatorFicha.SetTrigger ("doRotation");
+    }
+
+    public void Activar_particulas_rarezas () {
+        ActivarSol ();
+    }
+
+    private void ActivarSol () {
+        _sistema_particulas_principal.gameObject.SetActive (true);
     }
 }
