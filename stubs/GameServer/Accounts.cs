@@ -21,7 +21,6 @@ namespace GameServer
 		public int id;
 		public string name = "";
 		public string id_fb = "";
-		public string email = "";
 		public string pais = "ES";
 		public string deviceuid = "";
 		public string access_token = "";

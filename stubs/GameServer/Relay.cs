@@ -69,7 +69,7 @@ namespace GameServer
 				case "create":
 					RelayRoom existing = rooms.FirstOrDefault(r => r.Name == m[1]);
 					if (existing != null && m[0] == "join-or-create" && existing.Players.Count < existing.Max) { Join(player, existing, false); break; }
-					if (existing != null) { Send(player, "joinfailed", 32766, "Game already exists"); break; }
+					if (existing != null) { Send(player, "joinfailed", 1, "The room already exists"); break; }
 					var room = new RelayRoom { Name = m[1], Max = int.Parse(m[2]), Visible = m[3] == "1" };
 					foreach (string p in m[4].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) room.Props[p.Split('=')[0]] = int.Parse(p.Split('=')[1]);
 					rooms.Add(room);
@@ -77,12 +77,12 @@ namespace GameServer
 					break;
 				case "join":
 					RelayRoom named = rooms.FirstOrDefault(r => r.Name == m[1]);
-					if (named == null || named.Players.Count >= named.Max) Send(player, "joinfailed", 32758, "Game does not exist");
+					if (named == null || named.Players.Count >= named.Max) Send(player, "joinfailed", 2, "There is no such room to join");
 					else Join(player, named, false);
 					break;
 				case "random":
 					RelayRoom found = rooms.FirstOrDefault(r => r.Visible && r.Players.Count < r.Max && Filter.Matches(m[1], r.Props));
-					if (found == null) Send(player, "randomfailed", 32760, "No match found");
+					if (found == null) Send(player, "randomfailed", 3, "No open room matches");
 					else Join(player, found, false);
 					break;
 				case "leave": Leave(player); break;

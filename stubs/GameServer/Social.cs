@@ -31,7 +31,6 @@ namespace GameServer
 				return refused;
 			}
 			account.id_fb = request["id_fb"];
-			account.email = request["email"];
 			Accounts.Save();
 			return Start.Reply(Status.Ok);
 		}

@@ -91,11 +91,7 @@ namespace GameServer
 			if (account == null)
 			{
 				account = Accounts.Create(request);
-				if (request["tipo_login"] == "2")
-				{
-					account.id_fb = request["id_fb"];
-					account.email = request["email"];
-				}
+				if (request["tipo_login"] == "2") account.id_fb = request["id_fb"];
 			}
 			account.deviceuid = request["deviceuid"];
 			string token;

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public static class Engine
 	{
 		internal static bool buildingAsset;
-		static int counter;
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 		/// <summary>Registers the builder of a prefab that Resources.Load finds by path.</summary>
 		public static void RegisterPrefab(string path, Func<GameObject> builder) { prefabBuilders[path] = builder; }
-		public static bool HasScene(string name) { return sceneBuilders.ContainsKey(name); }
 
 		/// <summary>Builds an asset (a prefab): its objects are outside the scene and get no callbacks.</summary>
 		public static GameObject BuildAsset(Func<GameObject> builder)
@@ -47,10 +45,9 @@ namespace UnityEngine
 			return prefabs[path] = BuildAsset(b);
 		}
 
-		internal static int Register(GameObject g)
+		internal static void Register(GameObject g)
 		{
 			if (!g.isAsset) objects.Add(g);
-			return counter++;
 		}
 
 		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }
@@ -394,7 +391,6 @@ namespace UnityEngine
 			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame || c.yieldFrame == Time.frameCount) return false;
 			if (w is WaitForSeconds) return Time.time >= ((WaitForSeconds)w).until;
-			if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= ((WaitForSecondsRealtime)w).until;
 			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is Coroutine) return ((Coroutine)w).done;
@@ -419,7 +415,6 @@ namespace UnityEngine
 				object w = top.Current;
 				if (w is IEnumerator && !(w is CustomYieldInstruction)) { c.stack.Push((IEnumerator)w); continue; }
 				if (w is WaitForSeconds) ((WaitForSeconds)w).until = Time.time + ((WaitForSeconds)w).seconds;
-				if (w is WaitForSecondsRealtime) ((WaitForSecondsRealtime)w).until = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)w).seconds;
 				c.waitFor = w;
 				c.yieldFrame = Time.frameCount;
 				return;
@@ -434,14 +429,13 @@ namespace UnityEngine
 						if (!c.done && !b.destroyed && Ready(c, endOfFrame)) Advance(c);
 		}
 
-		class InvokeEntry { public MonoBehaviour target; public string name; public float time, rate; }
+		class InvokeEntry { public MonoBehaviour target; public string name; public float time; }
 
-		internal static void Invoke(MonoBehaviour b, string name, float time, float rate)
+		internal static void Invoke(MonoBehaviour b, string name, float time)
 		{
-			invokes.Add(new InvokeEntry { target = b, name = name, time = Time.time + time, rate = rate });
+			invokes.Add(new InvokeEntry { target = b, name = name, time = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour b, string name) { invokes.RemoveAll(i => i.target == b && (name == null || i.name == name)); }
-		internal static bool IsInvoking(MonoBehaviour b, string name) { return invokes.Any(i => i.target == b && (name == null || i.name == name)); }
 
 		// ---- frame ----
 
@@ -460,7 +454,7 @@ namespace UnityEngine
 			foreach (Behaviour b in Live()) if (b.started && b.onEnabled && !b.destroyed) { b.EngineUpdate(); Call(b, "Update"); }
 			foreach (InvokeEntry i in invokes.Where(i => i.time <= Time.time).ToList())
 			{
-				if (i.rate < 0) invokes.Remove(i); else i.time += Math.Max(i.rate, Time.step);
+				invokes.Remove(i);
 				if (i.target) Call(i.target, i.name);
 			}
 			RunCoroutines(false);

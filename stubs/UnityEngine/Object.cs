@@ -14,7 +14,6 @@ namespace UnityEngine
 		string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -30,8 +29,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return GetInstanceID(); }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Clone(original, parent); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object o = Engine.Clone(original, null);
@@ -50,7 +47,6 @@ namespace UnityEngine
 		}
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -67,22 +63,19 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset, dontDestroy, selfActive = true;
-		internal readonly int order;
-
+		
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
 		{
 			this.name = name;
 			isAsset = Engine.buildingAsset;
-			order = Engine.Register(this);
+			Engine.Register(this);
 			var t = new RectTransform();
 			t.go = this;
 			components.Add(t);
@@ -98,7 +91,6 @@ namespace UnityEngine
 		{
 			get { return selfActive && !isAsset && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 		public bool GetActive() { return selfActive; }
 
 		public void SetActive(bool value)
@@ -122,7 +114,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -140,11 +131,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.Send(this, methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject g in Engine.Tree(this).Where(g => g.activeInHierarchy).ToList()) Engine.Send(g, methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -153,9 +139,6 @@ namespace UnityEngine
 			return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
 	}
 
 	public class Component : Object
@@ -164,19 +147,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.tag == t; }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -212,7 +188,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; }
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
@@ -227,40 +202,20 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName).ToList()) { c.done = true; coroutines.Remove(c); }
 		}
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine == null) return;
-			routine.done = true;
-			coroutines.Remove(routine);
-		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.stack.Contains(routine)).ToList()) { c.done = true; coroutines.Remove(c); }
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines) c.done = true;
 			coroutines.Clear();
 		}
 
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Method)] public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }

@@ -29,10 +29,6 @@ namespace UnityEngine
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return localScale; } }
-		public Vector3 right { get { return Vector3.right; } }
-		public Vector3 up { get { return Vector3.up; } }
-		public Vector3 forward { get { return Vector3.forward; } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -57,9 +53,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 		public void SetSiblingIndex(int i)
 		{
 			if (parentT == null) return;
@@ -67,28 +60,13 @@ namespace UnityEngine
 			parentT.children.Insert(Mathf.Clamp(i, 0, parentT.children.Count), this);
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void Translate(Vector3 v) { localPosition += v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 e) { localEulerAngles = localEulerAngles + e; }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void LookAt(Transform target) { }
-		public Vector3 TransformPoint(Vector3 p) { return position + p; }
-		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
 	}
 
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin { get; set; }
-		public Vector2 offsetMax { get; set; }
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-		public enum Axis { Horizontal, Vertical }
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size); }
 	}
 }

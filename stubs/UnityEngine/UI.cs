@@ -37,7 +37,6 @@ namespace UnityEngine.Events
 		{
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 		}
-		public int GetPersistentEventCount() { return persistentCalls.Count; }
 		protected void InvokePersistent(object arg)
 		{
 			foreach (PersistentCall c in persistentCalls.ToList()) c.Invoke(arg);
@@ -49,9 +48,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] List<UnityAction> listeners;
 		List<UnityAction> Listeners { get { return listeners ?? (listeners = new List<UnityAction>()); } }
-		public void AddListener(UnityAction call) { Listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
-		public void RemoveAllListeners() { Listeners.Clear(); }
 		public void Invoke()
 		{
 			InvokePersistent(null);
@@ -65,9 +61,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] List<UnityAction<T0>> listeners;
 		List<UnityAction<T0>> Listeners { get { return listeners ?? (listeners = new List<UnityAction<T0>>()); } }
-		public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Listeners.Remove(call); }
-		public void RemoveAllListeners() { Listeners.Clear(); }
 		public void Invoke(T0 arg)
 		{
 			InvokePersistent(arg);
@@ -79,28 +72,19 @@ namespace UnityEngine.Events
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
 	public class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
 		public Camera worldCamera { get; set; }
-		public int sortingOrder { get; set; }
-		public bool overrideSorting { get; set; }
-		public float scaleFactor { get; set; } = 1f;
 	}
 
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha { get; set; } = 1f;
-		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 
-	public class CanvasRenderer : Component
-	{
-		public void SetAlpha(float a) { }
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -110,25 +94,20 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem) { }
-		public GameObject selectedObject { get; set; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
 		public GameObject pointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
-		public GameObject pointerEnter { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject { get; set; }
-		public float distance { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -153,8 +132,6 @@ namespace UnityEngine.EventSystems
 		public static readonly List<GameObject> hovered = new List<GameObject>();
 		public GameObject currentSelectedGameObject { get; set; }
 		public void SetSelectedGameObject(GameObject g) { currentSelectedGameObject = g; }
-		public bool IsPointerOverGameObject() { return hovered.Count > 0; }
-		public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
 			raycastResults.Clear();
@@ -162,7 +139,7 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, BeginDrag = 13, EndDrag = 14 }
+	public enum EventTriggerType { PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, BeginDrag = 13, EndDrag = 14 }
 
 	public class EventTrigger : MonoBehaviour
 	{
@@ -187,67 +164,34 @@ namespace UnityEngine.UI
 	{
 		public virtual Color color { get; set; } = Color.white;
 		public virtual Material material { get; set; }
-		public bool raycastTarget { get; set; } = true;
-		public RectTransform rectTransform { get { return (RectTransform)transform; } }
-		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
-		public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
-		public virtual void SetAllDirty() { }
-		public virtual void SetNativeSize() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	public class Text : MaskableGraphic
 	{
 		string value = "";
 		public virtual string text { get { return value; } set { this.value = value ?? ""; } }
-		public Font font { get; set; }
-		public int fontSize { get; set; } = 14;
-		public FontStyle fontStyle { get; set; }
-		public TextAnchor alignment { get; set; }
-		public bool resizeTextForBestFit { get; set; }
-		public bool supportRichText { get; set; } = true;
-		public float lineSpacing { get; set; } = 1f;
-		public float preferredWidth { get { return value.Length * fontSize * 0.5f; } }
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		public Sprite sprite { get; set; }
-		public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
-		public Type type { get; set; }
-		public FillMethod fillMethod { get; set; }
 		public float fillAmount { get; set; } = 1f;
-		public bool preserveAspect { get; set; }
-		public Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
 	}
 
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture { get; set; }
-		public Rect uvRect { get; set; }
-	}
 
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
 		public Graphic targetGraphic { get; set; }
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-		public bool IsInteractable() { return interactable; }
-		public virtual void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
 	}
 
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite { get; set; }
 		public Sprite pressedSprite { get; set; }
-		public Sprite disabledSprite { get; set; }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -268,7 +212,6 @@ namespace UnityEngine.UI
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 		bool on;
 		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		public Graphic graphic { get; set; }
 		public bool isOn
 		{
 			get { return on; }
@@ -282,31 +225,13 @@ namespace UnityEngine.UI
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		string value = "";
 		public string text { get { return value; } set { this.value = value ?? ""; } }
-		public int characterLimit { get; set; }
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		public SubmitEvent onValueChanged { get; set; } = new SubmitEvent();
 	}
 
 	public class ScrollRect : UIBehaviour
 	{
-		public RectTransform content { get; set; }
-		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
-		public float horizontalNormalizedPosition { get; set; }
-		public float verticalNormalizedPosition { get; set; } = 1f;
-		public Vector2 normalizedPosition { get; set; }
-		public Vector2 velocity { get; set; }
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
-	public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
-	public class LayoutElement : UIBehaviour { public bool ignoreLayout { get; set; } }
-	public class GridLayoutGroup : UIBehaviour { public Vector2 cellSize { get; set; } }
-	public class HorizontalLayoutGroup : UIBehaviour { }
-	public class VerticalLayoutGroup : UIBehaviour { }
-	public class ContentSizeFitter : UIBehaviour { }
-	public class Outline : UIBehaviour { public Color effectColor { get; set; } }
-	public class Shadow : UIBehaviour { public Color effectColor { get; set; } }
-	public class CanvasScaler : UIBehaviour { }
-	public class GraphicRaycaster : UIBehaviour { }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public override bool keepWaiting { get { return false; } }
 		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return new Texture2D { name = url }; } }
@@ -60,7 +58,6 @@ namespace UnityEngine
 			catch (Exception e) { error = e.Message; }
 		}
 
-		public void LoadImageIntoTexture(Texture2D tex) { }
 		public void Dispose() { }
 	}
 }

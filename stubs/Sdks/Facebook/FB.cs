@@ -13,34 +13,27 @@ namespace Facebook.Unity
 	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 
 	public interface IResult
 	{
 		string Error { get; }
 		bool Cancelled { get; }
-		string RawResult { get; }
 		IDictionary<string, object> ResultDictionary { get; }
 	}
 	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
 	public interface IGraphResult : IResult { IList<object> ResultList { get; } }
-	public interface IAppRequestResult : IResult { string RequestID { get; } IEnumerable<string> To { get; } }
-	public interface IShareResult : IResult { string PostId { get; } }
-	public interface IAppLinkResult : IResult { string Url { get; } string TargetUrl { get; } string Ref { get; } }
+	public interface IAppRequestResult : IResult { IEnumerable<string> To { get; } }
+	public interface IAppLinkResult : IResult { string Ref { get; } }
 
-	class Result : IAppLinkResult, ILoginResult, IGraphResult, IAppRequestResult, IShareResult
+	class Result : IAppLinkResult, ILoginResult, IGraphResult, IAppRequestResult
 	{
 		public string Error { get; set; }
 		public bool Cancelled { get; set; }
-		public string RawResult { get; set; } = "";
 		public IDictionary<string, object> ResultDictionary { get; set; } = new Dictionary<string, object>();
 		public IList<object> ResultList { get; set; } = new List<object>();
 		public AccessToken AccessToken { get; set; }
-		public string RequestID { get; set; }
 		public IEnumerable<string> To { get; set; } = new string[0];
-		public string PostId { get; set; }
-		public string Url { get; set; } = "";
-		public string TargetUrl { get; set; } = "";
 		public string Ref { get; set; } = "";
 	}
 
@@ -48,9 +41,6 @@ namespace Facebook.Unity
 	{
 		public static AccessToken CurrentAccessToken { get; internal set; }
 		public string UserId { get; internal set; }
-		public string TokenString { get; internal set; }
-		public DateTime ExpirationTime { get; internal set; }
-		public IEnumerable<string> Permissions { get; internal set; }
 	}
 
 	public static class FB
@@ -80,13 +70,11 @@ namespace Facebook.Unity
 			if (id == null) result.Cancelled = true;
 			else
 			{
-				AccessToken.CurrentAccessToken = new AccessToken { UserId = id[0], TokenString = "token-" + id[0], ExpirationTime = DateTime.Now.AddDays(60), Permissions = permissions ?? new string[0] };
+				AccessToken.CurrentAccessToken = new AccessToken { UserId = id[0] };
 				result.AccessToken = AccessToken.CurrentAccessToken;
-				result.RawResult = "{\"user_id\":\"" + id[0] + "\"}";
 			}
 			if (callback != null) Sdks.Dispatcher.Later(() => callback(result));
 		}
-		public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { LogInWithReadPermissions(permissions, callback); }
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 
 		/// <summary>Answers "me" (id, name, email) and "me/friends" (data: id, name, installed: the friends play) for the host's identity.</summary>
@@ -109,27 +97,20 @@ namespace Facebook.Unity
 				result.ResultDictionary["email"] = id[0] + "@facebook.invalid";
 			}
 			else result.Error = "Unknown query " + query;
-			if (result.Error == null) result.RawResult = LitJson.JsonMapper.ToJson(result.ResultDictionary);
 			if (callback != null) callback(result);
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
-			var result = new Result { RequestID = IsLoggedIn ? "request-" + DateTime.Now.Ticks : null, To = to ?? new string[0], Cancelled = !IsLoggedIn };
+			var result = new Result { To = to ?? new string[0], Cancelled = !IsLoggedIn };
 			Debug.Log("[facebook] app request: " + message);
 			if (callback != null) callback(result);
 		}
 
-		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
-		{
-			var result = new Result { Cancelled = !IsLoggedIn, PostId = IsLoggedIn ? "post-" + DateTime.Now.Ticks : null };
-			Debug.Log("[facebook] share " + contentURL);
-			if (callback != null) callback(result);
-		}
 
 		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
 		{
-			if (callback != null) callback(new Result { Ref = HostAppLink ?? "", Url = HostAppLink == null ? "" : "app://link/" + HostAppLink });
+			if (callback != null) callback(new Result { Ref = HostAppLink ?? "" });
 		}
 
 		public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Firebase
 {
-	public enum DependencyStatus { Available, UnavailableDisabled, UnavailableInvalid, UnavilableMissing, UnavailablePermission, UnavailableUpdating, UnavailableUpdaterequired, UnavailableOther }
+	public enum DependencyStatus { Available, UnavailableOther }
 
 	public class FirebaseApp
 	{
@@ -35,8 +35,5 @@ namespace Firebase.Analytics
 		{
 			Debug.Log("[analytics] " + name + (parameters.Length == 0 ? "" : " " + string.Join(", ", parameters.Select(p => p.name + "=" + p.value))));
 		}
-		public static void LogEvent(string name, string parameterName, string parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-		public static void LogEvent(string name, string parameterName, int parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-		public static void LogEvent(string name, string parameterName, double parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
 	}
 }

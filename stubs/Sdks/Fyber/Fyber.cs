@@ -5,14 +5,13 @@ using Sdks;
 
 namespace FyberPlugin
 {
-	public enum AdFormat { OFFER_WALL, REWARDED_VIDEO, INTERSTITIAL, BANNER }
+	public enum AdFormat { REWARDED_VIDEO }
 	public enum AdStatus { OK, Error }
 
 	public class AdResult
 	{
 		public AdStatus Status { get; internal set; }
 		public string Message { get; internal set; }
-		public AdFormat AdFormat { get; internal set; }
 	}
 
 	public class Ad
@@ -20,7 +19,7 @@ namespace FyberPlugin
 		public AdFormat AdFormat { get; internal set; }
 		public void Start()
 		{
-			var result = new AdResult { Status = AdStatus.OK, Message = "CLOSE_FINISHED", AdFormat = AdFormat };
+			var result = new AdResult { Status = AdStatus.OK, Message = "CLOSE_FINISHED" };
 			Dispatcher.Later(() => FyberCallback.RaiseFinished(result));
 		}
 	}
@@ -37,7 +36,6 @@ namespace FyberPlugin
 	public static class FyberCallback
 	{
 		public static event Action<Ad> AdAvailable;
-		public static event Action<AdFormat> AdNotAvailable;
 		public static event Action<AdResult> AdFinished;
 		internal static void RaiseAvailable(Ad ad) { if (AdAvailable != null) AdAvailable(ad); }
 		internal static void RaiseFinished(AdResult result) { if (AdFinished != null) AdFinished(result); }

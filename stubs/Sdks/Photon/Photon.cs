@@ -22,19 +22,16 @@ namespace ExitGames.Client.Photon
 	}
 }
 
-public enum CloudRegionCode { eu = 0, us = 1, asia = 2, jp = 3, au = 5, none = 4 }
-public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
-public enum ServerConnection { MasterServer, GameServer, NameServer }
-public enum LobbyType : byte { Default = 0, SqlLobby = 2, AsyncRandomLobby = 3 }
-public enum MatchmakingMode : byte { FillRoom = 0, SerialMatching = 1, RandomMatching = 2 }
-public enum DisconnectCause { DisconnectByServerUserLimit, ExceptionOnConnect, DisconnectByServerTimeout, DisconnectByServerLogic, Exception, InvalidAuthentication, MaxCcuReached, InvalidRegion, SecurityExceptionOnConnect, DisconnectByClientTimeout, InternalReceiveException, AuthenticationTicketExpired }
+public enum CloudRegionCode { us = 1 }
+public enum ConnectionState { Disconnected, Connected }
+public enum ServerConnection { MasterServer, GameServer }
+public enum LobbyType : byte { SqlLobby = 2 }
+public enum MatchmakingMode : byte { FillRoom = 0 }
+public enum DisconnectCause { ExceptionOnConnect, DisconnectByServerTimeout }
 
 public class TypedLobby
 {
-	public string Name;
-	public LobbyType Type;
-	public TypedLobby() { }
-	public TypedLobby(string name, LobbyType type) { Name = name; Type = type; }
+	public TypedLobby(string name, LobbyType type) { }
 }
 
 public class RoomOptions
@@ -53,19 +50,14 @@ public class PhotonPlayer
 	public int ID { get; internal set; }
 	public string name { get; set; } = "";
 	public string userId { get; set; }
-	public bool isLocal { get; internal set; }
 	public Hashtable customProperties { get; set; } = new Hashtable();
 	public Hashtable allProperties { get { var h = new Hashtable(); foreach (var kv in customProperties) h[kv.Key] = kv.Value; return h; } }
 }
 
 public class RoomInfo
 {
-	public string name { get; internal set; }
 	public int playerCount { get { return players.Count; } }
-	public byte maxPlayers { get; set; }
-	public bool open { get; set; } = true;
-	bool isVisible = true;
-	public bool visible { get { return isVisible; } set { isVisible = value; if (this == PhotonNetwork.room) PhotonNetwork.SendVisible(value); } }
+	public bool visible { set { if (this == PhotonNetwork.room) PhotonNetwork.SendVisible(value); } }
 	public Hashtable customProperties { get; internal set; } = new Hashtable();
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 }
@@ -97,7 +89,7 @@ public static partial class PhotonNetwork
 	public static bool autoJoinLobby { get; set; } = true;
 	public static HashSet<GameObject> SendMonoMessageTargets { get; set; }
 	public static EventCallback OnEventCall;
-	public static PhotonPlayer player { get; private set; } = new PhotonPlayer { ID = 1, isLocal = true };
+	public static PhotonPlayer player { get; private set; } = new PhotonPlayer { ID = 1 };
 	public static Room room { get; private set; }
 	public static List<FriendInfo> Friends { get; private set; }
 	public static readonly NetworkingPeer networkingPeer = new NetworkingPeer();
@@ -164,7 +156,7 @@ public static partial class PhotonNetwork
 			Send("create", roomName, options.maxPlayers, options.isVisible ? 1 : 0, props);
 			return true;
 		}
-		room = new Room { name = roomName, maxPlayers = options.maxPlayers, open = options.isOpen, visible = options.isVisible };
+		room = new Room();
 		if (options.customRoomProperties != null) foreach (var kv in options.customRoomProperties) room.customProperties[kv.Key] = kv.Value;
 		room.players.Add(player);
 		networkingPeer.server = ServerConnection.GameServer;
@@ -184,7 +176,7 @@ public static partial class PhotonNetwork
 	{
 		if (!connected || room != null) return false;
 		if (relay != null) { Send("join", roomName); return true; }
-		Callback("OnPhotonJoinRoomFailed", new object[] { new object[] { (short)32758, "Game does not exist" } });
+		Callback("OnPhotonJoinRoomFailed", new object[] { new object[] { (short)2, "There is no such room to join" } });
 		return true;
 	}
 
@@ -192,7 +184,7 @@ public static partial class PhotonNetwork
 	{
 		if (!connected || room != null) return false;
 		if (relay != null) { Send("random", sqlLobbyFilter ?? ""); return true; }
-		Callback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } });
+		Callback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)3, "No open room matches" } });
 		return true;
 	}
 
@@ -235,11 +227,9 @@ namespace Photon
 		public virtual void OnLeftLobby() { }
 		public virtual void OnDisconnectedFromPhoton() { }
 		public virtual void OnConnectionFail(DisconnectCause cause) { }
-		public virtual void OnFailedToConnectToPhoton(DisconnectCause cause) { }
 		public virtual void OnCreatedRoom() { }
 		public virtual void OnJoinedRoom() { }
 		public virtual void OnLeftRoom() { }
-		public virtual void OnPhotonCreateRoomFailed(object[] codeAndMsg) { }
 		public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg) { }
 		public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
 		public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }

@@ -80,7 +80,7 @@ public static partial class PhotonNetwork
 				members.Add(new PhotonPlayer { ID = int.Parse(m[1]), userId = m[2], customProperties = (Hashtable)Decode(m[3]) });
 				break;
 			case "joined":
-				room = new Room { name = m[1], maxPlayers = byte.Parse(m[4]) };
+				room = new Room();
 				room.players.AddRange(members);
 				members.Clear();
 				player.ID = int.Parse(m[2]);

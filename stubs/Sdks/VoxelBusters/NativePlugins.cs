@@ -34,7 +34,7 @@ namespace VoxelBusters.NativePlugins
 	}
 
 	[Flags] public enum NotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
-	public enum eNotificationRepeatInterval { NONE, MINUTE, HOUR, DAY, WEEK, MONTH, YEAR }
+	public enum eNotificationRepeatInterval { NONE, WEEK }
 
 	public class CrossPlatformNotification
 	{
@@ -117,7 +117,7 @@ namespace VoxelBusters.NativePlugins
 		}
 	}
 
-	public enum eShareResult { CLOSED, COMPLETED }
+	public enum eShareResult { CLOSED }
 
 	public class FBShareComposer
 	{
@@ -136,7 +136,7 @@ namespace VoxelBusters.NativePlugins
 		}
 	}
 
-	public enum eLeaderboardTimeScope { TODAY, WEEK, ALL_TIME }
+	public enum eLeaderboardTimeScope { WEEK, ALL_TIME }
 
 	public class LocalUser
 	{
@@ -174,17 +174,15 @@ namespace VoxelBusters.NativePlugins
 		}
 	}
 
-	public enum eBillingTransactionState { PURCHASED, FAILED, RESTORED, REFUNDED }
+	public enum eBillingTransactionState { PURCHASED, FAILED, RESTORED }
 
 	public class BillingProduct
 	{
 		public string Name { get; set; }
 		public string ProductIdentifier { get; set; }
-		public string Description { get; set; }
 		public float Price { get; set; }
 		public string LocalizedPrice { get; set; }
 		public string CurrencyCode { get; set; }
-		public string CurrencySymbol { get; set; }
 	}
 
 	public class BillingTransaction
@@ -206,9 +204,6 @@ namespace VoxelBusters.NativePlugins
 		public static event RequestForBillingProductsCompletion DidFinishProductsRequestEvent;
 		public static event BuyProductCompletion DidFinishProductPurchaseEvent;
 		public static event RestorePurchasesCompletion DidFinishRestoringPurchasesEvent;
-
-		public bool IsAvailable() { return true; }
-		public bool CanMakePayments() { return true; }
 
 		public void RequestForBillingProducts(BillingProduct[] products)
 		{
@@ -232,7 +227,6 @@ namespace VoxelBusters.NativePlugins
 			Dispatcher.Later(() => { if (DidFinishRestoringPurchasesEvent != null) DidFinishRestoringPurchasesEvent(new BillingTransaction[0], null); });
 		}
 
-		public bool IsProductPurchased(BillingProduct product) { return false; }
 	}
 
 	/// <summary>
@@ -252,10 +246,6 @@ namespace VoxelBusters.NativePlugins
 			return string.IsNullOrEmpty(after) || DateTime.Now.Ticks >= long.Parse(after);
 		}
 
-		public void AskForReview()
-		{
-			if (CanAskForReview()) AskForReviewNow();
-		}
 
 		public void AskForReviewNow()
 		{
