@@ -41,7 +41,7 @@ namespace Host
 			{
 				Button button = Btn(l, panel, account, "ChangeLanguageTo", l);
 				Label("Text", button.gameObject, l);
-				return button.gameObject.AddComponent<Image>();
+				return button.image;
 			}).ToList();
 			Btn("SupportButton", panel, home, "GoToSupport");
 			Btn("WebButton", panel, home, "GoToPRINOTRAWeb");

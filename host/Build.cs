@@ -50,10 +50,11 @@ namespace Host
 			return Click(Obj(name, parent, active), target, method, argument);
 		}
 
-		/// <summary>Makes an object a button (or adds a call to its button).</summary>
+		/// <summary>Makes an object a button with an Image as its target graphic (or adds a call to its button).</summary>
 		public static Button Click(GameObject g, Object target, string method, object argument = null)
 		{
 			Button b = g.GetComponent<Button>() ?? g.AddComponent<Button>();
+			if (b.image == null) b.image = g.GetComponent<Image>() ?? g.AddComponent<Image>();
 			b.onClick.AddPersistentListener(target, method, argument);
 			return b;
 		}

@@ -207,9 +207,7 @@ namespace Host
 			Btn("OptionsButton", options, optionsManager, "OpenOptionsPanel");
 			optionsManager.optionsPanel = Obj("OptionsPanel", options);
 			optionsManager.musicBtn = Btn("MusicButton", optionsManager.optionsPanel, optionsManager, "SwitchMusic").gameObject;
-			optionsManager.musicBtn.AddComponent<Image>();
 			optionsManager.effectsBtn = Btn("EffectsButton", optionsManager.optionsPanel, optionsManager, "SwitchEffects").gameObject;
-			optionsManager.effectsBtn.AddComponent<Image>();
 			Btn("QuitButton", optionsManager.optionsPanel, optionsManager, "QuitGame");
 			Btn("ContinueButton", optionsManager.optionsPanel, optionsManager, "ContinueGame");
 			Engine.FillBlanks(optionsManager);
@@ -225,7 +223,7 @@ namespace Host
 			GameObject root = Obj("Emojis", canvas);
 			EmojiMenuController chat = root.AddComponent<EmojiMenuController>();
 			Btn("ChatButton", root, chat, "ShowMenu");
-			chat.iconSilencioRival = Btn("MuteRivalButton", root, chat, "SilenceRival").gameObject.AddComponent<Image>();
+			chat.iconSilencioRival = Btn("MuteRivalButton", root, chat, "SilenceRival").image;
 			chat.EmojiMenu = Obj("EmojiMenu", root, false);
 			string[] names = System.Enum.GetNames(typeof(EmojiMenuController.Emojis));
 			for (int i = 1; i < names.Length; i++)

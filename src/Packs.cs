@@ -269,7 +269,7 @@ public class Packs : MonoBehaviour {
     }
 
     public void BotonSobresComprobacionDisponibilidad () {
-        if (User.instance.pendingPacks > 0) {
+        if ((estoyEnPremium ? User.instance.pendingPacksPremium : User.instance.pendingPacks) > 0) {
             BotonSobresOnEnable ();
         } else {
             BotonSobresOnDisable ();

@@ -28,6 +28,33 @@ public class MatchTests
     }
 
     [Fact]
+    public void ALegendPlaysFromHomeAndTheFinalScreenTellsHowTheRankMoved()
+    {
+        World.Login();
+        foreach (GameServer.Account other in GameServer.Accounts.All) other.league = 20;
+        GameServer.Accounts.All.Add(new GameServer.Account { id = -1, league = 0, legend_points = 1 });
+        World.Account().league = 0;
+        World.ReloadAtHome();
+        Assert.Equal(2, User.instance.legendRank);
+
+        Host.Commands.Tap("PlayButton");
+        Assert.True(World.RunUntil(() => World.Scene == "Game" && GameManager.instance.gameStarted, 40));
+        GameManager gm = GameManager.instance;
+        for (int play = 0; play < 20 && !gm.gameEnded; play++)
+        {
+            Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
+            World.Run(1f);
+            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", World.FirstEmptyCell(gm));
+        }
+        Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenLegend>() != null, 10));
+        World.Run(1f);
+
+        bool won = gm.userPlayer.getScore() > gm.remotePlayer.getScore();
+        Assert.Equal(won ? 1 : 2, User.instance.legendRank);
+        Assert.Equal(won ? "You climbed 1 position" : "You keep your rank", Object.FindObjectOfType<FinalScreenLegend>().rankingText.text);
+    }
+
+    [Fact]
     public void PressingATokenShowsItsCardOverTheBoardUntilReleased()
     {
         World.Login();

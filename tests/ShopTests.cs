@@ -59,4 +59,22 @@ public class ShopTests
         Assert.Equal(coins, User.instance.coins);
         Assert.Equal(packs, World.Account().pending_packs);
     }
+
+    [Fact]
+    public void OnThePremiumPageTheOpenButtonCountsThePremiumPacksOnly()
+    {
+        AtTheShop();
+        Host.Commands.Tap("PremiumPacksButton");
+        Host.Commands.Tap("PremiumPacks/BuyWithCoinsButton");
+        World.Run(1f);
+        Host.Commands.Tap("OpenPackButton");
+        Assert.True(World.RunUntil(() => VisionFichas.instance._escenaFichas.activeInHierarchy, 3));
+        World.Run(0.5f);
+        Host.Commands.Tap("CloseCardsButton");
+        World.Run(1.5f);
+
+        Assert.Equal(0, User.instance.pendingPacksPremium);
+        Assert.Equal(1, User.instance.pendingPacks);
+        Assert.False(Packs.instance.botonSobresDisponibles.gameObject.activeInHierarchy);
+    }
 }

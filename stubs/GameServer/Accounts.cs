@@ -29,7 +29,6 @@ namespace GameServer
 		public int league = 20;
 		public int max_league = 20;
 		public int stars;
-		public int legend_rank;
 		public int legend_points;
 		public int pending_packs;
 		public int pending_packs_premium;
@@ -132,7 +131,7 @@ namespace GameServer
 			user["league"] = a.league;
 			user["max_league"] = a.max_league;
 			user["stars"] = a.stars;
-			user["legend_rank"] = a.legend_rank;
+			user["legend_rank"] = a.league == 0 ? Matches.LegendRank(a) : 0;
 			user["pending_packs"] = a.pending_packs;
 			user["pending_packs_premium"] = a.pending_packs_premium;
 			user["device_token"] = a.device_token;

@@ -111,7 +111,7 @@ namespace GameServer
 		}
 
 		/// <summary>1 for the legend with most points.</summary>
-		static int LegendRank(Account account)
+		public static int LegendRank(Account account)
 		{
 			return 1 + Accounts.All.Count(a => a.league == 0 && a.legend_points > account.legend_points);
 		}
