@@ -17,6 +17,8 @@ namespace Host
 		{
 			GameObject panel = home.accountParent;
 			panel.transform.localPosition = new Vector3(0, 1800, 0);
+			panel.AddComponent<ButtonParentAnim>();
+			Clip(panel, "ButtonParentAnim", 0.5f, "BackInPlace");
 			AccountManager account = home.AccountManager = panel.AddComponent<AccountManager>();
 			Autenticacion google = Object.FindObjectOfType<Autenticacion>();
 			account.btnPositions = Enumerable.Range(0, 8).Select(i =>
@@ -28,11 +30,11 @@ namespace Host
 			account.nameAccount = Label("Name", panel, "");
 			account.facebookConnectButton = Btn("FacebookConnectButton", panel, home, "FacebookButton").gameObject;
 			account.facebookLogoutButton = Btn("FacebookLogoutButton", panel, home, "FacebookButton").gameObject;
-			account.GoogleLogrosButton = Btn("AchievementsButton", panel, google, "mostrarLogros");
+			account.GoogleLogrosButton = google.logros = Btn("AchievementsButton", panel, google, "mostrarLogros");
 			account.soundOnButton = Btn("SoundOnButton", panel, account, "SoundButton").gameObject;
 			account.soundOffButton = Btn("SoundOffButton", panel, account, "SoundButton").gameObject;
 			account.languageMore = Btn("LanguageButton", panel, account, "OpenLanguageSelector").gameObject;
-			account.GoogleRankingButton = Btn("RankingButton", panel, google, "MostrarRanking");
+			account.GoogleRankingButton = google.ranking = Btn("RankingButton", panel, google, "MostrarRanking");
 			account.btnMoreApps = Btn("MoreGamesButton", panel, account, "MoreGamesButton");
 			account.GooglePSLogout = google.mando = Btn("GooglePlayButton", panel, google, "LoginGooglePlay");
 			account.languageHolder = Obj("LanguageSelector", panel, false);
@@ -104,5 +106,14 @@ namespace Host
 				return g;
 			});
 		}
+	}
+
+	/// <summary>The account panel's "ButtonParentAnim" clip ends with the panel at its place, which
+	/// Home moves 400 down before playing it.</summary>
+	public class ButtonParentAnim : MonoBehaviour
+	{
+		Vector3 place;
+		void Awake() { place = transform.localPosition; }
+		void BackInPlace() { transform.localPosition = place; }
 	}
 }

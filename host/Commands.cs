@@ -26,6 +26,8 @@ namespace Host
 				{
 					case "screen": Screen(); break;
 					case "tap": if (words.Length > 1) Tap(string.Join(" ", words.Skip(1))); break;
+					case "press": if (words.Length > 1 && Press(string.Join(" ", words.Skip(1)))) Program.Run(0.25f); break;
+					case "release": Release(); break;
 					case "type":
 						if (words.Length > 2) Type(words[1], string.Join(" ", words.Skip(2)));
 						else Console.WriteLine("usage: type NAME TEXT");
@@ -49,7 +51,7 @@ namespace Host
 							Console.WriteLine(n.FireDate.ToString("yyyy-MM-dd HH:mm") + "  " + n.AlertBody);
 						break;
 					case "quit": return;
-					default: Console.WriteLine("commands: screen, tap NAME, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, load SCENE, notifications, quit"); break;
+					default: Console.WriteLine("commands: screen, tap NAME, press NAME, release, type NAME TEXT, drag NAME NAME, key escape, wait SECONDS, load SCENE, notifications, quit"); break;
 				}
 			}
 		}
@@ -90,6 +92,8 @@ namespace Host
 			if (g.GetComponent<NBATeamTint>() != null) line += "  [tint #" + ColorUtility.ToHtmlStringRGB(g.GetComponent<Image>().color) + "]";
 			Button button = g.GetComponent<Button>();
 			if (button != null) line += button.interactable && button.enabled ? "  [button]" : "  [button, off]";
+			Toggle toggle = g.GetComponent<Toggle>();
+			if (toggle != null) line += toggle.isOn ? "  [toggle, on]" : "  [toggle, off]";
 			if (!OnScreen(g)) return "";
 			CardUI card = g.GetComponent<CardUI>();
 			if (card != null && card.getCardData() != null)
@@ -149,14 +153,32 @@ namespace Host
 
 		public static void Tap(string name)
 		{
+			if (Press(name)) Release();
+		}
+
+		static PointerEventData pressed;
+
+		/// <summary>A finger put down on the object and held there until Release.</summary>
+		public static bool Press(string name)
+		{
 			GameObject g = Find(name);
-			if (g == null) return;
-			var data = new PointerEventData(EventSystem.current) { position = g.transform.position, pointerPress = g };
+			if (g == null) return false;
+			var data = pressed = new PointerEventData(EventSystem.current) { position = g.transform.position, pointerPress = g };
 			EventSystem.hovered.Clear();
 			EventSystem.hovered.Add(g);
 			Input.SetTouches(new Touch { position = data.position, phase = TouchPhase.Began });
 			var down = Handler<IPointerDownHandler>(g); if (down != null) down.OnPointerDown(data);
 			Raise(g, EventTriggerType.PointerDown, data);
+			return true;
+		}
+
+		/// <summary>The held finger lifted: pointer up and click on the pressed object.</summary>
+		public static void Release()
+		{
+			if (pressed == null) { Console.WriteLine("nothing is pressed"); return; }
+			PointerEventData data = pressed;
+			GameObject g = data.pointerPress;
+			pressed = null;
 			var up = Handler<IPointerUpHandler>(g); if (up != null) up.OnPointerUp(data);
 			Raise(g, EventTriggerType.PointerUp, data);
 			var click = Handler<IPointerClickHandler>(g); if (click != null) click.OnPointerClick(data);

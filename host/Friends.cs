@@ -16,6 +16,7 @@ namespace Host
 			GameObject canvas = Canvas(null, "Canvas");
 			Canvas(canvas);
 			GameObject root = Obj("Friends", canvas);
+			root.AddComponent<Canvas>();
 			FriendManager friends = root.AddComponent<FriendManager>();
 			friends.prefabAmigos = (friendRow ?? (friendRow = Engine.BuildAsset(FriendRow))).GetComponent<Amigo>();
 			Label("Title", root, "Friends online:");

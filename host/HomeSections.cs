@@ -107,6 +107,7 @@ namespace Host
 		static void Lineup(global::Home home, GameObject section)
 		{
 			GameObject holder = Obj("LineupHolder", section);
+			holder.AddComponent<Canvas>();
 			GameObject albumObject = Obj("AlbumController", holder);
 			albumController album = albumObject.AddComponent<albumController>();
 			album.pageSize = 6;

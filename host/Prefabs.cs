@@ -142,8 +142,8 @@ namespace Host
 				UserHeaderInfo header = g.AddComponent<UserHeaderInfo>();
 				header.divStars = Obj("Stars", g);
 				header.containerStars = header.divStars.AddComponent<rectTransformRedimensioner>();
-				header.starPrefab = new GameObject("Star");
-				header.starVoidPrefab = new GameObject("EmptyStar");
+				header.starPrefab = Star("Star");
+				header.starVoidPrefab = Star("EmptyStar");
 				header.coins = Label("Coins", g, "");
 				header.divisionText = Label("Division", g, "");
 				header.legentScoreText = Label("LegendRank", g, "");
@@ -157,11 +157,12 @@ namespace Host
 			});
 		}
 
-		/// <summary>The buttons of a final screen, hidden until the result shows one: continue (back Home),
-		/// continue-and-share after a win, and the coins doubled by a video.</summary>
+		/// <summary>The buttons of a final screen: continue (back Home; shown, as the screens relabel it
+		/// after a loss), and, hidden until the result shows them, continue-and-share after a win and
+		/// the coins doubled by a video.</summary>
 		static void FinalButtons(GameObject g, MonoBehaviour screen, out GameObject continueButton, out GameObject composite, out GameObject doubleCoins)
 		{
-			continueButton = Btn("ContinueButton", g, screen, "BackHome", null, false).gameObject;
+			continueButton = Btn("ContinueButton", g, screen, "BackHome").gameObject;
 			Add<I18N>(Label("ContinueText", continueButton, "Continue").gameObject).key = "bt_continue";
 			composite = Obj("WinButtons", g, false);
 			BtnComp share = Add<BtnComp>(composite);
@@ -179,7 +180,7 @@ namespace Host
 			lose = Star("LoseStar");
 		}
 
-		/// <summary>A star of the final screens, named for what it shows.</summary>
+		/// <summary>A star of the final screens and the header, named for what it shows.</summary>
 		static GameObject Star(string name)
 		{
 			var g = new GameObject(name);

@@ -151,7 +151,7 @@ namespace Host
 			Account(home);
 			FriendsButton(home);
 			HomeTexts(home);
-			foreach (GameObject animated in new[] { home.homeParent, home.accountParent, home.accButton })
+			foreach (GameObject animated in new[] { home.homeParent, home.accButton })
 				animated.AddComponent<Animator>();
 			Engine.FillBlanks(home);
 			home.plusImg.AddComponent<Animator>();

@@ -361,6 +361,7 @@ namespace UnityEngine
 				var g = new GameObject(name);
 				g.transform.SetParent(parent, false);
 				if (type == typeof(GameObject)) return g;
+				if (typeof(UI.Selectable).IsAssignableFrom(type)) g.SetActive(false);   // a blank button is no button to press
 				return g.AddComponent(type);
 			}
 			var o = (Object)Activator.CreateInstance(type, true);

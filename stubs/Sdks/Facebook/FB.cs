@@ -54,6 +54,7 @@ namespace Facebook.Unity
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
 		static string[] Identity { get { return string.IsNullOrEmpty(HostIdentity) ? null : HostIdentity.Split(':'); } }
+		static string[] FriendIds { get { string[] id = Identity; return id == null || id.Length < 3 ? new string[0] : id[2].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries); } }
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
@@ -85,8 +86,7 @@ namespace Facebook.Unity
 			if (!IsLoggedIn || id == null) result.Error = "Not logged in";
 			else if (query.TrimStart('/').StartsWith("me/friends"))
 			{
-				var friends = (id.Length > 2 ? id[2].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
-					.Select(f => (object)new Dictionary<string, object> { { "id", f }, { "name", "Friend " + f }, { "installed", true } }).ToList();
+				var friends = FriendIds.Select(f => (object)new Dictionary<string, object> { { "id", f }, { "name", "Friend " + f }, { "installed", true } }).ToList();
 				result.ResultDictionary["data"] = friends;
 				result.ResultList = friends;
 			}
@@ -102,6 +102,7 @@ namespace Facebook.Unity
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
+			if ((to == null || !to.Any()) && IsLoggedIn) to = FriendIds;   // with no recipients given, the player picks the friends
 			var result = new Result { To = to ?? new string[0], Cancelled = !IsLoggedIn };
 			Debug.Log("[facebook] app request: " + message);
 			if (callback != null) callback(result);
