@@ -143,6 +143,7 @@ namespace Host
 			Btn("ClosePopupButton", home.popupObject, home, "ClosePopup");
 			home.popupFacebook = Obj("PopupFacebook", homeObject, false);
 			Btn("FacebookLoginButton", home.popupFacebook, home, "FacebookLogin");
+			Btn("CloseFacebookPopupButton", home.popupFacebook, home.popupFacebook, "SetActive", false);
 			home.accountParent = Obj("AccountParent", homeObject, false);
 			home.backButton = Obj("BackButton", homeObject, false);
 			Click(home.backButton, home, "CloseAccount");

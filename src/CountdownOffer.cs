@@ -9,7 +9,7 @@ public class CountdownOffer : MonoBehaviour {
     public Text minutes;
     public Text hours;
     public Text days;
-    private void Start()
+    private void OnEnable()
     {
         StartCoroutine(SecondPassedRoutine());
         idiomaDelTiempo();

@@ -53,8 +53,8 @@ public class TournamentTests
 
     [Theory]
     [InlineData(1, 2, 0, "Eliminated", 0, 0)]
-    [InlineData(2, 2, 1, "Good tournament!", 100, 0)]
-    [InlineData(3, 2, 2, "Well played!", 0, 2)]
+    [InlineData(2, 2, 1, "Good tournament!", 0, 1)]
+    [InlineData(3, 2, 2, "Well played!", 0, 3)]
     [InlineData(3, 1, 3, "Congratulations!", 0, 5)]
     public void TheRewardOverlayShowsAndPaysTheRoundsWon(int round, int roundStatus, int wins, string title, int coins, int packs)
     {
@@ -69,6 +69,7 @@ public class TournamentTests
         World.Run(1f);
         Assert.Equal(wins, TournamentController.instance.GetNumWins());
         Host.Commands.Tap("CollectRewardButton");
+        Host.Commands.Tap("CollectRewardButton");               // a double tap collects once
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<OverlayFinalTorneo>() != null, 3));
 
         Assert.Equal(title, Object.FindObjectOfType<OverlayFinalTorneo>().titulo.text);

@@ -80,10 +80,12 @@ namespace GameServer
 			return reply;
 		}
 
-		/// <summary>The reward of the rounds won (none for a first-round loss); the entry ends.</summary>
+		/// <summary>The reward of the rounds won (none for a first-round loss); the entry ends. With no
+		/// entry (the reward already collected) nothing is paid.</summary>
 		static JsonData GetReward(Request request)
 		{
 			Account account = Accounts.Of(request);
+			if (account.tournament_status == 0) return Start.Reply(Status.EmptyTournament);
 			int wins = account.tournament_round - (account.tournament_round_status == 1 ? 0 : 1);
 			int type = wins == 0 ? 1 : Catalogue.Int(Catalogue.Config["config_tournament_type_rewards_" + wins]);
 			int quantity = wins == 0 ? 0 : Catalogue.Int(Catalogue.Config["config_tournament_rewards_" + wins]);
