@@ -12,12 +12,7 @@ public class MatchTests
         GameManager gm = World.Game();
 
         Assert.True(World.RunUntil(() => gm.gameStarted, 30));
-        for (int play = 0; play < 20 && !gm.gameEnded; play++)
-        {
-            Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
-            World.Run(1f);
-            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", World.FirstEmptyCell(gm));
-        }
+        World.PlayToTheEnd(gm);
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenNormal>() != null, 10));
 
         int flips = gm.userPlayer.getScore(), rival = gm.remotePlayer.getScore();
@@ -40,12 +35,7 @@ public class MatchTests
         Host.Commands.Tap("PlayButton");
         Assert.True(World.RunUntil(() => World.Scene == "Game" && GameManager.instance.gameStarted, 40));
         GameManager gm = GameManager.instance;
-        for (int play = 0; play < 20 && !gm.gameEnded; play++)
-        {
-            Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
-            World.Run(1f);
-            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", World.FirstEmptyCell(gm));
-        }
+        World.PlayToTheEnd(gm);
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenLegend>() != null, 10));
         World.Run(1f);
 

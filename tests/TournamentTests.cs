@@ -32,12 +32,7 @@ public class TournamentTests
         Assert.True(World.RunUntil(() => World.Scene == "Game", 2));
         GameManager gm = GameManager.instance;
         Assert.True(World.RunUntil(() => gm.gameStarted, 60));
-        for (int play = 0; play < 20 && !gm.gameEnded; play++)
-        {
-            Assert.True(World.RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
-            World.Run(1f);
-            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", World.FirstEmptyCell(gm));
-        }
+        World.PlayToTheEnd(gm);
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenTournament>() != null, 10));
         int flips = gm.userPlayer.getScore(), rival = gm.remotePlayer.getScore();
         Object.FindObjectOfType<FinalScreenTournament>().BackTorneo();

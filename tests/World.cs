@@ -146,6 +146,17 @@ public static class World
         Run(1f);
     }
 
+    /// <summary>The user's turns played until the match ends: the hand's first card onto the first empty cell.</summary>
+    public static void PlayToTheEnd(GameManager gm)
+    {
+        for (int play = 0; play < 20 && !gm.gameEnded; play++)
+        {
+            Assert.True(RunUntil(() => gm.gameEnded || gm.IsPlayerTurn(gm.userPlayer), 30));
+            Run(1f);
+            if (!gm.gameEnded) Host.Commands.Drag("Hand/Card(Clone)#1", FirstEmptyCell(gm));
+        }
+    }
+
     /// <summary>The host's name of the board's first empty cell.</summary>
     public static string FirstEmptyCell(GameManager gm)
     {
