@@ -47,6 +47,7 @@ namespace Host
 			packs.pendingPacks = Label("PendingPacks", packs.basicPacksPage, "");
 			packs.pendingPacksPremium = Label("PendingPremiumPacks", packs.premiumPacksPage, "");
 			packs.botonSobresDisponibles = Btn("OpenPackButton", section, packs, "OpenPack", null, false);
+			packs.basicPacksPage.AddComponent<PackPageAnim>().openButton = packs.premiumPacksPage.AddComponent<PackPageAnim>().openButton = packs.botonSobresDisponibles.gameObject;
 			packs.locked = Obj("Locked", packs.basicPacksPage);
 			packs.unlocked = Obj("Unlocked", packs.basicPacksPage, false);
 			packs.LeftDoor = Obj("LeftDoor", section).AddComponent<DoorAnimationController>();
@@ -268,5 +269,13 @@ namespace Host
 				countdown.elements.Add(Label(unit, g, ""));
 			Engine.FillBlanks(countdown);
 		}
+	}
+
+	/// <summary>A shop page's animator starts with the open button hidden; Packs' EsperaparaActivar
+	/// shows it half a second later when the page has packs.</summary>
+	public class PackPageAnim : MonoBehaviour
+	{
+		public GameObject openButton;
+		void OnEnable() { openButton.SetActive(false); }
 	}
 }

@@ -64,6 +64,13 @@ public class ShopTests
     public void OnThePremiumPageTheOpenButtonCountsThePremiumPacksOnly()
     {
         AtTheShop();
+        GameObject open = Packs.instance.botonSobresDisponibles.gameObject;
+        Host.Commands.Tap("PremiumPacksButton");
+        World.Run(1f);
+        Assert.False(open.activeInHierarchy);
+        Host.Commands.Tap("BasicPacksButton");
+        World.Run(1f);
+        Assert.True(open.activeInHierarchy);
         Host.Commands.Tap("PremiumPacksButton");
         Host.Commands.Tap("PremiumPacks/BuyWithCoinsButton");
         World.Run(1f);
@@ -75,6 +82,6 @@ public class ShopTests
 
         Assert.Equal(0, User.instance.pendingPacksPremium);
         Assert.Equal(1, User.instance.pendingPacks);
-        Assert.False(Packs.instance.botonSobresDisponibles.gameObject.activeInHierarchy);
+        Assert.False(open.activeInHierarchy);
     }
 }
