@@ -39,15 +39,15 @@ namespace Host
 				packs.textPacks.Add(Label("Price", Btn("Button" + count, packs.basicPacksPage, packs, "BuyProduct", count).gameObject, ""));
 				packs.textPacksPremium.Add(Label("Price", Btn("Button" + count, packs.premiumPacksPage, packs, "BuyProduct", count).gameObject, ""));
 			}
+			packs.botonSobresDisponibles = Btn("OpenPackButton", section, packs, "OpenPack", null, false);
 			foreach (GameObject page in new[] { packs.basicPacksPage, packs.premiumPacksPage })
 			{
+				page.AddComponent<PackPageAnim>().openButton = packs.botonSobresDisponibles.gameObject;
 				GameObject buy = Btn("BuyWithCoinsButton", page, packs, "BuyPackWithCoins").gameObject;
 				Label("CoinPrice", buy, "").gameObject.AddComponent<PricePack>().isPremium = page == packs.premiumPacksPage;
 			}
 			packs.pendingPacks = Label("PendingPacks", packs.basicPacksPage, "");
 			packs.pendingPacksPremium = Label("PendingPremiumPacks", packs.premiumPacksPage, "");
-			packs.botonSobresDisponibles = Btn("OpenPackButton", section, packs, "OpenPack", null, false);
-			packs.basicPacksPage.AddComponent<PackPageAnim>().openButton = packs.premiumPacksPage.AddComponent<PackPageAnim>().openButton = packs.botonSobresDisponibles.gameObject;
 			packs.locked = Obj("Locked", packs.basicPacksPage);
 			packs.unlocked = Obj("Unlocked", packs.basicPacksPage, false);
 			packs.LeftDoor = Obj("LeftDoor", section).AddComponent<DoorAnimationController>();
