@@ -26,6 +26,7 @@ public class Amigo : MonoBehaviour {
     private int status;
     private int division;
     private float marginFinalPosition = 0.05f;
+    private Coroutine transport;
 
     private CanvasGroup canvasGroup;
 
@@ -81,8 +82,8 @@ public class Amigo : MonoBehaviour {
         matchLaunch = true;
         retar.gameObject.SetActive(false);
         retado = true;
-        StopCoroutine("TransportButtonTo");
-        StartCoroutine(TransportButtonTo(referencia.transform, ActiveCancelButton));
+        if (transport != null) StopCoroutine(transport);
+        transport = StartCoroutine(TransportButtonTo(referencia.transform, ActiveCancelButton));
         Invoke("TimeOutReto", 30);
         if (FriendRequestManager.GetInstance().SendMatchRequest(ID, this))
         {
@@ -109,10 +110,10 @@ public class Amigo : MonoBehaviour {
             FriendManager.instance.DesactivarReto(ID, false);
             FriendRequestManager.GetInstance().CancelRequest();
             retado = false;
-            StopCoroutine("TransportButtonTo");
+            StopCoroutine(transport);
             matchLaunch = false;
         }
-        StartCoroutine(TransportButtonTo(referenciaPaTras.transform));
+        transport = StartCoroutine(TransportButtonTo(referenciaPaTras.transform));
     }
 
     private void ActiveCancelButton()

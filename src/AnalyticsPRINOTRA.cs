@@ -201,7 +201,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     public static void Team_Selected(string team)
     {
         FirebaseAnalytics.LogEvent("Onboarding_Team_Selected",
-             new Parameter("team", 0));
+             new Parameter("team", team));
         if (log) Debug.Log("Team_Selected: " + team);
     }
     public static void Sixty_secs_ingame()
@@ -344,7 +344,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     {
         FirebaseAnalytics.LogEvent("Achievement_Get_Price_End_Season", new Parameter("Division_Number_price", Division_Number_price),
             new Parameter("Coins_Won_Number", Coins_Won_Number),
-            new Parameter("Players_User_Number", Players_User_Number),
+            new Parameter("Coins_User_Number", Coins_User_Number),
             new Parameter("Players_User_Number", Players_User_Number),
             new Parameter("Players_Won_Number", Players_Won_Number));
 
@@ -360,7 +360,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     {
         FirebaseAnalytics.LogEvent("Achievement_Event_Begin_Season_Messag", new Parameter("Division_begin_Seasone", Division_begin_Seasone),
             new Parameter("Coins_Won_Number", Coins_Won_Number),
-            new Parameter("Players_User_Number", Players_User_Number),
+            new Parameter("Coins_User_Number", Coins_User_Number),
             new Parameter("Players_User_Number", Players_User_Number),
             new Parameter("Players_Won_Number", Players_Won_Number));
         if (log) Debug.Log("Event_Begin_Season_Message");
@@ -369,7 +369,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     {
         FirebaseAnalytics.LogEvent("Achievement_Event_Begin_Legend_Division", new Parameter("Division_Number_Price_End_Season", Division_Number_Price_End_Season),
             new Parameter("Coins_Won_Number", Coins_Won_Number),
-            new Parameter("Players_User_Number", Players_User_Number),
+            new Parameter("Coins_User_Number", Coins_User_Number),
             new Parameter("Players_User_Number", Players_User_Number),
             new Parameter("Players_Won_Number", Players_Won_Number));
 
@@ -736,7 +736,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
             Division_Number = User.instance.legendRank;
         }
 
-        FirebaseAnalytics.LogEvent("Reviews_Show_Screen_Review", new Parameter("Placement - DontShow/RateMyApp/RemindMeLater", placement + " " + response),
+        FirebaseAnalytics.LogEvent("Reviews_Show_Screen_Review", new Parameter("Placement_Response", placement + " " + response),
             new Parameter("Division_Number", Division_Number));
         if (log) Debug.Log("Show_Screen_Review: " + placement);
     }
@@ -746,7 +746,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     {
         int total = User.instance.collection.Count;
             FirebaseAnalytics.LogEvent("Missions_Mission_Appear",
-            new Parameter("Tipo-Nivel-Carta verde/dorada", GetMissionLabel(type, level, rarity)),
+            new Parameter("Tipo_Nivel_Carta", GetMissionLabel(type, level, rarity)),
             new Parameter("totalPlayers", total)
             );
     }
@@ -758,7 +758,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     public static void Event_Mission_Finished(int type, int level, int rarity)
     {
         FirebaseAnalytics.LogEvent("Missions_Mission_Finished",
-            new Parameter("Tipo-Nivel-Carta verde/dorada", GetMissionLabel(type, level, rarity))
+            new Parameter("Tipo_Nivel_Carta", GetMissionLabel(type, level, rarity))
             );
 
     }
@@ -777,14 +777,15 @@ public class AnalyticsPRINOTRA : MonoBehaviour
         FirebaseAnalytics.LogEvent("Missions_Get_Prize_Missions",
              new Parameter("rarity", rarity),
             new Parameter("Coins_Won_Number", Coins_Won_Number),
-            new Parameter("Total_Players_Won", Total_Players_Won)
+            new Parameter("Total_Players_Won", Total_Players_Won),
+            new Parameter("Division_Number", Division_Number)
             );
     }
 
     public static void Event_Replace_Mission_Video(int type, int level, int rarity)
     {
         FirebaseAnalytics.LogEvent("Missions_Replace_Mission_Video",
-            new Parameter("Tipo-Nivel-Carta verde/dorada", GetMissionLabel(type, level, rarity))
+            new Parameter("Tipo_Nivel_Carta", GetMissionLabel(type, level, rarity))
             );
     }
     #endregion
@@ -797,7 +798,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
 
     public static void Event_Coins_Won_because_ads(string ID_payment,string Product_Buyed, float Revenue)
     {
-        FirebaseAnalytics.LogEvent("Missions_Replace_Mission_Video",
+        FirebaseAnalytics.LogEvent("Event_Coins_Won_because_ads",
             new Parameter("ID_payment", ID_payment),
             new Parameter("ID_payment", ID_payment),
             new Parameter("Product_Buyed", Product_Buyed),
@@ -845,15 +846,15 @@ public class AnalyticsPRINOTRA : MonoBehaviour
             new Parameter("productIdentifier", productIdentifier),
             new Parameter("type", d2t),
             new Parameter("cantidad", cantidad),
-            new Parameter("price / cantidad", price/ cantidad),
-            new Parameter("CurrencyCode", "EUR")
+            new Parameter("price_cantidad", price/ cantidad),
+            new Parameter("CurrencyCode", CurrencyCode)
             );
 
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["fb_content_type"] = typeProduct;
         dict["fb_content_id"] = productIdentifier;
-        dict["fb_currency"] = "EUR";
-        FB.LogPurchase(price, "EUR", dict);
+        dict["fb_currency"] = CurrencyCode;
+        FB.LogPurchase(price, CurrencyCode, dict);
 
         if (log) Debug.Log("Product_Buyed: " + transactionIdentifier + " " + productIdentifier + " " + price);
     }

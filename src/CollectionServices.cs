@@ -43,6 +43,10 @@ public class CollectionServices
 
     public void DestroyCardCB(JSONNode response)
     {
+        if (!Services.IsCorrectStatus(response["status"].AsInt))
+        {
+            return;
+        }
         string coins = response["Coleccion"]["coins"].Value;
         User.instance.coins += int.Parse(coins);
         UserHeaderInfo.instance.UpdateCoins();
@@ -57,6 +61,10 @@ public class CollectionServices
 
     public void DestroyRepeatedCardsCB(JSONNode response)
     {
+        if (!Services.IsCorrectStatus(response["status"].AsInt))
+        {
+            return;
+        }
         string coins = response["Coleccion"]["coins"].Value;
         User.instance.SetCardAsMinimalQuantity();
         User.instance.coins += int.Parse(coins);

@@ -92,6 +92,7 @@ public static class Config
         tournamentRegisterPrice = Int32.Parse(data["config_tournament_price"].Value);
         tournamentMinLeague = Int32.Parse(data["config_tournament_minLeague"].Value);
 
+        Tournament.GetRewardList().Clear();
         Tournament.AddReward((RewardTypes)data["config_tournament_type_rewards_1"].AsInt, data["config_tournament_rewards_1"].AsInt);
         Tournament.AddReward((RewardTypes)data["config_tournament_type_rewards_2"].AsInt, data["config_tournament_rewards_2"].AsInt);
         Tournament.AddReward((RewardTypes)data["config_tournament_type_rewards_3"].AsInt, data["config_tournament_rewards_3"].AsInt);

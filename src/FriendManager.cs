@@ -158,7 +158,7 @@ public class FriendManager : MonoBehaviour {
         else if (estado == 1)
         {
             amigo.Amigo_Offline.gameObject.SetActive(false);
-            amigo.retar.gameObject.SetActive(true);
+            amigo.retar.gameObject.SetActive(scrollView.vertical);
             amigo.Status.color = new Color(0.922f, 0.922f, 0.922f);
             amigo.Status.text = I18NDictionary.Get("friend_online", false);
             amigo.nombre.color = new Color(0.365f, 0.788f, 1f);

@@ -79,7 +79,7 @@ public class NetworkManager : Photon.PunBehaviour
 
         foreach (Action closure in myList)
         {
-            if (closure == null || closure.Target.Equals(null))
+            if (closure == null || (closure.Target != null && closure.Target.Equals(null)))
             {
                 continue;
             }

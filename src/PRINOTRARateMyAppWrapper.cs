@@ -22,7 +22,7 @@ public class PRINOTRARateMyAppWrapper : RateMyApp {
     {
         base.OnPressingRemingMeLater();
 
-        if (placement != string.Empty)
+        if (!string.IsNullOrEmpty(placement))
         {
             AnalyticsPRINOTRA.Show_Screen_Review(placement, "RemingMeLater");
         }
@@ -35,7 +35,7 @@ public class PRINOTRARateMyAppWrapper : RateMyApp {
     protected override void OnPressingRateMyApp()
     {
         base.OnPressingRateMyApp();
-        if (placement != string.Empty)
+        if (!string.IsNullOrEmpty(placement))
         {
             AnalyticsPRINOTRA.Show_Screen_Review(placement, "RateMyApp");
         }
@@ -48,7 +48,7 @@ public class PRINOTRARateMyAppWrapper : RateMyApp {
     protected override void OnPressingDontShow()
     {
         RateNuevo.instance.NoMostrarMas();
-        if (placement != string.Empty)
+        if (!string.IsNullOrEmpty(placement))
             AnalyticsPRINOTRA.Show_Screen_Review(placement, "DontShow");
         else
             AnalyticsPRINOTRA.Show_Screen_Review(SceneManager.GetActiveScene().name, "DontShow");

@@ -185,47 +185,47 @@ public class PushServiceManager : MonoBehaviour
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(to_season_next + 3 * _1Days + 21 * _1Hour), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_4_cont", false)));
         }
 
-        if (localPushes_5 && (from_season_start < 5 * _1Days))
+        if (localPushes_5 && (from_season_start < 5 * _1Days - 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(User.instance.season_start + (5 * _1Days - 3 * _1Hour) - cur_time), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_5_cont", false)));
         }
 
-        if (localPushes_6 && is3DayAndMore && (from_season_start < 7 * _1Days))
+        if (localPushes_6 && is3DayAndMore && (from_season_start < 7 * _1Days - 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(User.instance.season_start + (7 * _1Days - 3 * _1Hour) - cur_time), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_6_cont", false)));
         }   
         
-        if (localPushes_7 && (from_season_start < 10 * _1Days))
+        if (localPushes_7 && (from_season_start < 10 * _1Days - 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(User.instance.season_start + (10 * _1Days - 3 * _1Hour) - cur_time), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_7_cont", false)));
         }
 
-        if (localPushes_8 && (from_season_start < 12 * _1Days))
+        if (localPushes_8 && (from_season_start < 12 * _1Days - 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(User.instance.season_start + (12 * _1Days - 3 * _1Hour) - cur_time), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_8_cont", false)));
         }
 
-        if (localPushes_9 && (is3DayAndMore) && (from_season_start <= 15 * _1Days))
+        if (localPushes_9 && (is3DayAndMore) && (from_season_start <= 15 * _1Days - 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(User.instance.season_start + (15 * _1Days - 3 * _1Hour) - cur_time), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_9_cont", false)));
         }
 
-        if (localPushes_10 && is3DayAndMore && (to_season_end >= 10 * _1Days))
+        if (localPushes_10 && is3DayAndMore && (to_season_end >= 10 * _1Days + 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(to_season_end - 10 * _1Days - 3 * _1Hour), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_10_cont", false)));
         }
 
-        if (localPushes_11 && is3DayAndMore && (to_season_end >= 7 * _1Days))
+        if (localPushes_11 && is3DayAndMore && (to_season_end >= 7 * _1Days + 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(to_season_end - 7 * _1Days - 3 * _1Hour), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_11_cont", false)));
         }
 
-        if (localPushes_12 && is3DayAndMore && (to_season_end >= 3 * _1Days))
+        if (localPushes_12 && is3DayAndMore && (to_season_end >= 3 * _1Days + 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(to_season_end - 3 * _1Days - 3 * _1Hour), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_12_cont", false)));
         }
 
-        if (localPushes_13 && is3DayAndMore && (to_season_end >= 1 * _1Days))
+        if (localPushes_13 && is3DayAndMore && (to_season_end >= 1 * _1Days + 3 * _1Hour))
         {
             NPBinding.NotificationService.ScheduleLocalNotification(LocalPush((long)(to_season_end - 1 * _1Days - 3 * _1Hour), VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, Application.productName, I18NDictionary.Get("local_push_13_cont", false)));
         }

@@ -765,9 +765,9 @@ public class Services : MonoBehaviour
     }
 
     /// <summary>
-    /// Re-enables the buy button for every reply. ErrorNotEnoughCoins shows an overlay; for any
-    /// other status, coins drop locally by Config.packPrice and the Sobres count is added to
-    /// pendingPacks. For example, 500 coins, a price of 100 and Sobres 1 leave 400 coins and one
+    /// Re-enables the buy button for every reply. ErrorNotEnoughCoins shows an overlay and any
+    /// other failed status changes nothing; on success, coins drop locally by Config.packPrice and
+    /// the Sobres count is added to pendingPacks. For example, 500 coins, a price of 100 and Sobres 1 leave 400 coins and one
     /// more pending pack.
     /// </summary>
     public void BuyPackCB(JSONNode response) {
@@ -778,6 +778,8 @@ public class Services : MonoBehaviour
 			UIOverlayManager.CreateCoinsErrorOverlay(I18NDictionary.Get("error_not_enough_coins", false));
 			return;
 		}
+        if (!IsCorrectStatus(response["status"].AsInt))
+            return;
 
 		string numeroSobres = response ["Sobres"].Value;
 
@@ -799,6 +801,8 @@ public class Services : MonoBehaviour
             UIOverlayManager.CreateCoinsErrorOverlay(I18NDictionary.Get("error_not_enough_coins", false));
             return;
         }
+        if (!IsCorrectStatus(response["status"].AsInt))
+            return;
 
         string numeroSobres = response["Sobres"].Value;
 

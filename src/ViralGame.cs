@@ -67,7 +67,7 @@ public class ViralGame : AbstractShareMatch {
                 image.gameObject.SetActive(true);
 
                 // We need two different icons -> full/void star
-                if (index <= 1)
+                if (index < User.instance.stars)
                 {
                     image.sprite = fullStar;
                 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using Facebook.Unity;
 using UnityEngine;
@@ -66,6 +67,7 @@ public class FriendsTests
             Assert.True(World.RunUntil(() => FacebookFacade.GetFriendData("1002").status == 1, 7));
             World.Run(0.5f);
             Host.Commands.Tap("Amigo1002/Buttons/ChallengeButton");
+            Assert.False(FriendManager.instance.objetosAmigos[0].retar.gameObject.activeSelf);
             Assert.True(World.RunUntil(() => PhotonNetwork.inRoom, 3));
             var poll = new GameServer.Request { Service = "Push", Op = "poll" };
             poll.Form["token"] = "device-friend";
@@ -79,6 +81,28 @@ public class FriendsTests
         {
             World.CloseRelay(peer);
         }
+    }
+
+    [Fact]
+    public void AChallengeThatCannotBeSentSlidesTheButtonsBackOnceWithoutTheCancelButton()
+    {
+        LinkedWithFriend();
+        SceneManager.LoadScene("Friends");
+        World.Run(1f);
+        Amigo row = GameObject.Find("Amigo1002").GetComponent<Amigo>();
+        FacebookFacade.SetFriendStatus("1002", 1);
+        FriendManager.instance.ActualizaState();
+        PhotonNetwork.Disconnect();
+
+        Host.Commands.Tap("Amigo1002/Buttons/ChallengeButton");
+        World.Run(2f);
+        FriendManager.instance.panelAmigos.transform.position += new Vector3(0, -50, 0);   // the list scrolls
+        World.Run(0.5f);
+
+        Assert.False(row.cancelar.activeSelf);
+        Assert.True(row.retar.gameObject.activeSelf);
+        Assert.Equal(900, row.objetosADesplazar.transform.localPosition.x, 1);
+        Assert.Equal(0, row.objetosADesplazar.transform.localPosition.y, 1);
     }
 
     static void Challenged()
@@ -130,9 +154,12 @@ public class FriendsTests
         BtnComp share = new GameObject("WinButtons").AddComponent<BtnComp>();
         share.ActivateFacebook = share.gameObject.AddComponent<UnityEngine.UI.Toggle>();
         share.ActivateFacebook.isOn = true;
+        User.instance.stars = 1;
         share.Continuar();
 
-        Assert.Equal(User.instance.league.ToString(), Object.FindObjectOfType<ViralGame>().divisionText.text);
+        ViralGame screenshot = Object.FindObjectOfType<ViralGame>();
+        Assert.Equal(User.instance.league.ToString(), screenshot.divisionText.text);
+        Assert.Equal(new[] { true, false }, screenshot.estrellas.Where(i => i.gameObject.activeSelf).Select(i => i.sprite == screenshot.fullStar));
         Assert.True(World.RunUntil(() => World.Scene == "Home", 1));
     }
 }

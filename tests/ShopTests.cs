@@ -46,6 +46,28 @@ public class ShopTests
     }
 
     [Fact]
+    public void ABuyTheServerRefusesTakesNoCoinsAndAddsNoPack()
+    {
+        AtTheShop();
+        int coins = User.instance.coins;
+        var buy = GameServer.Program.Handlers["Sobres/buyPack"];
+        GameServer.Program.Handlers["Sobres/buyPack"] = r => GameServer.Start.Reply((int)Services.StatusCode.ErrorBuyPack);
+        try
+        {
+            Host.Commands.Tap("BuyWithCoinsButton");
+            World.Run(0.5f);
+        }
+        finally
+        {
+            GameServer.Program.Handlers["Sobres/buyPack"] = buy;
+        }
+
+        Assert.Equal(coins, User.instance.coins);
+        Assert.Equal(1, User.instance.pendingPacks);
+        Assert.True(Packs.buttonBuyPackWithCoinsAvailable);
+    }
+
+    [Fact]
     public void APackBoughtWithMoneyEndsUnpaidAndCreditsNothing()
     {
         AtTheShop();

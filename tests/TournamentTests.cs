@@ -74,9 +74,17 @@ public class TournamentTests
     }
 
     [Fact]
-    public void BelowTheLeagueThePopUpIsLockedAndAboveItAnAccountWithoutEntryIsOfferedOne()
+    public void BelowTheLeagueThePopUpIsLockedAndAboveItAnAccountWithoutEntryIsOfferedOneThatCostsNothingOnce()
     {
-        AtHomeInLeague(16);
+        GameServer.Catalogue.Config["config_tournament_rewards_1"] = "4";
+        try
+        {
+            AtHomeInLeague(16);
+        }
+        finally
+        {
+            GameServer.Catalogue.Config["config_tournament_rewards_1"] = "1";
+        }
         Object.FindObjectOfType<Home>().LoadTorneo();
         World.Run(1f);
         Assert.True(PopupOverlay.instance.lockedBlock.activeSelf);
@@ -89,6 +97,13 @@ public class TournamentTests
         World.Run(1f);
         Assert.Equal("Home", World.Scene);
         Assert.True(PopupOverlay.instance.btnFree.activeSelf);
+        Assert.StartsWith("4 ", PopupOverlay.instance.recompensa1.text);
+
+        int coins = User.instance.coins;
+        Host.Commands.Tap("FreeEntryButton");
+        Assert.True(World.RunUntil(() => World.Scene == "Torneo", 3));
+        Assert.Equal(coins, User.instance.coins);
+        Assert.False(User.instance.FreeTournament);
     }
 
     [Fact]

@@ -202,6 +202,10 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName).ToList()) { c.done = true; coroutines.Remove(c); }
 		}
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null && coroutines.Remove(routine)) routine.done = true;
+		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines) c.done = true;
