@@ -63,7 +63,7 @@ public class CollectionController : MonoBehaviour
         {
             repeated[Mathf.Clamp(card.Rarity, 0, 6)] += card.counter - 1;
         }
-        bool hasRepeated = repeated.Skip(1).Take(4).Sum() > 0;
+        bool hasRepeated = repeated.Skip(1).Take(5).Sum() > 0;
         UIOverlayManager.CreateTextOverlaySellRepeat(string.Empty, hasRepeated, repeated[5], repeated[4], repeated[3], repeated[2], repeated[1]);
     }
 }

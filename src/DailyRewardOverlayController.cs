@@ -280,13 +280,14 @@ public class DailyRewardOverlayController: MonoBehaviour {
 		DailyRewardsManager drm = User.instance.dailyRewardsData;
 		txTiempoRestanteEspera.text = drm.nextDay.RemainingToCompactString();
 
-		// When nextDay has passed, data is requested with a timed spinner and all blocks are
-		// hidden; currentSection stays Waiting, so this check runs again on later frames.
+		// When nextDay has passed, data is requested once with a timed spinner and all blocks are
+		// hidden; currentSection goes to None until the reply reloads the overlay.
 		if(drm.nextDay < DateTime.Now)
 		{
 			ServicesDailyRewards.GetData(); //Lamamos al server para ver que esta pasando
 			UIOverlayManager.CreateTimedSpinner();
 			HideBlocks();
+			currentSection = Sections.None;
 		}
 	}
 

@@ -20,6 +20,6 @@ public class FixGUITextCS : MonoBehaviour
 
     public string ArreglaArabe(string texto)
     {
-        return ArabicFixer.Fix(texto,  true, true);
+        return ArabicFixer.Fix(texto, tashkeel, hinduNumbers);
     }
 }

@@ -93,7 +93,7 @@ public static class I18NDictionary
 			text = "EU";
 			break;
 		case SystemLanguage.Belarusian:
-			text = "BY";
+			text = "BE";
 			break;
 		case SystemLanguage.Bulgarian:
 			text = "BG";

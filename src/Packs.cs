@@ -146,7 +146,7 @@ public class Packs : MonoBehaviour {
     }
 
     private void BuyPackRealMoneyCB (PRINOTRAProduct temporalProduct, JSONNode response) {
-        if (estoyEnPremium) {
+        if (temporalProduct.GetTypeProduct () == Payments.TypeProduct.PackPremium) {
             User.instance.pendingPacksPremium += temporalProduct.GetPacks ();
         } else {
             User.instance.pendingPacks += temporalProduct.GetPacks ();

@@ -28,9 +28,7 @@ public class RewarCard : MonoBehaviour {
     }
     public void RemoveRewardMessage()
     {
-        // Destroy(this) removes only this component. The card's game object and its meshes remain
-        // in the scene.
-        Destroy(this);
+        Destroy(gameObject);
     }
     private void Init(int id)
     {

@@ -266,11 +266,11 @@ public class SeasonRewardCtrl : MonoBehaviour {
 
         if (divisionManager.IsMaxDivision(User.instance.maxLeague))
         {
-            AnalyticsPRINOTRA.Event_Get_Price_End_Season(User.instance.maxLeague, _Cantidad_de_Coins, User.instance.coins, User.instance.collection.Count, 1);
+            AnalyticsPRINOTRA.Event_Get_Price_End_Season(User.instance.legendRank, _Cantidad_de_Coins, User.instance.coins, User.instance.collection.Count, 1);
         }
         else
         {
-            AnalyticsPRINOTRA.Event_Get_Price_End_Season(User.instance.legendRank, _Cantidad_de_Coins, User.instance.coins, User.instance.collection.Count, 1);
+            AnalyticsPRINOTRA.Event_Get_Price_End_Season(User.instance.maxLeague, _Cantidad_de_Coins, User.instance.coins, User.instance.collection.Count, 1);
         }
 
           Destroy(gameObject);

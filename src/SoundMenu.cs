@@ -13,6 +13,9 @@ public class SoundMenu : MonoBehaviour {
     private float musicVolume = -1.0f;
 
     private void Start () {
+        if (instance != null && instance != this) {
+            Destroy(instance.gameObject);
+        }
         DontDestroyOnLoad(gameObject);
         instance = this;
     }

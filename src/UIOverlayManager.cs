@@ -91,6 +91,7 @@ public static class UIOverlayManager
         overlayMessage.SetTitle(title);
         overlayMessage.SetMessage(message);
         overlayMessage.SetCallBack(acceptCallback);
+        overlayMessage.SetCancelCallBack(cancelCallback);
 
         return overlayMessage;
 

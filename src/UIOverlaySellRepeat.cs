@@ -61,7 +61,7 @@ public class UIOverlaySellRepeat : MonoBehaviour {
 		numberStar.text = star.ToString ();
 		numberPro.text = pro.ToString ();
 
-		jugadoresParaVender = legend + superstar + star + pro;
+		jugadoresParaVender = mitica + legend + superstar + star + pro;
 
 		RarityDontDestroy rarityDont = RarityDontDestroy.instance;
 

@@ -9,6 +9,7 @@ public class UIOverlayWithCancel : MonoBehaviour {
     public Button btnAccept;
     public Button btnCancel;
     private System.Action CallBackFunction;
+    private System.Action CancelCallBackFunction;
 
    
     void Awake() {
@@ -54,7 +55,14 @@ public class UIOverlayWithCancel : MonoBehaviour {
     }
 
 
+    public void SetCancelCallBack(System.Action newCallback)
+    {
+        CancelCallBackFunction = newCallback;
+    }
+
+
     public void cancelAction() {
+        CancelCallBackFunction?.Invoke();
         Destroy(gameObject);
     }
 

@@ -102,8 +102,10 @@ public class albumController : MonoBehaviour {
 		}
 		AnalyticsPRINOTRA.Log_Selection();
 
-    GameObject barra = Instantiate(barraCoinsPrefab);
-    barra.transform.SetParent(padreBarra.GetComponentInParent<Canvas>().transform, false);
+    if(!primeraVezIniciado){
+      GameObject barra = Instantiate(barraCoinsPrefab);
+      barra.transform.SetParent(padreBarra.GetComponentInParent<Canvas>().transform, false);
+    }
     if(PlayerPrefs.GetInt("SelectionTutorial") == 1){
       selectionTutorial.gameObject.SetActive(true);
     }
@@ -180,6 +182,7 @@ public class albumController : MonoBehaviour {
               {
                 GoLeft();
               }
+              swipeIni = Input.touches[0].position;
             }
             break;
 
@@ -293,7 +296,7 @@ public class albumController : MonoBehaviour {
 
 		if(estado == 1){
 			nextAlbumPanel.transform.position = prevAlbumPanel.transform.position;
-            if (prevPage > 0) {
+            if (prevPage >= 0) {
                 FillPage(prevPage, ref nextPageCards);
             }
 			if (paginaVacia) {
@@ -303,7 +306,7 @@ public class albumController : MonoBehaviour {
 			}
 		}else if(estado == 2){
 			prevAlbumPanel.transform.position = albumPanel.transform.position;
-            if (prevPage > 0) {
+            if (prevPage >= 0) {
                 FillPage(prevPage, ref prevPageCards);
             }
 			if (paginaVacia) {
@@ -471,6 +474,7 @@ public class albumController : MonoBehaviour {
       bool isCardInTheUserList = User.instance.hasCard(localCollection.ElementAt(i).Value.Id);
       if (!isCardInTheUserList) {
         if (localCollection.ElementAt(i).Value.Rarity >= 5) {
+          gapsToFill[count].SetActive(false);
           continue;
         }
       }

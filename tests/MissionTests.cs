@@ -27,6 +27,21 @@ public class MissionTests
         Assert.True(User.instance.dailyRewardsData.IsWaiting());
         Host.Commands.Tap("HomeParent/CoinBar(Clone)/DailyRewardsWaiting");
         Assert.True(DailyRewardOverlayController.instance.WaitingBlock.activeInHierarchy);
+
+        int asked = 0;
+        var getData = GameServer.Program.Handlers["DailyRewards/getData"];
+        GameServer.Program.Handlers["DailyRewards/getData"] = r => { asked++; return getData(r); };
+        try
+        {
+            User.instance.dailyRewardsData.nextDay = System.DateTime.Now;   // the next day comes while the overlay is open
+            World.Run(1f);
+        }
+        finally
+        {
+            GameServer.Program.Handlers["DailyRewards/getData"] = getData;
+        }
+        Assert.Equal(1, asked);
+        Assert.True(DailyRewardOverlayController.instance.WaitingBlock.activeInHierarchy);
     }
 
     static DailyRewardMission Mission(int type, int required)
