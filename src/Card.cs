@@ -115,6 +115,7 @@ public class Card : MonoBehaviour
         if (fotoLocal == null)
         {
             Debug.Log("Texture is null " + cd.Id);
+            fotoLocal = arrayCaras.GetPlayerfaceTexture(0);
         }
 
             Card3D.GetComponent<ControlDeTextura>().CambiarFoto(fotoLocal);
@@ -332,6 +333,7 @@ public class Card : MonoBehaviour
     private bool IsCloseToFinalPosition()
     {
         return (Mathf.Abs(transform.position.y - finalPosition.y) < 0.1f)
+            && (Mathf.Abs(transform.position.x - finalPosition.x) < 0.1f)
             && (Mathf.Abs(transform.localScale.y - initialScale.y) < 0.1f);
     }
 

@@ -341,7 +341,7 @@ public class CardUI : MonoBehaviour {
 
 		nameText.text = "" + data.Name;
 		positionText.text = data.PositionString;
-		teamNameOwned.text = data.Team;
+		teamNameOwned.text = data.TeamName;
 	}
 	#endregion
 

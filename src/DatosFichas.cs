@@ -25,7 +25,7 @@ public class DatosFichas : MonoBehaviour
 
     public void ResetValues() 
     {
-        for (int i = 0; i < 0; ++i)
+        for (int i = 0; i < ids.Length; ++i)
         {
             ids[i] = 0;
             tops[i] = 1;

@@ -177,12 +177,13 @@ public class FinalScreenLegend : MonoBehaviour
             while (actualrank != previousRank)
             {
                 yield return new WaitForEndOfFrame();
-                previousRank -= step;
+                previousRank += step;
                 maxFrames--;
-                if (previousRank < actualrank || maxFrames <= 0)
+                if (previousRank > actualrank || maxFrames <= 0)
                 {
                     previousRank = actualrank;
                 }
+                newRanking.text = previousRank.ToString();
 
             }
         }
@@ -191,12 +192,13 @@ public class FinalScreenLegend : MonoBehaviour
             while (actualrank != previousRank)
             {
                 yield return new WaitForEndOfFrame();
-                previousRank += step;
+                previousRank -= step;
                 maxFrames--;
-                if (previousRank > actualrank || maxFrames <= 0)
+                if (previousRank < actualrank || maxFrames <= 0)
                 {
                     previousRank = actualrank;
                 }
+                newRanking.text = previousRank.ToString();
             }
 
         }

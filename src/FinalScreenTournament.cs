@@ -68,7 +68,7 @@ public class FinalScreenTournament : MonoBehaviour {
 
 	public void LoseMatch(int flips){
 		loseMatch.SetActive (true);
-        if (flips * Config.coinsFlip > 0)
+        if (!User.instance.coinsLimitReached && flips * Config.coinsFlip > 0)
         {
             ShowButton2xCoins();
         }

@@ -132,7 +132,7 @@ public class HandManager : MonoBehaviour
     IEnumerator InitDrawAnim(CardUI card, float delay)
     {
         yield return new WaitForSeconds(delay);
-        if (!gameManager.gameEnded)
+        if (!gameManager || !gameManager.gameEnded)
         {
             card.StartEntradaConFlip();
             sound.PlayFx("robo", 0.1f);
@@ -185,6 +185,8 @@ public class HandManager : MonoBehaviour
         for (var i = cartaLanzada; i + 1 < cards.Count; i++)
         {
             cards[i] = cards[i + 1];
+            if (cards[i] == null)
+                continue;
             cards[i].InitIngameData(gameManager, this, CalculateCardHandPosition(i));
             cards[i].MoveToHand();
         }

@@ -98,7 +98,8 @@ public class SelectionCardController : MonoBehaviour
 
         pointerPressed = true;
         pointerPressedTimer = 0;
-        controller.swipeBlocked = true;
+        if (controller != null)
+            controller.swipeBlocked = true;
     }
 
     public void PointerUp()
@@ -109,7 +110,8 @@ public class SelectionCardController : MonoBehaviour
 
         dragFlag = false;
 
-        controller.swipeBlocked = false;
+        if (controller != null)
+            controller.swipeBlocked = false;
 
         if (dragClone)
         {

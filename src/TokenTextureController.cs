@@ -33,6 +33,7 @@ public class TokenTextureController : MonoBehaviour
         int left, int right,
         int rareza, bool shiny)
     {
+        rar = rareza;
     	MaterialReload("Rareza");
 		CurrentMaterial.color = RarityDontDestroy.instance.getColorRarezaToken(rareza-1, shiny);
         SetFondoCara(shiny, rareza);
@@ -115,6 +116,7 @@ public class TokenTextureController : MonoBehaviour
 		if (shiny) {
 			OrbAnimator anim = GetComponent<OrbAnimator>();
 
+			if (materialFondoCaraShiny != null) Destroy(materialFondoCaraShiny);
 			materialFondoCaraShiny = new Material(RarityDontDestroy.instance.GetColoresRareza(rar).efectoShiny);
 
 			if(materialFondoCara == null) {

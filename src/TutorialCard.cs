@@ -407,7 +407,7 @@ public class TutorialCard : MonoBehaviour
     }
 
     /// <summary>
-    /// Only y and scale y are compared, with a tolerance of 0.1, and x and z are ignored. For
+    /// Scale y and y are compared, with a tolerance of 0.1, and x too against finalPosition. For
     /// example, y 2.05 against a target of 2.0 counts as close. In tutorial mode, a failed local
     /// check still falls through to the finalPosition check.
     /// </summary>
@@ -423,7 +423,7 @@ public class TutorialCard : MonoBehaviour
                 }
             }
         }
-        if (Mathf.Abs(transform.position.y - finalPosition.y) < .1f)
+        if (Mathf.Abs(transform.position.y - finalPosition.y) < .1f && Mathf.Abs(transform.position.x - finalPosition.x) < .1f)
         {
             if (Mathf.Abs(transform.localScale.y - initialScale.y) < .1f)
             {

@@ -7,7 +7,7 @@ public class TutorialUserPlayer : TutorialPlayer
 	public TutorialHandManager hand;
 	public TutorialBotAI ai;
 
-	public TutorialUserPlayer (int id) : base (id)
+	public TutorialUserPlayer (int id)
 	{
 	}
 

@@ -223,7 +223,7 @@ public class VisionFichas : MonoBehaviour {
     }
 
     IEnumerator AnimationShowBlackBackground () {
-        while (_fondo_negro.color.a <= 0.9f) {
+        while (_fondo_negro.color.a < 0.9f) {
             yield return new WaitForEndOfFrame ();
             float _colorTime = (Time.time - _starTime) * _velocidad_de_transicion_de_color;
             _fondo_negro.color = Color.Lerp (new Color (0, 0, 0, 0), new Color (0, 0, 0, 0.9f), _colorTime);

@@ -14,6 +14,8 @@ public class MatchTests
         Assert.True(World.RunUntil(() => gm.gameStarted, 30));
         World.PlayToTheEnd(gm);
         Assert.True(World.RunUntil(() => Object.FindObjectOfType<FinalScreenNormal>() != null, 10));
+        var botHand = (System.Collections.Generic.List<CardUI>)typeof(RemotePlayer).GetField("handCards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm.remotePlayer);
+        Assert.All(botHand, card => Assert.True(card != null));   // the cards it played left its hand
 
         int flips = gm.userPlayer.getScore(), rival = gm.remotePlayer.getScore();
         int bonus = flips > rival ? Config.coinsWin : flips == rival ? Config.coinsDraw : 0;
