@@ -767,8 +767,8 @@ public class Services : MonoBehaviour
     /// <summary>
     /// Re-enables the buy button for every reply. ErrorNotEnoughCoins shows an overlay and any
     /// other failed status changes nothing; on success, coins drop locally by Config.packPrice and
-    /// the Sobres count is added to pendingPacks. For example, 500 coins, a price of 100 and Sobres 1 leave 400 coins and one
-    /// more pending pack.
+    /// the Sobres count is added to pendingPacks. For example, 500 coins, a price of 100 and
+    /// Sobres 1 leave 400 coins and one more pending pack.
     /// </summary>
     public void BuyPackCB(JSONNode response) {
         Packs.buttonBuyPackWithCoinsAvailable = true;
