@@ -76,6 +76,7 @@ public class TournamentTests
     [Fact]
     public void BelowTheLeagueThePopUpIsLockedAndAboveItAnAccountWithoutEntryIsOfferedOneThatCostsNothingOnce()
     {
+        LitJson.JsonData reward = GameServer.Catalogue.Config["config_tournament_rewards_1"];
         GameServer.Catalogue.Config["config_tournament_rewards_1"] = "4";
         try
         {
@@ -83,7 +84,7 @@ public class TournamentTests
         }
         finally
         {
-            GameServer.Catalogue.Config["config_tournament_rewards_1"] = "1";
+            GameServer.Catalogue.Config["config_tournament_rewards_1"] = reward;
         }
         Object.FindObjectOfType<Home>().LoadTorneo();
         World.Run(1f);
