@@ -829,22 +829,22 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     {
         price *= 0.7f;
 
-        string d2t = string.Empty;
+        string typeName = string.Empty;
 
         if (typeProduct == Payments.TypeProduct.Offer) {
-            d2t = "Offer";
+            typeName = "Offer";
         }else if (typeProduct == Payments.TypeProduct.Pack) {
-            d2t = "Packs" ;
+            typeName = "Packs" ;
         }else if (typeProduct == Payments.TypeProduct.PackPremium) {
-            d2t = "PremiumPacks";
+            typeName = "PremiumPacks";
         }else if (typeProduct == Payments.TypeProduct.Tournament) {
-            d2t = "Tournament";
+            typeName = "Tournament";
         }
 
         FirebaseAnalytics.LogEvent("product_buyed",
             new Parameter("transactionIdentifier", transactionIdentifier),
             new Parameter("productIdentifier", productIdentifier),
-            new Parameter("type", d2t),
+            new Parameter("type", typeName),
             new Parameter("cantidad", cantidad),
             new Parameter("price_cantidad", price/ cantidad),
             new Parameter("CurrencyCode", CurrencyCode)

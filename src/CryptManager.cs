@@ -34,18 +34,18 @@ public class CryptManager
         RijndaelCipher.Key = Convert.FromBase64String(key);
         RijndaelCipher.IV = Convert.FromBase64String(iv);
 
-        var Transform = RijndaelCipher.CreateEncryptor(RijndaelCipher.Key, RijndaelCipher.IV);
+        var Encryptor = RijndaelCipher.CreateEncryptor(RijndaelCipher.Key, RijndaelCipher.IV);
 
         byte[] result = null;
-        using (var Mem1 = new MemoryStream())
+        using (var memoryStream = new MemoryStream())
         {
-            using (var CryptoS1 = new CryptoStream(Mem1, Transform, System.Security.Cryptography.CryptoStreamMode.Write))
+            using (var cryptoStream = new CryptoStream(memoryStream, Encryptor, System.Security.Cryptography.CryptoStreamMode.Write))
             {
                 var InputB = System.Text.Encoding.UTF8.GetBytes(Input);
 
-                CryptoS1.Write(InputB, 0, InputB.Length);
+                cryptoStream.Write(InputB, 0, InputB.Length);
             }
-            result = Mem1.ToArray();
+            result = memoryStream.ToArray();
         }
         return Convert.ToBase64String(result);
     }
@@ -62,15 +62,15 @@ public class CryptManager
 
         var Decryptor = RijndaelCipher.CreateDecryptor();
         byte[] result = null;
-        using (var Mem1 = new MemoryStream())
+        using (var memoryStream = new MemoryStream())
         {
-            using (var CryptoS1 = new CryptoStream(Mem1, Decryptor, System.Security.Cryptography.CryptoStreamMode.Write))
+            using (var cryptoStream = new CryptoStream(memoryStream, Decryptor, System.Security.Cryptography.CryptoStreamMode.Write))
             {
                 var InputB = Convert.FromBase64String(Input);
 
-                CryptoS1.Write(InputB, 0, InputB.Length);
+                cryptoStream.Write(InputB, 0, InputB.Length);
             }
-            result = Mem1.ToArray();
+            result = memoryStream.ToArray();
         }
 
         return Encoding.UTF8.GetString(result);

@@ -8,31 +8,31 @@ public static class DateTimeExtension
 {
     public static string RemainingToCompactString(this System.DateTime _self)
     {
-        string toR = string.Empty;
+        string result = string.Empty;
         System.TimeSpan remain = _self - System.DateTime.Now;
         if (UnityEngine.PlayerPrefs.GetString("Language") == "Arabian")
         {
             if (remain.Hours > 0)
-                toR += I18NDictionary.Get("hour", false) + " " + remain.Hours;
+                result += I18NDictionary.Get("hour", false) + " " + remain.Hours;
 
             if (remain.Minutes > 0)
-                toR += I18NDictionary.Get("min", false) + " " + remain.Minutes;
+                result += I18NDictionary.Get("min", false) + " " + remain.Minutes;
 
             if (remain.Seconds > 0)
-                toR += I18NDictionary.Get("sec", false) + " " + remain.Seconds;
+                result += I18NDictionary.Get("sec", false) + " " + remain.Seconds;
         }
         else {
 
             if (remain.Hours > 0)
-                toR += remain.Hours + "H ";
+                result += remain.Hours + "H ";
 
             if (remain.Minutes > 0)
-                toR += remain.Minutes + "M ";
+                result += remain.Minutes + "M ";
 
             if (remain.Seconds > 0)
-                toR += remain.Seconds + "S";
+                result += remain.Seconds + "S";
 
         }
-        return toR;
+        return result;
     }
 }

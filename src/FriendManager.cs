@@ -188,17 +188,17 @@ public class FriendManager : MonoBehaviour {
 
     public void recolocarPanel()
     {
-        int magicNumber;
+        int offsetPerFriend;
         if (objetosAmigos.Count <= 16)
         {
-            magicNumber = 16;
+            offsetPerFriend = 16;
         }
         else
         {
-            magicNumber = 1000000;
+            offsetPerFriend = 1000000;
         }
 
-        float nuevaY = panelAmigos.transform.position.y - (objetosAmigos.Count * magicNumber);
+        float nuevaY = panelAmigos.transform.position.y - (objetosAmigos.Count * offsetPerFriend);
         panelAmigos.transform.position = new Vector3(panelAmigos.transform.position.x, nuevaY, panelAmigos.transform.position.z);
     }
 

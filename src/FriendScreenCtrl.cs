@@ -9,15 +9,15 @@ public class FriendScreenCtrl : MonoBehaviour
     public Image friendFace;
     public Image userNormalDivisionImage;
     public Image rivalNormalDivisionImage;
-    private HeaderInfoManager HIM;   
+    private HeaderInfoManager headerInfo;   
 
     public void Init(int userDiv, int friendDiv)
     {
-        HIM = HeaderInfoManager.instance;
-        userName.text = HIM.userName.text;
-        friendName.text = HIM.remoteName.text;
-        userFace.sprite = HIM.userImage.sprite;
-        friendFace.sprite = HIM.rivalImage.sprite;
+        headerInfo = HeaderInfoManager.instance;
+        userName.text = headerInfo.userName.text;
+        friendName.text = headerInfo.remoteName.text;
+        userFace.sprite = headerInfo.userImage.sprite;
+        friendFace.sprite = headerInfo.rivalImage.sprite;
 
         UserSetupDivision(userDiv);
         RivalSetupDivision(friendDiv);
@@ -25,16 +25,16 @@ public class FriendScreenCtrl : MonoBehaviour
 
     private void UserSetupDivision( int division )   // 디비전 칼라 설정
     {
-        DivisionManager DM = DivisionManager.instance;
-        Color color = DM.GetColor(division);
+        DivisionManager divisionManager = DivisionManager.instance;
+        Color color = divisionManager.GetColor(division);
 
         userNormalDivisionImage.color = color;
     }
 
     private void RivalSetupDivision(int division)   // 디비전 칼라 설정
     {
-        DivisionManager DM = DivisionManager.instance;
-        Color color = DM.GetColor(division);
+        DivisionManager divisionManager = DivisionManager.instance;
+        Color color = divisionManager.GetColor(division);
 
         rivalNormalDivisionImage.color = color;
     }

@@ -19,24 +19,24 @@ public class I18N : MonoBehaviour
 		{
 			text = I18NDictionary.Get(key, withNewLines);
 		}
-		Text component = GetComponent<Text>();
-		if (component == null)
+		Text textComponent = GetComponent<Text>();
+		if (textComponent == null)
 		{
 			Debug.LogError("Error " + base.gameObject.name + " have not got a component of text");
 			return;
 		}
 		if (text != null)
 		{
-			component.text = text;
+			textComponent.text = text;
 			return;
 		}
 		if (string.IsNullOrEmpty(key))
 		{
-			component.text = "TranslationName: " + base.gameObject.name;
+			textComponent.text = "TranslationName: " + base.gameObject.name;
 			Debug.LogError("Can't obtain Name translation: " + base.gameObject.name);
 			return;
 		}
-		component.text = "TranslationKey: " + key;
+		textComponent.text = "TranslationKey: " + key;
 		Debug.LogError("Can't obtain Key translation: " + key);
 	}
 }

@@ -44,14 +44,14 @@ public static class I18NDictionary
 
 	private static void LoadDictionary(string language)
 	{
-		TextAsset obj = Resources.Load("XMLTranslations/" + language) as TextAsset;
-		if (obj == null)
+		TextAsset translations = Resources.Load("XMLTranslations/" + language) as TextAsset;
+		if (translations == null)
 		{
 			return;
 		}
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.XmlResolver = null;
-		xmlDocument.LoadXml(obj.text);
+		xmlDocument.LoadXml(translations.text);
 		FillDictionary(xmlDocument, dicTranslator);
 	}
 

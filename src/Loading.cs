@@ -54,9 +54,9 @@ public class Loading : MonoBehaviour
 
     IEnumerator CargaEscenas()
     {
-        AsyncOperation async1 = SceneManager.LoadSceneAsync("Game");
-        async1.allowSceneActivation = false;
-        yield return async1;
+        AsyncOperation loadGame = SceneManager.LoadSceneAsync("Game");
+        loadGame.allowSceneActivation = false;
+        yield return loadGame;
     }
 
     private void InitCallback()

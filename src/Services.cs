@@ -853,10 +853,10 @@ public class Services : MonoBehaviour
 		}
 
 		foreach (var data in response ["Sobres"].Childs) {
-            CardData dataN = User.instance.AddPlayer (data ["id"].AsInt, data ["shiny"].AsInt == 1);
-            AnalyticsRarity(dataN.Rarity, dataN.Shiny);
+            CardData cardData = User.instance.AddPlayer (data ["id"].AsInt, data ["shiny"].AsInt == 1);
+            AnalyticsRarity(cardData.Rarity, cardData.Shiny);
 
-            VisionFichas.instance.SetPlayerData (dataN);
+            VisionFichas.instance.SetPlayerData (cardData);
 		}
         User.instance.pendingPacks -= 1;
 		Packs.instance.OpenDoors ();
@@ -879,10 +879,10 @@ public class Services : MonoBehaviour
 
         foreach (var data in response["Sobres"].Childs)
         {
-            CardData dataN = User.instance.AddPlayer(data["id"].AsInt, data["shiny"].AsInt == 1);
-            AnalyticsRarity(dataN.Rarity, dataN.Shiny);
+            CardData cardData = User.instance.AddPlayer(data["id"].AsInt, data["shiny"].AsInt == 1);
+            AnalyticsRarity(cardData.Rarity, cardData.Shiny);
 
-            VisionFichas.instance.SetPlayerData(dataN);
+            VisionFichas.instance.SetPlayerData(cardData);
         }
         User.instance.pendingPacksPremium -= 1;
         Packs.instance.OpenDoors();
@@ -1022,8 +1022,8 @@ public class Services : MonoBehaviour
 	/// Adds the coins value returned by the server, not the amount that was sent, and then restarts
 	/// the game.
 	/// </summary>
-	public void SendVideoSeenCB(JSONNode N) {
-		int coins = int.Parse (N ["Matches"] ["coins"].Value);
+	public void SendVideoSeenCB(JSONNode response) {
+		int coins = int.Parse (response ["Matches"] ["coins"].Value);
 		User.instance.coins += coins;
 		GameManager.instance.RestartGame();
 	}

@@ -65,18 +65,18 @@ public static class ServicesDailyRewards
 	{
 		if (Services.IsCorrectStatus(response["status"].AsInt))
 		{
-			User u = User.instance;
+			User user = User.instance;
 			
-			int totalCoins = u.dailyRewardsData.GetTotalRewardCoins();
+			int totalCoins = user.dailyRewardsData.GetTotalRewardCoins();
 
-			u.coins += totalCoins;
+			user.coins += totalCoins;
 			UserHeaderInfo.instance.UpdateCoins();
 			
-			int playerID = u.dailyRewardsData.GetPlayerRewardID();
+			int playerID = user.dailyRewardsData.GetPlayerRewardID();
 			int playerRarity;
 			if (playerID > 0)
 			{
-				u.AddPlayer(playerID, false);
+				user.AddPlayer(playerID, false);
 				playerRarity = CardRepository.Instance.GetCardRarity(playerID);
 			}
 			else

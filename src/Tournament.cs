@@ -39,11 +39,11 @@ public class Tournament
 
 		// Inicialización de las imágenes de los rivales en el torneo
 		string fbIDs = data ["id_fb_rivals"].Value;
-		string[] lineupCards = fbIDs.Split (new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+		string[] rivalIDs = fbIDs.Split (new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
 		rivalImages = new List<string>();
-		foreach (string came in lineupCards) {
-			rivalImages.Add(came);
+		foreach (string rivalID in rivalIDs) {
+			rivalImages.Add(rivalID);
 		}
 	}
 
@@ -572,32 +572,32 @@ public class TournamentController : MonoBehaviour {
 	}
 
 	public int GetNumWins(){
-		int ret = (int)Tournament.round;
+		int wins = (int)Tournament.round;
 		if(Tournament.roundStatus != TournamentRoundStatus.won)
-			ret--;
-		return ret;
+			wins--;
+		return wins;
 	}
 
 	public void SetEnemyPhoto(string enemyID)
 	{
 		// Cargar env los rivales
 		int i = 0;
-		foreach (string came in Tournament.rivalImages) {
-			if (came == enemyID) {
+		foreach (string rivalID in Tournament.rivalImages) {
+			if (rivalID == enemyID) {
 				switch (i) {
 				case 0:
 					{
-						LoadImage (came, matchPathIzqPhoto.GetComponentInChildren<Image>());
+						LoadImage (rivalID, matchPathIzqPhoto.GetComponentInChildren<Image>());
 						break;
 					}
 				case 1:
 					{
-						LoadImage (came, matchPathCenPhoto.GetComponentInChildren<Image>());
+						LoadImage (rivalID, matchPathCenPhoto.GetComponentInChildren<Image>());
 						break;
 					}
 				case 2:
 					{
-						LoadImage (came, matchPathDerPhoto.GetComponentInChildren<Image>());
+						LoadImage (rivalID, matchPathDerPhoto.GetComponentInChildren<Image>());
 						break;
 					}
 				default:
@@ -637,36 +637,36 @@ public class TournamentController : MonoBehaviour {
 	}
 	void LoadImgEnemyTorneos()
 	{
-		foreach (string came in Tournament.rivalImages) {
+		foreach (string rivalID in Tournament.rivalImages) {
 			// Evitar que pete el sistema
-			if (string.IsNullOrEmpty (came) || came == "0") {
+			if (string.IsNullOrEmpty (rivalID) || rivalID == "0") {
 				continue;
 			}
-			FacebookFacade.instance.AddObserver(FacebookFacade.Events.LoadImage, LoadRivalPicture, came);
-			FacebookFacade.instance.LoadRivalImage (came);
+			FacebookFacade.instance.AddObserver(FacebookFacade.Events.LoadImage, LoadRivalPicture, rivalID);
+			FacebookFacade.instance.LoadRivalImage (rivalID);
 		}
 	}
 
 	void LoadRivalPicture()
 	{
 		// Cargar env los rivales
-		foreach (string came in Tournament.rivalImages) {
-			if(string.IsNullOrEmpty(came) || came == "0") {
+		foreach (string rivalID in Tournament.rivalImages) {
+			if(string.IsNullOrEmpty(rivalID) || rivalID == "0") {
 				continue;
 			}
-			SetEnemyPhoto (came);
-			FacebookFacade.instance.RemovePicture (came);
+			SetEnemyPhoto (rivalID);
+			FacebookFacade.instance.RemovePicture (rivalID);
 		}
 	}
 
 	void LoadImage(string userFBID, Image imageTarget)
 	{
-		Sprite pictStream = FacebookFacade.instance.GetImage(userFBID);
+		Sprite picture = FacebookFacade.instance.GetImage(userFBID);
 
-		if (pictStream == null) {
+		if (picture == null) {
 			return;
 		}
 
-		imageTarget.sprite = pictStream;
+		imageTarget.sprite = picture;
 	}
 }

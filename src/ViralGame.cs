@@ -19,11 +19,11 @@ public class ViralGame : AbstractShareMatch {
     public GameObject AppleStoreIcon;
     public GameObject AndroidStoreIcon;
 
-    ProgressionManager PM;
+    ProgressionManager progressionManager;
 
     public void Init()
     {
-        PM = ProgressionManager.instance;
+        progressionManager = ProgressionManager.instance;
         DivisionManager divisionManager = DivisionManager.instance;
 
         if (!divisionManager.IsMaxDivision(User.instance.league))
@@ -104,7 +104,7 @@ public class ViralGame : AbstractShareMatch {
     }
     protected override void FinishedSharing(eShareResult _result)
     {
-        if (PM != null && PM.ligaUp)
+        if (progressionManager != null && progressionManager.ligaUp)
         {
             AnalyticsPRINOTRA.Event_Shared_division_up (GetUserRankingOrDivision());
         }
