@@ -189,8 +189,7 @@ public class Amigo : MonoBehaviour {
         {
             topDivisionImage.gameObject.SetActive(false);
             normalDivisionImage.gameObject.SetActive(true);
-            Color c = divManager.GetColor(newDivision);
-            normalDivisionImage.color = c;
+            normalDivisionImage.color = divManager.GetColor(newDivision);
             divisionText.gameObject.SetActive(true);
             divisionText.text = newDivision.ToString();
             divisionText.color = Color.white;

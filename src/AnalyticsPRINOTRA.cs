@@ -409,7 +409,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
         dict["fb_content_type"] = "1Pack" ;
         dict["fb_content_id"] = type;
         dict["fb_currency"] = "Coins";
-        FB.LogPurchase((float) Coins_Lost_Number, "Coins",dict);
+        FB.LogPurchase(Coins_Lost_Number, "Coins",dict);
 
         if (log) Debug.Log(type + " " + Coins_Lost_Number);
     }
@@ -687,7 +687,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["fb_content_type"] = "Tournament_Coins";
         dict["fb_currency"] = "COINS";
-        FB.LogPurchase((float)Config.tournamentRegisterPrice, "COINS", dict);
+        FB.LogPurchase(Config.tournamentRegisterPrice, "COINS", dict);
 
         if (log) Debug.Log("Enter_Tournament_Coins");
     }

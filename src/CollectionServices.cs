@@ -25,20 +25,20 @@ public class CollectionServices
         this.cardIDSell = cardID;
         WWWForm form = new WWWForm();
         form.AddField("players", cardID);
-        Services.instance.GetService("Coleccion", "destroyCard", form, new Action<JSONNode>(this.DestroyCardCB));
+        Services.instance.GetService("Coleccion", "destroyCard", form, DestroyCardCB);
     }
 
     public void DestroyRepeatedCards()
     {
         WWWForm form = new WWWForm();
-        Services.instance.GetService("Coleccion", "destroyRepeatedCards", form, new Action<JSONNode>(this.DestroyRepeatedCardsCB));
+        Services.instance.GetService("Coleccion", "destroyRepeatedCards", form, DestroyRepeatedCardsCB);
     }
 
     public void CompletedAction()
     {
         WWWForm form = new WWWForm();
         form.AddField("action", 1);
-        Services.instance.GetService("Coleccion", "getBonusCard", form, new Action<JSONNode>(this.CompletedActionCB));
+        Services.instance.GetService("Coleccion", "getBonusCard", form, CompletedActionCB);
     }
 
     public void DestroyCardCB(JSONNode response)

@@ -46,7 +46,7 @@ public static class Config
         premiumPackPrice = Int32.Parse(data["config_premium_pack_price"].Value);
         areDailyRewardsOpen = data["are_daily_rewards_open"].AsBool;
         matchMakingDivision = Int32.Parse(data["config_match_making_division"].Value);
-        probabilidadDobleCoins = Int32.Parse(((string)data["config_videos_prob"]));
+        probabilidadDobleCoins = Int32.Parse((string)data["config_videos_prob"]);
         mostrarRate = Int32.Parse(data["config_account_allow_display"].Value);
         diasRate = Int32.Parse(data["config_max_days_without_rate"].Value);
         percTipsApear = 50;

@@ -31,8 +31,7 @@ public class FriendManager : MonoBehaviour {
 
     void Start () {
         this.photonManager = PhotonManager.instance;
-        FacebookFacade facebook = FacebookFacade.instance;
-        facebook.AddObserver(FacebookFacade.Events.LoadFriends, MostrarAmigos, null);
+        FacebookFacade.instance.AddObserver(FacebookFacade.Events.LoadFriends, MostrarAmigos, null);
         FacebookFacade.GetFriends();                
 
         StartCoroutine(CargaEscenas());

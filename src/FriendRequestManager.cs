@@ -122,8 +122,7 @@ public class FriendRequestManager{
         if (!PhotonManager.isPrivateMatch && UIOverlayHasSidoRetado.instance != null){
             UIOverlayHasSidoRetado.instance.gameObject.SetActive(false);
         }
-        PhotonManager photonManager = PhotonManager.instance;
-        photonManager.CancelPrivateMatch();
+        PhotonManager.instance.CancelPrivateMatch();
     }
 
     public void CancelRequestingMatch()

@@ -481,7 +481,6 @@ public class NetworkManager : Photon.PunBehaviour
 
     public bool CreatePrivateRoom(string roomName)
     {
-        string actualName = roomName;
         RoomOptions roomOptions = new RoomOptions();
         roomOptions.isOpen = true;
         roomOptions.isVisible = false;
@@ -494,7 +493,7 @@ public class NetworkManager : Photon.PunBehaviour
 
         var lobby = new TypedLobby("myLobby", LobbyType.SqlLobby);
 
-        return PhotonNetwork.JoinOrCreateRoom(actualName, roomOptions, lobby);
+        return PhotonNetwork.JoinOrCreateRoom(roomName, roomOptions, lobby);
     }
 
     public bool JoinPrivateRoom(string roomName)

@@ -49,9 +49,7 @@ public class PhotonManager : MonoBehaviour
 
     string GenerateAppID()
     {
-        Services services = Services.instance;
-
-        return services.gameVersion.ToString() + "-1.04";
+        return Services.instance.gameVersion.ToString() + "-1.04";
     }
 
     public void Init()
@@ -152,8 +150,7 @@ public class PhotonManager : MonoBehaviour
         }
         isPrivateMatch = true;
         isTournamentMatch = false;
-        bool flag = NetworkManager.instance.CreatePrivateRoom(User.instance.idFB + "-" + friendID);
-        return flag;
+        return NetworkManager.instance.CreatePrivateRoom(User.instance.idFB + "-" + friendID);
     }
 
     public bool JoinPrivateMatch(string friendID)
@@ -162,12 +159,12 @@ public class PhotonManager : MonoBehaviour
         networkManager.createdRoom = false;
         isPrivateMatch = true;
         isTournamentMatch = false;
-        bool flag = networkManager.JoinPrivateRoom(friendID + "-" + User.instance.idFB);
-        if (!flag)
+        bool joined = networkManager.JoinPrivateRoom(friendID + "-" + User.instance.idFB);
+        if (!joined)
         {
             networkManager.CancelObserver(Events.JoinedRoom);
         }
-        return flag;
+        return joined;
     }
 
     public bool CancelPrivateMatch()

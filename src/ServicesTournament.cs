@@ -122,8 +122,7 @@ public class ServicesTournament {
 
 		if (!user.FreeTournament) {
 			user.coins -= Config.tournamentRegisterPrice;
-			UserHeaderInfo userHF = UserHeaderInfo.instance;
-			userHF.UpdateCoins ();
+			UserHeaderInfo.instance.UpdateCoins ();
 
 			if (user.league > 0) {
 				AnalyticsPRINOTRA.Enter_Tournament_Coins (user.league);

@@ -98,7 +98,7 @@ public class Tournament
 		Tournament.roundStatus = TournamentRoundStatus.won;
 
 		// Si no es la final cambiamos a la siguiente ronda
-		if (((int)Tournament.round) < ((int)TournamentRound.final)) {
+		if (Tournament.round < TournamentRound.final) {
 			Tournament.round = (TournamentRound)((int)Tournament.round + 1);
 
 			// Nuevo estado de la ronda: no jugada
