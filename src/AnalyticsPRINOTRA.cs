@@ -146,7 +146,7 @@ public class AnalyticsPRINOTRA : MonoBehaviour
     #region Onboarding
     public static void Event_Begin_Tutorial(string Fb_Anonimous, string Refered_NotRefered)
     {
-        FirebaseAnalytics.LogEvent("Onboarding_Begin_Tutorial", new Parameter("Division_Number", 20),
+        FirebaseAnalytics.LogEvent("Onboarding_Begin_Tutorial", new Parameter("Division_Number", User.LOWEST_LEAGUE),
             new Parameter("Fb_Anonimous", Fb_Anonimous));
 
         Dictionary<string, object> dict = new Dictionary<string, object>();

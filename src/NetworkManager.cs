@@ -484,7 +484,7 @@ public class NetworkManager : Photon.PunBehaviour
         RoomOptions roomOptions = new RoomOptions();
         roomOptions.isOpen = true;
         roomOptions.isVisible = false;
-        roomOptions.maxPlayers = 2;
+        roomOptions.maxPlayers = MaxPlayers;
         roomOptions.cleanupCacheOnLeave = true;
         roomOptions.PlayerTtl = 15000;
 

@@ -203,7 +203,7 @@ public class ServicesTournament {
 
 		UIOverlayManager.DestroySpinner ();
 
-		if (int.Parse (response ["status"].Value) == 501) {
+		if (int.Parse (response ["status"].Value) == (int)Services.StatusCode.EmptyTournament) {
 			UIOverlayManager.CrearPopupTorneos ();
 			return;
 		}
