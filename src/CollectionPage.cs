@@ -8,9 +8,9 @@ public class CollectionPage : MonoBehaviour {
     {
 		int numCard = 0;
 		for (; numCard < pageCards.Length && numCard + firstCard < localCollection.Count; numCard++) {
-			int cardId = numCard + firstCard;
-			bool hasCard = User.instance.hasCard(localCollection[cardId].Id);
-            pageCards[numCard].Init(localCollection[cardId], false, hasCard);
+			int cardIndex = numCard + firstCard;
+			bool hasCard = User.instance.hasCard(localCollection[cardIndex].Id);
+            pageCards[numCard].Init(localCollection[cardIndex], false, hasCard);
 			pageCards[numCard].gameObject.SetActive(true);
 		}
 		for (; numCard < pageCards.Length; numCard++) {

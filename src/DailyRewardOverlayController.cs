@@ -401,10 +401,10 @@ public class DailyRewardOverlayController: MonoBehaviour {
 	{
 		SoundMenu.instance.ReduceMusicVolume();
 		UIOverlayManager.CreateTimedSpinner();
-		FyberPRINOTRA ftf = FyberPRINOTRA.instance;
-		if(slot == 0) ftf.ShowVideo(ReplaceSlot0);
-		if(slot == 1) ftf.ShowVideo(ReplaceSlot1);
-		if(slot == 2) ftf.ShowVideo(ReplaceSlot2);
+		FyberPRINOTRA fyber = FyberPRINOTRA.instance;
+		if(slot == 0) fyber.ShowVideo(ReplaceSlot0);
+		if(slot == 1) fyber.ShowVideo(ReplaceSlot1);
+		if(slot == 2) fyber.ShowVideo(ReplaceSlot2);
 		// Runs as soon as ShowVideo returns, not from the callback.
 		SoundMenu.instance.RestoreMusicVolume();
 	}

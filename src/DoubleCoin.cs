@@ -6,7 +6,7 @@ public class DoubleCoin : MonoBehaviour
 
     public GameObject btnDoubleCoin;
 
-    private OptionsManager OM;
+    private OptionsManager optionsManager;
 
     void Awake()
     {
@@ -15,7 +15,7 @@ public class DoubleCoin : MonoBehaviour
 
     void Start()
     {
-        OM = OptionsManager.instance;
+        optionsManager = OptionsManager.instance;
     }
 
     public void ComprovarDoubleCoin()
@@ -36,8 +36,8 @@ public class DoubleCoin : MonoBehaviour
     public void Btn_2x()
     {
 		bool musicOn = false;
-		if (OM.musicON) {
-			OM.SwitchMusic ();
+		if (optionsManager.musicON) {
+			optionsManager.SwitchMusic ();
 			musicOn = true;
 		}
 
@@ -45,7 +45,7 @@ public class DoubleCoin : MonoBehaviour
         FyberPRINOTRA.instance.ShowVideo(FyberPRINOTRA.DoubleCoinsCallback);
 
 		if (musicOn) {
-			OM.SwitchMusic ();
+			optionsManager.SwitchMusic ();
 		}
     }
 

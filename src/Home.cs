@@ -318,33 +318,33 @@ public class Home : MonoBehaviour {
 
     public void ShowRewardMessage(string reward)
     {
-        string[] array2;
+        string[] pair;
         char[] separator = new char[] { ';' };
-        char[] chArray2 = new char[] { '=' };
+        char[] pairSeparator = new char[] { '=' };
 
         int heroesRewared = 0;
         int coinsRewared = 0;
         int llavesRewared = 0;
 
-        string[] array = reward.Split(separator,StringSplitOptions.RemoveEmptyEntries);
-        foreach (string str in array)
+        string[] rewards = reward.Split(separator,StringSplitOptions.RemoveEmptyEntries);
+        foreach (string rewardItem in rewards)
         {
-            array2 = str.Split(chArray2,StringSplitOptions.RemoveEmptyEntries);
-            if (array2.Length == 2)
+            pair = rewardItem.Split(pairSeparator,StringSplitOptions.RemoveEmptyEntries);
+            if (pair.Length == 2)
             {
-                switch (array2[0])
+                switch (pair[0])
                 {
                     // 1 fichas , 2 - heroes , 3 llaves
                     case "1":
-                        coinsRewared = int.Parse(array2[1]);
+                        coinsRewared = int.Parse(pair[1]);
                         break;
 
                     case "2":
-                        heroesRewared = int.Parse(array2[1]);
+                        heroesRewared = int.Parse(pair[1]);
                         break;
 
                     case "3":
-                        llavesRewared = int.Parse(array2[1]);
+                        llavesRewared = int.Parse(pair[1]);
                         break;
                 }
             }
@@ -367,8 +367,8 @@ public class Home : MonoBehaviour {
     {
         if (User.instance.league == 0)
         {
-            SpriteState ss;
-            ss = new SpriteState();
+            SpriteState spriteState;
+            spriteState = new SpriteState();
             // Normal state
 
             background.sprite = homeLegendReferences.background;
@@ -376,26 +376,26 @@ public class Home : MonoBehaviour {
             background.color = homeLegendReferences.backgroundColor;
 
             btPlay.image.sprite = homeLegendReferences.legendBtPlay;
-            ss.pressedSprite = homeLegendReferences.legendBtPlayON;
-            btPlay.spriteState = ss;
+            spriteState.pressedSprite = homeLegendReferences.legendBtPlayON;
+            btPlay.spriteState = spriteState;
 
 
             btShop.image.sprite = homeLegendReferences.legendBtShop;
-            ss.pressedSprite = homeLegendReferences.legendBtShopON;
-            btShop.spriteState = ss;
+            spriteState.pressedSprite = homeLegendReferences.legendBtShopON;
+            btShop.spriteState = spriteState;
 
 
             btLineup.image.sprite = homeLegendReferences.legendBtLineup;
-            ss.pressedSprite = homeLegendReferences.legendBtLineupON;
-            btLineup.spriteState = ss;
+            spriteState.pressedSprite = homeLegendReferences.legendBtLineupON;
+            btLineup.spriteState = spriteState;
 
             btCollection.image.sprite = homeLegendReferences.legendBtCollection;
-            ss.pressedSprite = homeLegendReferences.legendBtCollectionON;
-            btCollection.spriteState = ss;
+            spriteState.pressedSprite = homeLegendReferences.legendBtCollectionON;
+            btCollection.spriteState = spriteState;
 
             btTorneo.image.sprite = homeLegendReferences.legendBtTorneo;
-            ss.pressedSprite = homeLegendReferences.legendBtTorneoON;
-            btTorneo.spriteState = ss;
+            spriteState.pressedSprite = homeLegendReferences.legendBtTorneoON;
+            btTorneo.spriteState = spriteState;
 
 
 

@@ -32,18 +32,18 @@ public class LineUpCardUI : MonoBehaviour {
 	public float dragScale;
 
 	// Arrays de imagenes
-	private ImagenesAlineacion arrayAlineacion;
-	private FaceLoader arrayCaras;
+	private ImagenesAlineacion imagenesAlineacion;
+	private FaceLoader faceLoader;
 
 	void Awake() {
-		arrayCaras = FaceLoader.instance;
+		faceLoader = FaceLoader.instance;
 	}
 
 	public void Start() {
 
-		arrayAlineacion = ImagenesAlineacion.instance;
+		imagenesAlineacion = ImagenesAlineacion.instance;
 
-		if (arrayAlineacion == null || arrayCaras == null) {
+		if (imagenesAlineacion == null || faceLoader == null) {
 			Debug.LogError ("ERROR: no se pueden obtener imagenes");
 		}
 	}
@@ -68,11 +68,11 @@ public class LineUpCardUI : MonoBehaviour {
 
 	private void ShowFullSlot () {
 		backSprite.sprite = GetSlotByRarity (data.Rarity);
-		Sprite s = arrayCaras.GetPlayerface (data.Id);
-		if(s == null){
-			s = arrayCaras.GetPlayerface(0);
+		Sprite face = faceLoader.GetPlayerface (data.Id);
+		if(face == null){
+			face = faceLoader.GetPlayerface(0);
 		}
-		faceSprite.sprite = s;
+		faceSprite.sprite = face;
 		faceSprite.gameObject.SetActive(true);
 		nameText.text = data.Name;
 		nameText.color = RarityDontDestroy.instance.GetColoresRareza (data.Rarity).colorBase;
@@ -83,10 +83,10 @@ public class LineUpCardUI : MonoBehaviour {
 	// Parámetros: posición en el array (id de rareza)
 	// Devueve: Sprite de la imagen correspondiente
 	private Sprite GetSlotByRarity(int rarity) {
-		if (arrayAlineacion == null) {
-			arrayAlineacion = ImagenesAlineacion.instance;
+		if (imagenesAlineacion == null) {
+			imagenesAlineacion = ImagenesAlineacion.instance;
 		}
-		return arrayAlineacion.imagenesAlineacionSprite [rarity];
+		return imagenesAlineacion.imagenesAlineacionSprite [rarity];
 	}
 
 	public void ShowBigCard() {

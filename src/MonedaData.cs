@@ -1,7 +1,7 @@
 /*
- * Shows the coin's side in two stages sharing Mon: Cambio swaps the neutral model for the blue or
- * lilac coin, then SegundoCambio swaps that for the matching spin animation. Set valor before
- * either call, and call Cambio first.
+ * Shows the coin's side in two stages sharing modeloActual: Cambio swaps the neutral model for the
+ * blue or lilac coin, then SegundoCambio swaps that for the matching spin animation. Set valor
+ * before either call, and call Cambio first.
  */
 using UnityEngine;
 
@@ -20,7 +20,7 @@ public class MonedaData : MonoBehaviour
     //Va determinar el lado de la moneda
     public int valor;
     //Variable auxiliar
-    GameObject Mon;
+    GameObject modeloActual;
 
     //Asigna a esta moneda con dicha morfologia
     public void Cambio()
@@ -31,20 +31,20 @@ public class MonedaData : MonoBehaviour
             Destroy(MonedaBase);
         }
 
-        // Only 1 (blue) and -1 (lilac) spawn a model; any other valor leaves Mon unchanged.
+        // Only 1 (blue) and -1 (lilac) spawn a model; any other valor leaves modeloActual unchanged.
         switch (valor)
         {
             //Instanciar la moneda azul
             case 1:
-                Mon = Instantiate(MonedaAzul, transform.position, transform.rotation);
+                modeloActual = Instantiate(MonedaAzul, transform.position, transform.rotation);
                 // Parenting makes the model follow this coin and be removed with it.
-                Mon.transform.SetParent(transform);
+                modeloActual.transform.SetParent(transform);
                 break;
 
             //Instanciar la moneda lila
             case -1:
-                Mon = Instantiate(MonedaLila, transform.position, transform.rotation);
-                Mon.transform.SetParent(transform);
+                modeloActual = Instantiate(MonedaLila, transform.position, transform.rotation);
+                modeloActual.transform.SetParent(transform);
                 break;
 
             default:
@@ -57,21 +57,21 @@ public class MonedaData : MonoBehaviour
     public void SegundoCambio()
     {
         //Destruye la primera parte de la animacion
-        Destroy(Mon);
+        Destroy(modeloActual);
 
-        // Mon was destroyed above, so any valor besides 1 or -1 leaves no model showing.
+        // modeloActual was destroyed above, so any valor besides 1 or -1 leaves no model showing.
         switch (valor)
         {
             //Instanciar la moneda azul
             case 1:
-                Mon = Instantiate(RotateAzul, transform.position, transform.rotation);
-                Mon.transform.SetParent(transform);
+                modeloActual = Instantiate(RotateAzul, transform.position, transform.rotation);
+                modeloActual.transform.SetParent(transform);
                 break;
 
             //Instanciar la moneda lila
             case -1:
-                Mon = Instantiate(RotateLila, transform.position, transform.rotation);
-                Mon.transform.SetParent(transform);
+                modeloActual = Instantiate(RotateLila, transform.position, transform.rotation);
+                modeloActual.transform.SetParent(transform);
                 break;
 
             default:

@@ -17,8 +17,8 @@ public class NBATeamTextSecundarioTint : MonoBehaviour {
 		if(DivisionManager.instance.IsMaxDivision(User.instance.league)){
 			return;
 		}
-        Text img = GetComponent<Text>();
-        if (img != null)
+        Text label = GetComponent<Text>();
+        if (label != null)
         {
 			int IDTeam = User.instance.GetFranchiseID();
             if (IDTeam == 0)
@@ -28,7 +28,7 @@ public class NBATeamTextSecundarioTint : MonoBehaviour {
             // A non-empty list is indexed by franchise ID minus one and overrides
             // defaultPrincipal.
             bool colorPrincipal = coloresPrincipales.Count>0?coloresPrincipales[IDTeam-1]:defaultPrincipal;
-            img.color = colorPrincipal ? TeamsUtil.getColorContrastePrincipalTeam(IDTeam) : TeamsUtil.getColorContrasteSecundarioTeam(IDTeam);
+            label.color = colorPrincipal ? TeamsUtil.getColorContrastePrincipalTeam(IDTeam) : TeamsUtil.getColorContrasteSecundarioTeam(IDTeam);
 		}
     }
 }

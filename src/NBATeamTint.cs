@@ -38,24 +38,24 @@ public class NBATeamTint : MonoBehaviour {
 			img.color = new Color();
 			return;
 		}
-		Color ctrl;
-		float trans;
+		Color color;
+		float transparency;
         if (teamsConfig.Count > 0)
         {
             NBATeamTintConfig config = teamsConfig[IDTeam-1];
             // The main colour always uses its non-match shade; only the secondary colour follows
             // inMatch.
-            ctrl = config.colorPrincipal ? TeamsUtil.GetColorPrincipalTeam(false) : TeamsUtil.GetColorSecundarioTeam(this.inMatch);
-            trans = config.transparency;
+            color = config.colorPrincipal ? TeamsUtil.GetColorPrincipalTeam(false) : TeamsUtil.GetColorSecundarioTeam(this.inMatch);
+            transparency = config.transparency;
         }
         else
         {
-            ctrl = defaultConfig.colorPrincipal ? TeamsUtil.GetColorPrincipalTeam(false) : TeamsUtil.GetColorSecundarioTeam(this.inMatch);
-            trans = defaultConfig.transparency;
+            color = defaultConfig.colorPrincipal ? TeamsUtil.GetColorPrincipalTeam(false) : TeamsUtil.GetColorSecundarioTeam(this.inMatch);
+            transparency = defaultConfig.transparency;
         }
 		// The transparency value replaces the palette's alpha, so a config of 0.5 gives a
 		// half-transparent tint.
-		ctrl.a = trans;
-		img.color = ctrl;
+		color.a = transparency;
+		img.color = color;
     }
 }

@@ -19,25 +19,25 @@ public class OfferItemController : MonoBehaviour {
 
     public void Setup(OfferItem item)
     {
-        TypeItem tItem = GetTypeItem(item.type);
+        TypeItem typeItem = GetTypeItem(item.type);
 
         quantityText.text = item.amount.ToString();
-        typeText.text = tItem.name;
+        typeText.text = typeItem.name;
 
 
         if (PlayerPrefs.GetString("Language") == "Arabian")
         {
-            if (tItem.name == "COINS")
+            if (typeItem.name == "COINS")
             {
                 typeText.text = I18NDictionary.Get("coins");
             }
-            else if (tItem.name == "PACKS")
+            else if (typeItem.name == "PACKS")
             {
                 typeText.text = I18NDictionary.Get("packs");
             }
 
         }
-        icon.sprite = tItem.sprite;
+        icon.sprite = typeItem.sprite;
         
         
         Color c = TeamsUtil.GetColorPrincipalTeam();

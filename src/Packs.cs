@@ -82,8 +82,8 @@ public class Packs : MonoBehaviour {
         }
 
         foreach (Text t in textPacks) {
-            int i = int.Parse (t.transform.parent.name.Replace ("Button", string.Empty));
-            PRINOTRAProduct product = paymentsManager.GetProductByType (Payments.TypeProduct.Pack, i);
+            int packs = int.Parse (t.transform.parent.name.Replace ("Button", string.Empty));
+            PRINOTRAProduct product = paymentsManager.GetProductByType (Payments.TypeProduct.Pack, packs);
             string prizeLabel = product.GetLocalizedPrice ();
             t.text = prizeLabel;
         }
@@ -95,8 +95,8 @@ public class Packs : MonoBehaviour {
         }
 
         foreach (Text texto in textPacksPremium) {
-            int i = int.Parse (texto.transform.parent.name.Replace ("Button", string.Empty));
-            PRINOTRAProduct product = paymentsManager.GetProductByType (Payments.TypeProduct.PackPremium, i);
+            int packs = int.Parse (texto.transform.parent.name.Replace ("Button", string.Empty));
+            PRINOTRAProduct product = paymentsManager.GetProductByType (Payments.TypeProduct.PackPremium, packs);
             string prizeLabel = product.GetLocalizedPrice ();
             texto.text = prizeLabel;
         }
@@ -125,13 +125,13 @@ public class Packs : MonoBehaviour {
 
         Packs.buttonBuyPackWithCoinsAvailable = false;
 
-        Services sv = Services.instance;
-        sv.AddObserver (Services.Events.SessionLost, OnSessionLost);
+        Services services = Services.instance;
+        services.AddObserver (Services.Events.SessionLost, OnSessionLost);
 
         if (estoyEnPremium) {
-            sv.BuyPremiumPack ();
+            services.BuyPremiumPack ();
         } else {
-            sv.BuyPack ();
+            services.BuyPack ();
         }
     }
 
@@ -159,13 +159,13 @@ public class Packs : MonoBehaviour {
 
     public void OpenPack () {
         buttonBuyPackWithCoinsAvailable = false;
-        Services sv = Services.instance;
-        sv.AddObserver (Services.Events.SessionLost, OnSessionLost);
+        Services services = Services.instance;
+        services.AddObserver (Services.Events.SessionLost, OnSessionLost);
 
         if (estoyEnPremium) {
-            sv.OpenPackPremium ();
+            services.OpenPackPremium ();
         } else {
-            sv.OpenPack ();
+            services.OpenPack ();
         }
         botonSobresDisponibles.interactable = false;
 

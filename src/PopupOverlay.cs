@@ -74,15 +74,15 @@ public class PopupOverlay : MonoBehaviour {
     }
 
     private void ConfigureRewards () {
-        List<RewardPRINOTRA> rList = Tournament.GetRewardList();
+        List<RewardPRINOTRA> rewards = Tournament.GetRewardList();
 		if(PlayerPrefs.GetString ("Language") == "Arabian") {
-			recompensa1.text = I18NDictionary.Get("pack", false) + " " + rList[0].GetQuantity();
-			recompensa2.text = I18NDictionary.Get("packs", false) + " " +rList[1].GetQuantity();
-			recompensa3.text = I18NDictionary.Get("packs", false) + " " +rList[2].GetQuantity();
+			recompensa1.text = I18NDictionary.Get("pack", false) + " " + rewards[0].GetQuantity();
+			recompensa2.text = I18NDictionary.Get("packs", false) + " " +rewards[1].GetQuantity();
+			recompensa3.text = I18NDictionary.Get("packs", false) + " " +rewards[2].GetQuantity();
 		}else {
-			recompensa1.text = rList[0].GetQuantity() + " " + rList[0].GetName();
-			recompensa2.text = rList[1].GetQuantity() + " " + rList[1].GetName();
-			recompensa3.text = rList[2].GetQuantity() + " " + rList[2].GetName();
+			recompensa1.text = rewards[0].GetQuantity() + " " + rewards[0].GetName();
+			recompensa2.text = rewards[1].GetQuantity() + " " + rewards[1].GetName();
+			recompensa3.text = rewards[2].GetQuantity() + " " + rewards[2].GetName();
 		}
     }
 

@@ -12,8 +12,8 @@ public class RatioPosition : AbstractRatio {
 		float posX = GetNewValue( position16_9.x, position4_3.x);
 		float posY = GetNewValue( position16_9.y, position4_3.y);
 
-		RectTransform transförRect = GetComponent<RectTransform>();
+		RectTransform rectTransform = GetComponent<RectTransform>();
 
-		transförRect.anchoredPosition = new Vector2(posX, posY);
+		rectTransform.anchoredPosition = new Vector2(posX, posY);
 	}
 }

@@ -18,8 +18,8 @@ public class RewarCard : MonoBehaviour {
     public TextMesh positionText;
 
     private CardData data;
-    private FaceLoader arrayCaras;
-    private RarityDontDestroy arrayRarezas;
+    private FaceLoader faceLoader;
+    private RarityDontDestroy rareManager;
     private void Start()
     {
         // The id comes from a parent component, so this object must sit under a SeasonRewardCtrl,
@@ -33,13 +33,13 @@ public class RewarCard : MonoBehaviour {
     private void Init(int id)
     {
         data = CardRepository.Instance.GetCardData(id);
-        arrayCaras = FindObjectOfType<FaceLoader>();
-        arrayRarezas = FindObjectOfType<RarityDontDestroy>();
-        Texture2D tfoto = arrayCaras.GetPlayerfaceTexture(data.Id);
+        faceLoader = FindObjectOfType<FaceLoader>();
+        rareManager = FindObjectOfType<RarityDontDestroy>();
+        Texture2D tfoto = faceLoader.GetPlayerfaceTexture(data.Id);
         Card3D.GetComponent<ControlDeTextura>().CambiarFoto(tfoto);
         // Rarity is 1-based while the array is 0-based. For example, rarity 3 uses rarezas[2], and
         // rarity 0 would index -1.
-        Texture2D trar = arrayRarezas.rarezas[data.Rarity-1];
+        Texture2D trar = rareManager.rarezas[data.Rarity-1];
         Card3D.GetComponent<ControlDeTextura>().CambiarRareza(trar);
         UpdateInterfaceData();
 

@@ -80,10 +80,10 @@ public class SeasonRewardCtrl : MonoBehaviour {
         ColocarLogoDivision();
     }
 
-    public void SetDiv(int Div, int Star)
+    public void SetDiv(int division, int stars)
     {
-        divFinal = Div;
-        estrellasFinal = Star;
+        divFinal = division;
+        estrellasFinal = stars;
     }
 
     public void ChargeReward()

@@ -7,7 +7,7 @@ public class TextureGeneratorPacks : MonoBehaviour
 {
     public bool _debug;
 
-    CargadorDeImagenes I;
+    CargadorDeImagenes cargadorDeImagenes;
 
     ControlDeTextura controladorTextura;
 
@@ -15,13 +15,13 @@ public class TextureGeneratorPacks : MonoBehaviour
 
     public int Rareza { get => rar; }
 
-    FaceLoader arrayCaras;
+    FaceLoader faceLoader;
   
     private void Awake()
     {
         this.controladorTextura = GetComponent<ControlDeTextura>();
-        I = GameObject.FindGameObjectWithTag("CargadorImagenes").GetComponent<CargadorDeImagenes>();
-        arrayCaras = FindObjectOfType<FaceLoader>();
+        cargadorDeImagenes = GameObject.FindGameObjectWithTag("CargadorImagenes").GetComponent<CargadorDeImagenes>();
+        faceLoader = FindObjectOfType<FaceLoader>();
     }
     private void Start()
     {
@@ -36,38 +36,38 @@ public class TextureGeneratorPacks : MonoBehaviour
         {
             if (_debug)
             { Debug.Log("Ficha aliada"); }
-            controladorTextura.CambiarFondo(I.FondoAzul);
+            controladorTextura.CambiarFondo(cargadorDeImagenes.FondoAzul);
             switch (Top)
             {
                 case 1:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[0]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[1]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[1]);
                     break;
                 case 3:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[2]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[3]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[4]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[5]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[6]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[7]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[8]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNSuperior(I._NumerosSuperiores[9]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._NumerosSuperiores[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -77,34 +77,34 @@ public class TextureGeneratorPacks : MonoBehaviour
             switch (bottom)
             {
                 case 1:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[0]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[1]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[1]);
                     break;
                 case 3:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[2]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[3]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[4]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[5]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[6]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[7]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[8]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNInferior(I._NumerosInferiores[9]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._NumerosInferiores[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -114,35 +114,35 @@ public class TextureGeneratorPacks : MonoBehaviour
             switch (left)
             {
                 case 1:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[0]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[1]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[1]);
                     break;
 
                 case 3:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[2]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[3]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[4]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[5]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[6]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[7]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[8]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNIzquierda(I._NumerosIzquierda[9]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._NumerosIzquierda[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -152,34 +152,34 @@ public class TextureGeneratorPacks : MonoBehaviour
             switch (right)
             {
                 case 1:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[0]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[1]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[1]);
                     break;
                 case 3:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[2]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[3]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[4]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[5]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[6]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[7]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[8]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNDerecha(I._NumerosDerecha[9]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._NumerosDerecha[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -192,38 +192,38 @@ public class TextureGeneratorPacks : MonoBehaviour
         {
             if (_debug)
             { Debug.Log("Ficha enemiga"); }
-            controladorTextura.CambiarFondo(I.FondoLila);
+            controladorTextura.CambiarFondo(cargadorDeImagenes.FondoLila);
             switch (Top)
             {
                 case 1:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[0]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[1]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[1]);
                     break;
                 case 3:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[2]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[3]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[4]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[5]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[6]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[7]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[8]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNSuperior(I._E_NumerosSuperiores[9]);
+                    controladorTextura.CambiarNSuperior(cargadorDeImagenes._E_NumerosSuperiores[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -233,34 +233,34 @@ public class TextureGeneratorPacks : MonoBehaviour
             switch (bottom)
             {
                 case 1:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[0]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[1]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[1]);
                     break;
                 case 3:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[2]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[3]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[4]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[5]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[6]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[7]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[8]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNInferior(I._E_NumerosInferiores[9]);
+                    controladorTextura.CambiarNInferior(cargadorDeImagenes._E_NumerosInferiores[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -270,35 +270,35 @@ public class TextureGeneratorPacks : MonoBehaviour
             switch (left)
             {
                 case 1:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[0]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[1]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[1]);
                     break;
 
                 case 3:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[2]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[3]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[4]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[5]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[6]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[7]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[8]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNIzquierda(I._E_NumerosIzquierda[9]);
+                    controladorTextura.CambiarNIzquierda(cargadorDeImagenes._E_NumerosIzquierda[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -308,34 +308,34 @@ public class TextureGeneratorPacks : MonoBehaviour
             switch (right)
             {
                 case 1:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[0]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[0]);
                     break;
                 case 2:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[1]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[1]);
                     break;
                 case 3:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[2]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[2]);
                     break;
                 case 4:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[3]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[3]);
                     break;
                 case 5:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[4]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[4]);
                     break;
                 case 6:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[5]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[5]);
                     break;
                 case 7:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[6]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[6]);
                     break;
                 case 8:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[7]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[7]);
                     break;
                 case 9:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[8]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[8]);
                     break;
                 case 10:
-                    controladorTextura.CambiarNDerecha(I._E_NumerosDerecha[9]);
+                    controladorTextura.CambiarNDerecha(cargadorDeImagenes._E_NumerosDerecha[9]);
                     break;
                 default:
                     Debug.LogWarning("No se cumple ningun caso");
@@ -351,19 +351,19 @@ public class TextureGeneratorPacks : MonoBehaviour
         switch (rareza)
         {
             case 1:
-                controladorTextura.CambiarRareza(I.Rarezas[0]);
+                controladorTextura.CambiarRareza(cargadorDeImagenes.Rarezas[0]);
                 break;
             case 2:
-                controladorTextura.CambiarRareza(I.Rarezas[1]);
+                controladorTextura.CambiarRareza(cargadorDeImagenes.Rarezas[1]);
                 break;
             case 3:
-                controladorTextura.CambiarRareza(I.Rarezas[2]);
+                controladorTextura.CambiarRareza(cargadorDeImagenes.Rarezas[2]);
                 break;
             case 4:
-                controladorTextura.CambiarRareza(I.Rarezas[3]);
+                controladorTextura.CambiarRareza(cargadorDeImagenes.Rarezas[3]);
                 break;
             case 5:
-                controladorTextura.CambiarRareza(I.Rarezas[4]);
+                controladorTextura.CambiarRareza(cargadorDeImagenes.Rarezas[4]);
                 break;
             default:
                 Debug.LogWarning("No se cumple ningun caso");
@@ -376,7 +376,7 @@ public class TextureGeneratorPacks : MonoBehaviour
         }
         else
         {
-            Texture2D fotoLocal = arrayCaras.GetPlayerfaceTexture(0);
+            Texture2D fotoLocal = faceLoader.GetPlayerfaceTexture(0);
 
             controladorTextura.CambiarFoto(fotoLocal);
 
@@ -393,11 +393,11 @@ public class TextureGeneratorPacks : MonoBehaviour
     {
         if (b)
         {
-            controladorTextura.CambiarEscudo(I.escudo);
+            controladorTextura.CambiarEscudo(cargadorDeImagenes.escudo);
         }
         else
         {
-            controladorTextura.CambiarEscudo(I.TotalTransparent);
+            controladorTextura.CambiarEscudo(cargadorDeImagenes.TotalTransparent);
         }
     }
 

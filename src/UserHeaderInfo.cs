@@ -136,9 +136,9 @@ public class UserHeaderInfo : MonoBehaviour
             var star = Instantiate(starPrefab, divStars.transform.position, divStars.transform.rotation);
             star.transform.SetParent(divStars.transform, false);
 
-            Vector3 v3 = star.transform.position;
-            v3 = new Vector3(v3.x, v3.y, 0);
-            star.transform.localPosition = v3;
+            Vector3 position = star.transform.position;
+            position = new Vector3(position.x, position.y, 0);
+            star.transform.localPosition = position;
 
 
         }
@@ -149,9 +149,9 @@ public class UserHeaderInfo : MonoBehaviour
             var star = Instantiate(starVoidPrefab, divStars.transform.position, divStars.transform.rotation);
             star.transform.SetParent(divStars.transform, false);
 
-            Vector3 v3 = star.transform.position;
-            v3 = new Vector3(v3.x, v3.y, 0);
-            star.transform.localPosition = v3;
+            Vector3 position = star.transform.position;
+            position = new Vector3(position.x, position.y, 0);
+            star.transform.localPosition = position;
 
         }
 

@@ -22,10 +22,10 @@ public class WelcomeToTheTournament : MonoBehaviour
 		{
 			if (i < list.Count)
 			{
-				GameObject gameObject = Object.Instantiate(cardInstantiate);
-				gameObject.GetComponent<CardUI>().Init(list.ElementAt(i).Value, true, true);
-				gameObject.transform.SetParent(positions[i].transform, false);
-				gameObject.transform.localPosition = Vector3.zero;
+				GameObject card = Object.Instantiate(cardInstantiate);
+				card.GetComponent<CardUI>().Init(list.ElementAt(i).Value, true, true);
+				card.transform.SetParent(positions[i].transform, false);
+				card.transform.localPosition = Vector3.zero;
 			}
 		}
 		GetComponent<Animator>().enabled = true;

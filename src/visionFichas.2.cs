@@ -39,7 +39,7 @@ public class visionFichas:MonoBehaviour
 	private Vector2 _toquePosIni;
 	private Vector2 _toquePosFin;
 
-	private DatosFichas DF;
+	private DatosFichas datosFichas;
 
 	public float VTranColor {
 		get { return this._velocidad_de_transicion_de_color; }
@@ -48,7 +48,7 @@ public class visionFichas:MonoBehaviour
 
 	public GameObject _Puertas;
 	public GameObject _Packs;
-	private Packs PM;
+	private Packs packsManager;
 	private bool _Block_Rareza;
 	private int _Falsa_Rareza=1;
     private int[] RarezasFichas = new int[5];
@@ -76,8 +76,8 @@ public class visionFichas:MonoBehaviour
 	{
 		sound = FindObjectOfType<SoundManager> ();
 		this._indice = -1;
-		DF = this.GetComponent<DatosFichas> ();
-		PM = FindObjectOfType<Packs> ();
+		datosFichas = this.GetComponent<DatosFichas> ();
+		packsManager = FindObjectOfType<Packs> ();
 		arrayCaras = GameObject.Find ("Caras");
 
       
@@ -179,11 +179,11 @@ public class visionFichas:MonoBehaviour
 			_Fichas_ocultas [i].SetActive (active);
 			if (active) {
 				Debug.Log (_F.ToString ());
-				Texture2D teams = arrayCaras.GetComponent<FaceLoader> ().GetPlayerfaceTexture (DF.Ids [i]);
-				_Fichas_ocultas [i].GetComponent<TextureGeneratorPacks> ().asignaTextura (true, DF.Tops [i], DF.Bots [i], DF.Lefs [i], DF.Rigs [i], DF.Rars [i], teams);
+				Texture2D face = arrayCaras.GetComponent<FaceLoader> ().GetPlayerfaceTexture (datosFichas.Ids [i]);
+				_Fichas_ocultas [i].GetComponent<TextureGeneratorPacks> ().asignaTextura (true, datosFichas.Tops [i], datosFichas.Bots [i], datosFichas.Lefs [i], datosFichas.Rigs [i], datosFichas.Rars [i], face);
 				_Fichas_ocultas [i].GetComponent<TextureGeneratorPacks>().ProtectedOnEnable (false);
-				RarezasFichas [i] = DF.Rars [i];
-				Ids_fichas [i] = DF.Ids [i];
+				RarezasFichas [i] = datosFichas.Rars [i];
+				Ids_fichas [i] = datosFichas.Ids [i];
 			}
 			i++;
 		
@@ -215,7 +215,7 @@ public class visionFichas:MonoBehaviour
 		doorON.SetActive (false);
 		doorOFF.SetActive (false);
 		sobre_avierto = false;
-		DF.ResetValues ();
+		datosFichas.ResetValues ();
 		
 		Debug.Log("Se han activado los botones de la pantalla de sobres");
       
@@ -313,8 +313,8 @@ public class visionFichas:MonoBehaviour
 	private void BotonesYTextoDeLasFichas ()
 	{
 
-		_Nombre.text = DF.Nombres [this.Indice];
-		_Equipo.text = DF.Equipos [this.Indice];
+		_Nombre.text = datosFichas.Nombres [this.Indice];
+		_Equipo.text = datosFichas.Equipos [this.Indice];
 
 	}
 
@@ -376,8 +376,8 @@ public class visionFichas:MonoBehaviour
 
 	public void ActivarBotones ()
 	{
-		PM.botonSobresDisponibles.interactable = true;
-		PM.backButton.interactable = true;
+		packsManager.botonSobresDisponibles.interactable = true;
+		packsManager.backButton.interactable = true;
 	}
 
 	void MandaEventoShow ()
