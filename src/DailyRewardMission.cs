@@ -61,11 +61,7 @@ public class DailyRewardMission
 			case RewardTypes.Player : 
 
 				// Ver cuál player es el que vamos a ganar
-				CardData cd = CardRepository.Instance.GetCardData(reward.GetQuantity()); 
-				
-				string nombrePlayerAGanar = cd.Name;
-
-				return nombrePlayerAGanar;
+				return CardRepository.Instance.GetCardData(reward.GetQuantity()).Name;
 
 			default : return "no reward";
 		}

@@ -388,8 +388,7 @@ public class DailyRewardOverlayController: MonoBehaviour {
 		{
 			// Keeps each image's own alpha and takes only the team RGB, so transparent elements
 			// stay transparent.
-			Color ic = new Color(c.r,c.g,c.b,img.color.a);
-			img.color = ic;
+			img.color = new Color(c.r,c.g,c.b,img.color.a);
 		}
 	}
 

@@ -36,8 +36,7 @@ public class ItemListadoMisiones : MonoBehaviour {
 		txProgreso.text = "<color='#ffffffaa'>" + mision.quantity + "</color>/" + mision.quantityRequired;
 		txReward.text = I18NDictionary.Get("Recompensa") + ": " + "<color='#ffffffaa'>"+mision.GetRecompensaString()+"</color>";   
 
-		Color c = TeamsUtil.GetColorPrincipalTeam();
-		background.color = mision.isSpecial ? backColorEspecial : c;
+		background.color = mision.isSpecial ? backColorEspecial : TeamsUtil.GetColorPrincipalTeam();
 
 		tickCompletado.SetActive(mision.completa);
 		flechaSeleccion.SetActive(isForSelection);

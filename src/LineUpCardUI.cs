@@ -91,8 +91,7 @@ public class LineUpCardUI : MonoBehaviour {
 
 	public void ShowBigCard() {
 		bigCard = Instantiate (cardPrefab);
-		CardUI c = bigCard.GetComponent<CardUI> ();
-		c.Init (data, true, true);
+		bigCard.GetComponent<CardUI> ().Init (data, true, true);
 		bigCard.transform.SetParent (GetComponentInParent<Canvas> ().transform);
 		bigCard.transform.localScale = new Vector3 (dragScale, dragScale, dragScale);
 		UpdateBigCardPosition ();

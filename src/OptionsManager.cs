@@ -67,8 +67,7 @@ public class OptionsManager: MonoBehaviour
 	}
 
 	public void QuitGame(){
-		GameManager GM = GameManager.instance;
-		GM.QuitMatch();
+		GameManager.instance.QuitMatch();
 		optionsPanel.SetActive(false);
 	}
 

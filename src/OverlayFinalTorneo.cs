@@ -87,8 +87,7 @@ public class OverlayFinalTorneo : MonoBehaviour {
 
         private void ConfigureReward(RewardPRINOTRA reward)
         {
-            string valor = "X" + reward.GetQuantity();
-            numPacks.text = valor;
+            numPacks.text = "X" + reward.GetQuantity();
 
             win.SetActive(true);
             noWin.SetActive(false);

@@ -84,8 +84,7 @@ public class Packs : MonoBehaviour {
         foreach (Text t in textPacks) {
             int packs = int.Parse (t.transform.parent.name.Replace ("Button", string.Empty));
             PRINOTRAProduct product = paymentsManager.GetProductByType (Payments.TypeProduct.Pack, packs);
-            string prizeLabel = product.GetLocalizedPrice ();
-            t.text = prizeLabel;
+            t.text = product.GetLocalizedPrice ();
         }
     }
 
@@ -97,8 +96,7 @@ public class Packs : MonoBehaviour {
         foreach (Text texto in textPacksPremium) {
             int packs = int.Parse (texto.transform.parent.name.Replace ("Button", string.Empty));
             PRINOTRAProduct product = paymentsManager.GetProductByType (Payments.TypeProduct.PackPremium, packs);
-            string prizeLabel = product.GetLocalizedPrice ();
-            texto.text = prizeLabel;
+            texto.text = product.GetLocalizedPrice ();
         }
     }
 

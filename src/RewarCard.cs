@@ -35,12 +35,10 @@ public class RewarCard : MonoBehaviour {
         data = CardRepository.Instance.GetCardData(id);
         faceLoader = FindObjectOfType<FaceLoader>();
         rareManager = FindObjectOfType<RarityDontDestroy>();
-        Texture2D tfoto = faceLoader.GetPlayerfaceTexture(data.Id);
-        Card3D.GetComponent<ControlDeTextura>().CambiarFoto(tfoto);
+        Card3D.GetComponent<ControlDeTextura>().CambiarFoto(faceLoader.GetPlayerfaceTexture(data.Id));
         // Rarity is 1-based while the array is 0-based. For example, rarity 3 uses rarezas[2], and
         // rarity 0 would index -1.
-        Texture2D trar = rareManager.rarezas[data.Rarity-1];
-        Card3D.GetComponent<ControlDeTextura>().CambiarRareza(trar);
+        Card3D.GetComponent<ControlDeTextura>().CambiarRareza(rareManager.rarezas[data.Rarity-1]);
         UpdateInterfaceData();
 
     }     

@@ -67,8 +67,7 @@ public class SelectionCardController : MonoBehaviour
         script.Init(parent.getCardData(), true, true);
         dragClone.transform.SetParent(GetComponentInParent<Canvas>().transform);
         dragClone.transform.localScale = new Vector3(dragScale, dragScale, dragScale);
-        RectTransform r  = GetComponent<RectTransform>();
-        dragClone.GetComponent<RectTransform>().sizeDelta = r.sizeDelta;
+        dragClone.GetComponent<RectTransform>().sizeDelta = GetComponent<RectTransform>().sizeDelta;
     }
 
 

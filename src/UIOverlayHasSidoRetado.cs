@@ -54,8 +54,7 @@ public class UIOverlayHasSidoRetado : MonoBehaviour {
         {
             topDivisionImage.gameObject.SetActive(false);
             normalDivisionImage.gameObject.SetActive(true);
-            Color c = divManager.GetColor(division);
-            normalDivisionImage.color = c;
+            normalDivisionImage.color = divManager.GetColor(division);
             divisionText.text = division.ToString();
             divisionText.color = Color.white;
         }

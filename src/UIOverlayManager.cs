@@ -298,8 +298,7 @@ public static class UIOverlayManager
             return;
         }
 
-        GameObject go = UIOverlaySpinner.instance.gameObject;
-        GameObject.Destroy(go);
+        GameObject.Destroy(UIOverlaySpinner.instance.gameObject);
 
         
     }
@@ -311,6 +310,6 @@ public static class UIOverlayManager
             return;
         }
 
-        GameObject overlay = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/Prefabs/RateNuevo"));
+        UnityEngine.Object.Instantiate(Resources.Load("UI/Prefabs/RateNuevo"));
     }
 }

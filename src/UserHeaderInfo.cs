@@ -164,7 +164,6 @@ public class UserHeaderInfo : MonoBehaviour
 
     public void SetupDailyRewards()
     {
-        string sceneName = SceneManager.GetActiveScene().name;
         bool isHomeSection = Home.instance.IsHomeSection();
 
         dailyRewardsReady.SetActive(Config.areDailyRewardsOpen && isHomeSection && !User.instance.dailyRewardsData.IsWaiting());
