@@ -69,9 +69,9 @@ public class DailyRewardMission
 
 	public int GetPlayerId()
 	{
-		// -1 marks a reward without a player card.
+		// EMPTY_PLAYER_ID marks a reward without a player card.
 		if(reward.GetTypeReward() ==  RewardTypes.Player) return reward.GetQuantity();
-		return -1;
+		return DailyRewardsManager.EMPTY_PLAYER_ID;
 	}
 
 }

@@ -246,10 +246,10 @@ public class DailyRewardOverlayController: MonoBehaviour {
 		}
 		
 
-		// -1 means the reward has no player card; then the half layout is shown and only coins are
-		// listed.
+		// EMPTY_PLAYER_ID means the reward has no player card; then the half layout is shown and
+		// only coins are listed.
 		int playerId = drm.GetPlayerRewardID();
-		bool hasPlayer = playerId != -1;
+		bool hasPlayer = playerId != DailyRewardsManager.EMPTY_PLAYER_ID;
 
 		goRewardsFull.SetActive(hasPlayer);
 		goRewardsHalf.SetActive(!hasPlayer);
@@ -322,7 +322,7 @@ public class DailyRewardOverlayController: MonoBehaviour {
 		}
 
 		int playerId = drm.GetPlayerRewardID();
-		bool hasPlayer = playerId != -1;
+		bool hasPlayer = playerId != DailyRewardsManager.EMPTY_PLAYER_ID;
 
 		goRewardsFullRecoger.SetActive(hasPlayer);
 		goRewardsHalfRecoger.SetActive(!hasPlayer);

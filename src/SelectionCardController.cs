@@ -78,7 +78,7 @@ public class SelectionCardController : MonoBehaviour
         if (!parent.isSeleccion)
             return;
 
-        if (User.instance.lineUpCards.Count < 16 )
+        if (User.instance.lineUpCards.Count < Config.NUM_PLAYERS_IN_LINE_UP )
         {
             dragFlag = true;
 

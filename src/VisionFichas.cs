@@ -139,7 +139,7 @@ public class VisionFichas : MonoBehaviour {
     }
 
     public void FondoNegroOnEnable () {
-        _indice = 1;
+        _indice = DEFAULT_TOKENS_POSITION;
         _starTime = Time.time;
         _escenaFichas.SetActive (true);
         _Fondo_negro_onEnable = true;

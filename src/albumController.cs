@@ -473,7 +473,7 @@ public class albumController : MonoBehaviour {
     for(; count < pageSize  && i < localCollection.Count; count++, i++) {
       bool isCardInTheUserList = User.instance.hasCard(localCollection.ElementAt(i).Value.Id);
       if (!isCardInTheUserList) {
-        if (localCollection.ElementAt(i).Value.Rarity >= 5) {
+        if (localCollection.ElementAt(i).Value.Rarity >= CardRepository.MYTHICAL_RARITY) {
           gapsToFill[count].SetActive(false);
           continue;
         }
