@@ -40,7 +40,7 @@ public class Card : MonoBehaviour
     float zAddedWhenNotDragging = 0.2f;
     bool isOverlayCard;
 
-    HandManager _HM;
+    HandManager handManager;
     Quaternion initialRotation;
 
     public FaceLoader arrayCaras;
@@ -54,7 +54,7 @@ public class Card : MonoBehaviour
     {
         board = FindObjectOfType<BoardManager>();
         gm = FindObjectOfType<GameManager>();
-        _HM = GetComponentInParent<HandManager>();
+        handManager = GetComponentInParent<HandManager>();
         UpdateInterfaceData();
         yAddedWhenNotDragging = gameObject.GetComponent<BoxCollider>().size.y * 3;
 
@@ -345,7 +345,7 @@ public class Card : MonoBehaviour
         gameObject.GetComponent<Animator>().enabled = false;
         MoveToHand();
 
-        _HM.DrawOneCard();
+        handManager.DrawOneCard();
     }
 
     void Update()
@@ -353,8 +353,8 @@ public class Card : MonoBehaviour
         if (isOverlayCard)
         {
             gameObject.transform.localScale = Vector3.Lerp(gameObject.transform.localScale, initialScale + selectedScale, Time.deltaTime * 3 * speed);
-            BoxCollider bc = gameObject.GetComponent<BoxCollider>();
-            bc.size = new Vector3(0.5f, 1f, 0.33f);
+            BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
+            boxCollider.size = new Vector3(0.5f, 1f, 0.33f);
         }
         else
         {
@@ -368,8 +368,8 @@ public class Card : MonoBehaviour
                 tempPosition.z = Mathf.Lerp(transform.position.z, handPosition.z - zAddedWhenNotDragging, Time.deltaTime * 3 * speed);
                 gameObject.transform.localScale = Vector3.Lerp(gameObject.transform.localScale, initialScale + selectedScale, Time.deltaTime * 3 * speed);
 
-                BoxCollider bc = gameObject.GetComponent<BoxCollider>();
-                bc.size = new Vector3(0.5f, 1f, 0.33f);
+                BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
+                boxCollider.size = new Vector3(0.5f, 1f, 0.33f);
 
                 if (p.y > (initialSelectionY + yToDrag))
                 {
@@ -412,12 +412,12 @@ public class Card : MonoBehaviour
                 transform.position = finalPosition;
                 gameObject.transform.localScale = initialScale;
 
-                BoxCollider bc = gameObject.GetComponent<BoxCollider>();
-                bc.size = new Vector3(1f, 1f, 1f);
+                BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
+                boxCollider.size = new Vector3(1f, 1f, 1f);
 
-                Quaternion qn = new Quaternion();
-                qn.eulerAngles = new Vector3(0, 0, 0);// Que se le cambie la rotacion.
-                transform.rotation = qn;
+                Quaternion rotation = new Quaternion();
+                rotation.eulerAngles = new Vector3(0, 0, 0);// Que se le cambie la rotacion.
+                transform.rotation = rotation;
             }
             else
             {

@@ -67,10 +67,10 @@ public class CardRepository {
 		if(cards.ContainsKey(node["id"].AsInt)) {
 			return;
 		}
-		int teamId, rarity, position, top, bottom, left, right;
-		// teamId holds the node's id value, which becomes both the card id and the dictionary key.
+		int id, rarity, position, top, bottom, left, right;
+		// The node's id becomes both the card id and the dictionary key.
 		// Int32.Parse throws if any of these fields is missing or not a whole number.
-		teamId = Int32.Parse (node["id"].Value);
+		id = Int32.Parse (node["id"].Value);
 		rarity = Int32.Parse (node["rarity"].Value);
 		top = Int32.Parse (node["top"].Value);
 		bottom = Int32.Parse (node["bottom"].Value);
@@ -85,13 +85,12 @@ public class CardRepository {
 		position = Int32.Parse (node["id_pos"].Value);
 		bool shiny;
 		bool onlyOnServer;
-		// Because of the argument order in the constructor call below, the JSON shiny field
-		// becomes the card's Shiny flag and image_server becomes its ServerImage flag.
-		onlyOnServer = ((node ["shiny"].AsInt == 1) ? true : false);
-        shiny = node["image_server"].AsInt == 1;
-		CardData cardData = new CardData (teamId, name, teamType, teamName, rarity, top, bottom, left, right, shiny, position, onlyOnServer);
+		// The JSON shiny field becomes the card's Shiny flag and image_server its ServerImage flag.
+		shiny = ((node ["shiny"].AsInt == 1) ? true : false);
+        onlyOnServer = node["image_server"].AsInt == 1;
+		CardData cardData = new CardData (id, name, teamType, teamName, rarity, top, bottom, left, right, onlyOnServer, position, shiny);
 
-		cards.Add (teamId, cardData);
+		cards.Add (id, cardData);
 		AssignToList(cardData, rarity);
 
 		// Counts every card whose rarity is not MYTHICAL_RARITY; CollectionWithoutSpecialCards
@@ -149,11 +148,11 @@ public class CardRepository {
 	public CardData GetRandomCardByRarity(int rarity) {
         // Needs a rarity with at least one card, because a null list or an empty list makes this
         // lookup throw. rnd.Next(n) returns 0 to n-1, so every card in the list is equally likely.
-        List<CardData> legendaries = GetList(rarity);
+        List<CardData> cardsOfRarity = GetList(rarity);
 
-        int num = rnd.Next (legendaries.Count);
+        int index = rnd.Next (cardsOfRarity.Count);
 
-		return legendaries[num];
+		return cardsOfRarity[index];
 	}
 
 	public int GetCardRarity(int cardId) {

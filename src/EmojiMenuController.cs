@@ -135,35 +135,35 @@ public class EmojiMenuController : MonoBehaviour
         HideMenu();
 
         // Assumes the button that raised the click is still the selected object and has an
-        // EmojiButton. Otherwise eb or clickedButton is null.
+        // EmojiButton. Otherwise emojiButton or clickedButton is null.
         GameObject clickedButton = EventSystem.current.currentSelectedGameObject;
-        EmojiButton eb = clickedButton.GetComponent<EmojiButton>();
-        Emojis em = eb.emoji;
-        if (em == Emojis.NONE) return;
+        EmojiButton emojiButton = clickedButton.GetComponent<EmojiButton>();
+        Emojis emoji = emojiButton.emoji;
+        if (emoji == Emojis.NONE) return;
 
         //Lo mostramos primero en mi lado y se lo mandamos al rival
-        if (em<Emojis.TEXT_HOLA) ShowSentEmoji(em);
-        else ShowSentText(em);
+        if (emoji<Emojis.TEXT_HOLA) ShowSentEmoji(emoji);
+        else ShowSentText(emoji);
 
         // Only the enum value is sent. The receiver draws its own random phrase option, so the
         // wording can differ between the two sides.
-        NetworkManager.instance.SendMessageEv(em);
+        NetworkManager.instance.SendMessageEv(emoji);
         // Logs the league together with the name of the first value sent, for example "TEXT_HOLA".
         if (this.unaVezPorPartido)
         {
-            AnalyticsPRINOTRA.Match_With_Chat(User.instance.league, em.ToString());
+            AnalyticsPRINOTRA.Match_With_Chat(User.instance.league, emoji.ToString());
             this.unaVezPorPartido = false;
         }
     }
 
-    private void ShowSentText(Emojis em)
+    private void ShowSentText(Emojis emoji)
     {
         SentText.SetActive(true);
-        SentText.GetComponentInChildren<Text>().text = ChooseRandomText(em);
+        SentText.GetComponentInChildren<Text>().text = ChooseRandomText(emoji);
         SentText.transform.position = GetPivotPosition();
     }
 
-    private void ShowSentEmoji(Emojis em)
+    private void ShowSentEmoji(Emojis emoji)
     {
         SentEmojisParent.SetActive(true);
         foreach (GameObject g in SentEmojis)
@@ -171,28 +171,28 @@ public class EmojiMenuController : MonoBehaviour
             g.SetActive(false);
         }
         // The panel is reset so that only one child is active at a time.
-        SentEmojis[(int)em - 1].SetActive(true);
+        SentEmojis[(int)emoji - 1].SetActive(true);
         SentEmojisParent.transform.position = GetPivotPosition();
     }
 
-    private void ShowReceivedText(Emojis em)
+    private void ShowReceivedText(Emojis emoji)
     {
         ReceivedText.SetActive(true);
-        ReceivedText.GetComponentInChildren<Text>().text = ChooseRandomText(em);
+        ReceivedText.GetComponentInChildren<Text>().text = ChooseRandomText(emoji);
         ReceivedText.transform.position = GetRivalPivotPosition();
     }
 
     //Lo mostramos en el lado del rival, cuando el rival lo manda
-    public void ShowReceivedEmoji(Emojis em)
+    public void ShowReceivedEmoji(Emojis emoji)
     {
         // A muted rival's message is dropped before any colour or display change.
         if (rivalSilenced) return;//Nos ha silenciado
 
         // Recolours the rival elements on every received message.
         SetRivalColors();
-        if (em >= Emojis.TEXT_HOLA)
+        if (emoji >= Emojis.TEXT_HOLA)
         {
-            ShowReceivedText(em);
+            ShowReceivedText(emoji);
             return;
         }
 
@@ -201,7 +201,7 @@ public class EmojiMenuController : MonoBehaviour
         {
             g.SetActive(false);
         }
-        ReceivedEmojis[(int)em - 1].SetActive(true);
+        ReceivedEmojis[(int)emoji - 1].SetActive(true);
         ReceivedEmojisParent.transform.position = GetRivalPivotPosition();        
     }
 
@@ -217,9 +217,9 @@ public class EmojiMenuController : MonoBehaviour
         showingMenu = !showingMenu;
 
         //Movemos la ventana hacia donde esté el botón de menú
-        Vector2 v = GetPivotPosition();
+        Vector2 pivot = GetPivotPosition();
         // Only the height follows the header pivot, and the window keeps its own x.
-        EmojiWindow.transform.position = new Vector2( EmojiWindow.transform.position.x, v.y);
+        EmojiWindow.transform.position = new Vector2( EmojiWindow.transform.position.x, pivot.y);
     }
 
     public void SilenceRival()

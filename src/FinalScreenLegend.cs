@@ -74,8 +74,8 @@ public class FinalScreenLegend : MonoBehaviour
                 btn_2XCoins.SetActive(true);
                 Text text = null;
                 text = btn_Continuar.GetComponentInChildren<Text>();
-                I18N i = btn_Continuar.GetComponentInChildren<I18N>();
-                i.key = "game_lost_reward";
+                I18N i18n = btn_Continuar.GetComponentInChildren<I18N>();
+                i18n.key = "game_lost_reward";
                 text.text = I18NDictionary.Get("game_lost_reward");
             }
         }
@@ -147,23 +147,23 @@ public class FinalScreenLegend : MonoBehaviour
         int previousRank = User.instance.previousLegendRank;
         int actualrank = previousRank + rankvar;
         int step = 0;
-        int var = Mathf.Abs(rankvar);
+        int variation = Mathf.Abs(rankvar);
 
         int maxFrames = 90;
 
-        if (var < 30)
+        if (variation < 30)
         {
             step = 1;
         }
-        else if (var >= 30 && var < 120)
+        else if (variation >= 30 && variation < 120)
         {
             step = 2;
         }
-        else if (var >= 120 && var < 250)
+        else if (variation >= 120 && variation < 250)
         {
             step = 4;
         }
-        else if (var >= 250 && var < 500)
+        else if (variation >= 250 && variation < 500)
         {
             step = 7;
         }

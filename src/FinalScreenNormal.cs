@@ -83,8 +83,8 @@ public class FinalScreenNormal : MonoBehaviour {
                 btn_2XCoins.SetActive(true);
                 Text text = null;
                 text = btn_Continuar.GetComponentInChildren<Text>();
-                I18N i = btn_Continuar.GetComponentInChildren<I18N>();
-                i.key = "game_lost_reward";
+                I18N i18n = btn_Continuar.GetComponentInChildren<I18N>();
+                i18n.key = "game_lost_reward";
                 text.text = I18NDictionary.Get("game_lost_reward");
             }
         }
@@ -141,45 +141,45 @@ public class FinalScreenNormal : MonoBehaviour {
             for (int i = 0; i < User.instance.stars; i++)
             {
 				if (i < User.instance.stars - 1) {
-					GameObject obj = Instantiate (fullStarPrefab);
-					obj.transform.SetParent (starParent.transform, false);            //Si son todas llenas instáncia llena si no ultima ganada amarilla
+					GameObject star = Instantiate (fullStarPrefab);
+					star.transform.SetParent (starParent.transform, false);            //Si son todas llenas instáncia llena si no ultima ganada amarilla
 				} else {
-					GameObject obj = Instantiate (winStarPrefab);
-					obj.transform.SetParent (starParent.transform, false);
+					GameObject star = Instantiate (winStarPrefab);
+					star.transform.SetParent (starParent.transform, false);
 				}
                 
             }
             for (int i = User.instance.stars; i < DivisionData.GetNumStarsInLeague(User.instance.league); i++)
             {
-                GameObject obj = Instantiate(emptyStarPrefab);
-                obj.transform.SetParent(starParent.transform, false);
+                GameObject star = Instantiate(emptyStarPrefab);
+                star.transform.SetParent(starParent.transform, false);
             }
         }
         else if (stars < 0)
         { //Ha perdido estrellas
             for (int i = 0; i < User.instance.stars; i++)
             {
-                GameObject obj = Instantiate(fullStarPrefab);
-                obj.transform.SetParent(starParent.transform, false);
+                GameObject star = Instantiate(fullStarPrefab);
+                star.transform.SetParent(starParent.transform, false);
             }
-            GameObject obj2 = Instantiate(loseStarPrefab);
-            obj2.transform.SetParent(starParent.transform, false);
+            GameObject loseStar = Instantiate(loseStarPrefab);
+            loseStar.transform.SetParent(starParent.transform, false);
             for (int i = User.instance.stars + 1; i < DivisionData.GetNumStarsInLeague(User.instance.league); i++)
             {
-                GameObject obj = Instantiate(emptyStarPrefab);
-                obj.transform.SetParent(starParent.transform, false);
+                GameObject star = Instantiate(emptyStarPrefab);
+                star.transform.SetParent(starParent.transform, false);
             }
 
         }else if (stars == 0){
 			for (int i = 0; i < User.instance.stars; i++)
 			{
-				GameObject obj = Instantiate(fullStarPrefab);
-				obj.transform.SetParent (starParent.transform, false);
+				GameObject star = Instantiate(fullStarPrefab);
+				star.transform.SetParent (starParent.transform, false);
 			}
 			for (int i = User.instance.stars; i < DivisionData.GetNumStarsInLeague(User.instance.league); i++)
 			{
-				GameObject obj = Instantiate(emptyStarPrefab);
-				obj.transform.SetParent (starParent.transform, false);
+				GameObject star = Instantiate(emptyStarPrefab);
+				star.transform.SetParent (starParent.transform, false);
 			}
 		}
 	}

@@ -94,8 +94,8 @@ public class FinalScreenTournament : MonoBehaviour {
         btn2xCoins.SetActive(true);
         Text text = null;
         text = btnContinue.GetComponentInChildren<Text>();
-        I18N i = btnContinue.GetComponentInChildren<I18N>();
-        i.key = "game_lost_reward";
+        I18N i18n = btnContinue.GetComponentInChildren<I18N>();
+        i18n.key = "game_lost_reward";
         text.text = I18NDictionary.Get("game_lost_reward");
     }
 

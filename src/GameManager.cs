@@ -220,31 +220,31 @@ public class GameManager : MonoBehaviour
     {
         WaitToConnectionReady();
 
-        PhotonManager instance = PhotonManager.instance;
-        instance.Connect();
+        PhotonManager photonManager = PhotonManager.instance;
+        photonManager.Connect();
     }
 
     private void WaitToConnectionReady()
     {
-        PhotonManager instance = PhotonManager.instance;
+        PhotonManager photonManager = PhotonManager.instance;
         if (PhotonManager.isPrivateMatch)
         {
             UIOverlayManager.CreateTimedSpinner(0f);
-            instance.AddObserver(PhotonManager.Events.Connected, NetworkRestart);
+            photonManager.AddObserver(PhotonManager.Events.Connected, NetworkRestart);
         }
         else
         {
             netUIManager.LookingForOpponent();
-            instance.AddObserver(PhotonManager.Events.ConnectedAndReady, NetworkRestart);
+            photonManager.AddObserver(PhotonManager.Events.ConnectedAndReady, NetworkRestart);
         }
 
-        instance.AddObserver(PhotonManager.Events.ConnectionError, NetworkError);
+        photonManager.AddObserver(PhotonManager.Events.ConnectionError, NetworkError);
         Invoke("NetworkError", maxTimeMatchmaking);
     }
 
     private void InitMatch()
     {
-        NetworkManager instance = NetworkManager.instance;
+        NetworkManager networkManager = NetworkManager.instance;
         if (PhotonManager.isPrivateMatch)
         {
             conAmigo = true;
@@ -258,7 +258,7 @@ public class GameManager : MonoBehaviour
         else
         {
             netUIManager.LookingForOpponent();
-            instance.ResetStatus();
+            networkManager.ResetStatus();
 
             bool playAgainstBot = ShouldPlayAgainstBot();
             if (playAgainstBot)
@@ -282,12 +282,12 @@ public class GameManager : MonoBehaviour
                 return;
             }
 
-            instance.AddObserver(PhotonManager.Events.JoinedRoom, OnJoinRoom);
-            instance.AddObserver(PhotonManager.Events.FailedJoinRoom, OnFailedJoinRoom);
-            if (!instance.JoinRandomRoom(false))
+            networkManager.AddObserver(PhotonManager.Events.JoinedRoom, OnJoinRoom);
+            networkManager.AddObserver(PhotonManager.Events.FailedJoinRoom, OnFailedJoinRoom);
+            if (!networkManager.JoinRandomRoom(false))
             {
-                instance.CancelObserver(PhotonManager.Events.JoinedRoom);
-                instance.CancelObserver(PhotonManager.Events.FailedJoinRoom);
+                networkManager.CancelObserver(PhotonManager.Events.JoinedRoom);
+                networkManager.CancelObserver(PhotonManager.Events.FailedJoinRoom);
             }
         }
     }
@@ -304,17 +304,17 @@ public class GameManager : MonoBehaviour
 
     private void OnFailedJoinRoom()
     {
-        NetworkManager instance = NetworkManager.instance;
+        NetworkManager networkManager = NetworkManager.instance;
         bool isTerminalError = false;
 
         if(firstTry)
         {
             firstTry = false;
 
-            instance.AddObserver(PhotonManager.Events.FailedJoinRoom, OnFailedJoinRoom);
-            if(!instance.JoinRandomRoom(true))
+            networkManager.AddObserver(PhotonManager.Events.FailedJoinRoom, OnFailedJoinRoom);
+            if(!networkManager.JoinRandomRoom(true))
             {
-                instance.CancelObserver(PhotonManager.Events.FailedJoinRoom);
+                networkManager.CancelObserver(PhotonManager.Events.FailedJoinRoom);
                 isTerminalError = true;
             }
         }
@@ -325,11 +325,11 @@ public class GameManager : MonoBehaviour
 
         if(isTerminalError)
         {
-            instance.CancelObserver(PhotonManager.Events.JoinedRoom);
-            instance.AddObserver(PhotonManager.Events.PlayerConnected, OnJoinRoom);
+            networkManager.CancelObserver(PhotonManager.Events.JoinedRoom);
+            networkManager.AddObserver(PhotonManager.Events.PlayerConnected, OnJoinRoom);
 
             Invoke("CambiarABot", MaxTimeToWait());
-            instance.CreateTurnbasedRoom();
+            networkManager.CreateTurnbasedRoom();
         }
     }
 
@@ -340,15 +340,15 @@ public class GameManager : MonoBehaviour
 
     private void OnJoinRoom()
     {
-        NetworkManager instance = NetworkManager.instance;
-        if (instance.IsReadyToStartMatch())
+        NetworkManager networkManager = NetworkManager.instance;
+        if (networkManager.IsReadyToStartMatch())
         {
             CancelInvoke("CambiarABot");
             StartHandShake();
         }
         else
         {
-            if(instance.IsOnAFullRoom())
+            if(networkManager.IsOnAFullRoom())
             {
                 FabricReporting.ReportarError("OnJoinRoom", "IsOnAFullRoom");
 
@@ -356,11 +356,11 @@ public class GameManager : MonoBehaviour
                 PhotonNetwork.isMessageQueueRunning = false;
                 SceneManager.LoadScene("Home");
             }
-            else if (instance.IsAloneAtRoom())
+            else if (networkManager.IsAloneAtRoom())
             {
-                instance.SetAsRoomOwner();
+                networkManager.SetAsRoomOwner();
                 Invoke("CambiarABot", MaxTimeToWait());
-                instance.AddObserver(PhotonManager.Events.PlayerConnected, OnJoinRoom);
+                networkManager.AddObserver(PhotonManager.Events.PlayerConnected, OnJoinRoom);
             }
         }
     }
@@ -424,17 +424,17 @@ public class GameManager : MonoBehaviour
 
     private void NetworkStart()
     {
-        NetworkManager instance = NetworkManager.instance;
-        if (instance == null)
+        NetworkManager networkManager = NetworkManager.instance;
+        if (networkManager == null)
         {
             return;
         }
-        PhotonManager pInstance = PhotonManager.instance;
-        if (!pInstance.IsConnected())
+        PhotonManager photonManager = PhotonManager.instance;
+        if (!photonManager.IsConnected())
         {
             Reconnect();
         }
-        else if (!pInstance.IsConnectedAndReady() && !PhotonManager.isPrivateMatch)
+        else if (!photonManager.IsConnectedAndReady() && !PhotonManager.isPrivateMatch)
         {
             WaitToConnectionReady();
         }
@@ -447,11 +447,11 @@ public class GameManager : MonoBehaviour
     private IEnumerator ReinitializeNetwork()
     {
         yield return new WaitForSeconds(3f);
-        PhotonManager ph = PhotonManager.instance;
-        if (ph == null)
+        PhotonManager photonManager = PhotonManager.instance;
+        if (photonManager == null)
         {
-            ph = (PhotonManager)UnityEngine.Object.Instantiate(Resources.Load("Networking/PhotonManager"));
-            ph.Init();
+            photonManager = (PhotonManager)UnityEngine.Object.Instantiate(Resources.Load("Networking/PhotonManager"));
+            photonManager.Init();
         }
         yield return new WaitForSeconds(3f);
         NetworkStart();
@@ -465,10 +465,10 @@ public class GameManager : MonoBehaviour
 
     private void CambiarABotInGame()
     {
-        NetworkManager instance = NetworkManager.instance;
-        instance.LeaveRoom();
-        instance.LeaveLobby();
-        instance.JoinLobby();
+        NetworkManager networkManager = NetworkManager.instance;
+        networkManager.LeaveRoom();
+        networkManager.LeaveLobby();
+        networkManager.JoinLobby();
 
         remotePlayer.StartBot();
         isOnlineGame = false;
@@ -552,10 +552,10 @@ public class GameManager : MonoBehaviour
 
     private void CambiarABot()
     {
-        NetworkManager instance = NetworkManager.instance;
-        instance.LeaveRoom();
-        instance.LeaveLobby();
-        instance.JoinLobby();
+        NetworkManager networkManager = NetworkManager.instance;
+        networkManager.LeaveRoom();
+        networkManager.LeaveLobby();
+        networkManager.JoinLobby();
 
         remotePlayer.StartBot();
         FlipInitialCoin();
@@ -569,9 +569,9 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        NetworkManager instance = NetworkManager.instance;
-        instance.FillRemotePlayerInfo(remotePlayer);
-        instance.HideRoom();
+        NetworkManager networkManager = NetworkManager.instance;
+        networkManager.FillRemotePlayerInfo(remotePlayer);
+        networkManager.HideRoom();
         netUIManager.DisableCancelLookingForOpponentButton();
         handShakeStarted = true;
 
@@ -586,21 +586,21 @@ public class GameManager : MonoBehaviour
 
     private void FinishHandshake()
     {
-        NetworkManager instance = NetworkManager.instance;
+        NetworkManager networkManager = NetworkManager.instance;
 
-        if(instance == null)
+        if(networkManager == null)
         {
             Debug.Log(" ------------------- NETMANAGER NULL");
         }
-        if(instance != null && !instance.IsReadyToStartMatch())
+        if(networkManager != null && !networkManager.IsReadyToStartMatch())
         {
             Debug.Log(" ------------------- NO IsReadyToStartMatch");
         }
 
-        if ( instance != null && instance.IsReadyToStartMatch())
+        if ( networkManager != null && networkManager.IsReadyToStartMatch())
         {
             Debug.Log("HandShake ended successfully");
-            if (instance.IsRemotePlayer())
+            if (networkManager.IsRemotePlayer())
             {
                 Invoke("CheckCoinFailed", 5.5f);
             }
@@ -814,14 +814,14 @@ public class GameManager : MonoBehaviour
     {
         if (!PhotonManager.isTournamentMatch)
         {
-            Services instance = Services.instance;
-            instance.InitializeMatch(GenerateMatchID(), remotePlayer.GetUserID(), InitMatchCallback);
+            Services services = Services.instance;
+            services.InitializeMatch(GenerateMatchID(), remotePlayer.GetUserID(), InitMatchCallback);
 
         }
         else
         {
-            ServicesTournament instance = ServicesTournament.GetInstance();
-            instance.StartMatch(GenerateMatchID(), remotePlayer.GetUserID(), InitMatchCallback);
+            ServicesTournament servicesTournament = ServicesTournament.GetInstance();
+            servicesTournament.StartMatch(GenerateMatchID(), remotePlayer.GetUserID(), InitMatchCallback);
         }
 
         SetupColoresToken();
@@ -1058,8 +1058,8 @@ public class GameManager : MonoBehaviour
 
     public void DisplayScreenAllowAccessTournament()
     {
-        GameObject gameobject = Instantiate(congratulationsPrefab) as GameObject;
-        gameobject.transform.SetParent(GameObject.Find("CanvasOverlay").transform, false);
+        GameObject congratulations = Instantiate(congratulationsPrefab) as GameObject;
+        congratulations.transform.SetParent(GameObject.Find("CanvasOverlay").transform, false);
         User.instance.ResetPreviousDivision();
     }
 
@@ -1082,8 +1082,8 @@ public class GameManager : MonoBehaviour
 
     private void StoreMatchResult()
     {
-        Services instance = Services.instance;
-        instance.AddObserver(Services.Events.RestoreSession, OnRestoreSession, null);
+        Services services = Services.instance;
+        services.AddObserver(Services.Events.RestoreSession, OnRestoreSession, null);
 
         matchStats.localScore = userPlayer.getScore();
         matchStats.awayScore = remotePlayer.getScore();
@@ -1091,7 +1091,7 @@ public class GameManager : MonoBehaviour
         if (!PhotonManager.isTournamentMatch)
         {
             matchStats.isFriend = PhotonManager.isPrivateMatch;
-            instance.storeMatchResult(matchStats, remotePlayer.GetUserID(), backendMatchKey, abandonado);
+            services.storeMatchResult(matchStats, remotePlayer.GetUserID(), backendMatchKey, abandonado);
 
         }
         else
@@ -1124,9 +1124,9 @@ public class GameManager : MonoBehaviour
     private string GenerateMatchID()
     {
         string text = User.instance.id + "-" + remotePlayer.GetUserID();
-        DateTime d = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        DateTime epochStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-        int secondsSince1970 = (int)(DateTime.UtcNow - d).TotalSeconds;
+        int secondsSince1970 = (int)(DateTime.UtcNow - epochStart).TotalSeconds;
         text = text + "-" + secondsSince1970;
         return CryptManager.instance.Encrypt(text);
     }

@@ -83,8 +83,8 @@ public class IngameCardController : MonoBehaviour
             Vector2 dragPosition = Input.GetTouch(0).position;
 
             transform.position = dragPosition + dragAdjust;
-            float aux = Mathf.Lerp(transform.localScale.x, selectionScale, Time.deltaTime * speed);
-            transform.localScale = new Vector3(aux, aux, aux);
+            float scale = Mathf.Lerp(transform.localScale.x, selectionScale, Time.deltaTime * speed);
+            transform.localScale = new Vector3(scale, scale, scale);
 
             // Obtengo la celda del tablero bajo el cursor
             // Selecciona la celda del tablero bajo el cursor y resalta esa celda
@@ -191,11 +191,11 @@ public class IngameCardController : MonoBehaviour
 
     private void DoOnSelectTutorialSteps()
     {
-        TutorialSequenceManager.TutorialSequences s = gameManager.GetTutorialSequence();
+        TutorialSequenceManager.TutorialSequences sequence = gameManager.GetTutorialSequence();
 
         // DRAG DROP SEQUENCE
         // Esconder la flechita del primer paso
-        if (s == TutorialSequenceManager.TutorialSequences.DRAG_DROP)
+        if (sequence == TutorialSequenceManager.TutorialSequences.DRAG_DROP)
         {
             DragDropSequence d = FindObjectOfType<DragDropSequence>();
             d.DisableHandSprite();
@@ -225,17 +225,17 @@ public class IngameCardController : MonoBehaviour
 
     private void DoOnUnselectTutorialSteps()
     {
-        TutorialSequenceManager.TutorialSequences s = gameManager.GetTutorialSequence();
+        TutorialSequenceManager.TutorialSequences sequence = gameManager.GetTutorialSequence();
 
         // DRAG DROP SEQUENCE
-        if (s == TutorialSequenceManager.TutorialSequences.DRAG_DROP)
+        if (sequence == TutorialSequenceManager.TutorialSequences.DRAG_DROP)
         {
             DragDropSequence d = FindObjectOfType<DragDropSequence>();
             d.FinishedPlayingCard();
         }
 
         // FLIP SEQUENCE
-        if (s == TutorialSequenceManager.TutorialSequences.FLIP)
+        if (sequence == TutorialSequenceManager.TutorialSequences.FLIP)
         {
             FlipSequence f = FindObjectOfType<FlipSequence>();
             f.FinishedPlayingCard();

@@ -11,7 +11,7 @@ public class Player : MonoBehaviour
     public int score = 0;
     public const int MAX_DIVISION = 20;
 
-    protected BotAI wp;
+    protected BotAI botAI;
     protected Dictionary<int, CardData> remainingLineUpCards;
 
     public int afkPlayCounter = 0;
@@ -28,7 +28,7 @@ public class Player : MonoBehaviour
 
     protected void Awake()
     {
-        wp = new BotAI();
+        botAI = new BotAI();
     }
 
     void Start ()
@@ -62,13 +62,13 @@ public class Player : MonoBehaviour
      */
     public virtual CardData DrawCard()
     {
-        CardData cD = GetRandomCard();
-        if (cD == null)
+        CardData card = GetRandomCard();
+        if (card == null)
         {
             return null;
         }
-        remainingLineUpCards.Remove(cD.Id);
-        return cD;
+        remainingLineUpCards.Remove(card.Id);
+        return card;
     }
 
     /**

@@ -147,22 +147,22 @@ public class PlayerToken : MonoBehaviour
 
     }
 
-    IEnumerator FlipRoutine(string s)
+    IEnumerator FlipRoutine(string trigger)
     {
         yield return new WaitForSeconds(1);
 
-        anim.SetTrigger(s);
+        anim.SetTrigger(trigger);
 
         yield return new WaitForSeconds(0.3f);
 
-        if (s == "FlipToEnemy")
+        if (trigger == "FlipToEnemy")
             playerGlow.SetActive(true);
         else
             enemyGlow.SetActive(true);
 
         yield return new WaitForSeconds(2);
 
-        if (s == "FlipToEnemy")
+        if (trigger == "FlipToEnemy")
             playerGlow.SetActive(false);
         else
             enemyGlow.SetActive(false);
@@ -288,8 +288,8 @@ public class PlayerToken : MonoBehaviour
 
 
     public void FlipSequenceGetCloserToCamera(){
-        TutorialGameManager TGM = FindObjectOfType<TutorialGameManager>();
-        if(TGM.GetTutorialSequence()==TutorialSequenceManager.TutorialSequences.FLIP){
+        TutorialGameManager tutorialGameManager = FindObjectOfType<TutorialGameManager>();
+        if(tutorialGameManager.GetTutorialSequence()==TutorialSequenceManager.TutorialSequences.FLIP){
             Vector3 newPos = new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y, this.gameObject.transform.position.z);
             newPos.z -= 1;
             this.gameObject.transform.position=newPos;

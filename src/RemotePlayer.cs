@@ -29,7 +29,7 @@ public class RemotePlayer : Player
 
     public void LoadTutorialAI()
     {
-        wp = new TutorialBotAI();
+        botAI = new TutorialBotAI();
     }
 
     public void PrepareNextHandToPlay()
@@ -83,15 +83,15 @@ public class RemotePlayer : Player
 
         CardData cardData = null;
         Cell cell = null;
-        wp.ChoosePlay(handCards, out cardData, out cell);
+        botAI.ChoosePlay(handCards, out cardData, out cell);
 
         cardUI.Init(this, ComprobarCarta(cardData));
 
         gameManager.GetBoardManager().PlayCard(cardUI, cell);
 
-        CardUI cu = Instantiate(cardPrefab, transform.position, Quaternion.identity, transform).GetComponent<CardUI>();
-        cu.Init(this, DrawCard());
-        handCards.Add(cu);
+        CardUI handCard = Instantiate(cardPrefab, transform.position, Quaternion.identity, transform).GetComponent<CardUI>();
+        handCard.Init(this, DrawCard());
+        handCards.Add(handCard);
     }
 
     public void PlayRemotely(int id, int i, int j, int top, int left, int bottom, int right, bool shiny)
@@ -128,36 +128,36 @@ public class RemotePlayer : Player
 
     public int calculateLeagueRange(int league)
     {
-        int lg = 0;
+        int leagueRange = 0;
         if (league <= 20 && league >= 18)
         {
-            lg = 1;
+            leagueRange = 1;
         }
         else if (league <= 17 && league >= 15)
         {
-            lg = 2;
+            leagueRange = 2;
         }
         else if (league <= 14 && league >= 12)
         {
-            lg = 3;
+            leagueRange = 3;
         }
         else if (league <= 11 && league >= 8)
         {
-            lg = 4;
+            leagueRange = 4;
         }
         else if (league <= 7 && league >= 5)
         {
-            lg = 5;
+            leagueRange = 5;
         }
         else if (league <= 4 && league >= 3)
         {
-            lg = 6;
+            leagueRange = 6;
         }
         else if (league <= 2 && league >= 0)
         {
-            lg = 7;
+            leagueRange = 7;
         }
-        return lg;
+        return leagueRange;
     }
 
     public override void LoadLineUp()
@@ -175,12 +175,12 @@ public class RemotePlayer : Player
         }
         else
         {
-            int[] array = new int[5];
+            int[] rarityCounts = new int[5];
 
             string[] limits = inicializarLimites();
-            int lg = calculateLeagueRange(User.instance.league);
+            int leagueRange = calculateLeagueRange(User.instance.league);
 
-            string[] limit = limits[lg - 1].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+            string[] limit = limits[leagueRange - 1].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
 
             foreach(var p in User.instance.lineUpCards){
@@ -188,18 +188,18 @@ public class RemotePlayer : Player
                 if(rareza==5){
                     rareza=4;
                 }
-                array[rareza]++;
+                rarityCounts[rareza]++;
             }
             int acumulador = 0;
 
 
             for (int i = 4; i >= 1; i--)
             {
-                int totalCartas = array[i];
+                int totalCartas = rarityCounts[i];
                 if(totalCartas > int.Parse(limit[i - 1])){
                     acumulador = totalCartas-int.Parse(limit[i - 1]);
                     totalCartas = int.Parse(limit[i - 1]);
-                    array[i-1]=array[i-1]+acumulador;
+                    rarityCounts[i-1]=rarityCounts[i-1]+acumulador;
                 }
                 
                 for (int j = 0; j < totalCartas ; j++)

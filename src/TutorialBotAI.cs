@@ -37,28 +37,28 @@ public class TutorialBotAI : BotAI {
 			}
 		}
 
-		CardUI cuPlay = hand[0];
-		cdReturn = cuPlay.getCardData();
+		CardUI card = hand[0];
+		cdReturn = card.getCardData();
 		if(board is TutorialBoardManager) {
-			TutorialBoardManager board = (TutorialBoardManager)this.board;
+			TutorialBoardManager tutorialBoard = (TutorialBoardManager)this.board;
 			TutorialSequenceManager.TutorialSequences sequence = this.board.gameManager.GetTutorialSequence();
 			if(sequence == TutorialSequenceManager.TutorialSequences.FLIP) {
-				cellReturn = board.GetFlipSequenceCell();
+				cellReturn = tutorialBoard.GetFlipSequenceCell();
 				return;
 			} else if(sequence == TutorialSequenceManager.TutorialSequences.BOT_SECOND_PLAY) {
 				// The scripted second-play lesson is finished before its cell is returned, so
 				// taking this branch also moves the tutorial on.
 				BotSecondPlaySequence.instance.Finish();
-				cellReturn = board.GetBotSecondPlaySequenceCell();
+				cellReturn = tutorialBoard.GetBotSecondPlaySequenceCell();
 				return;
 			}
 		}
-		ChooseWorstPlay(cuPlay, out cellReturn);
+		ChooseWorstPlay(card, out cellReturn);
 
 		// Only outside tutorial mode is the played card removed from the list. The tutorial caller
 		// builds a new one-card list for every play.
 		if(!isOnTutorial) {
-			hand.Remove(cuPlay);
+			hand.Remove(card);
 		}
 	}
 

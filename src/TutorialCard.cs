@@ -127,19 +127,19 @@ public class TutorialCard : MonoBehaviour
             arrayCaras = FindObjectOfType<FaceLoader>();
         }
 
-        Texture2D tfoto = arrayCaras.GetPlayerfaceTexture(cd.Id);
-        if (tfoto == null)
+        Texture2D face = arrayCaras.GetPlayerfaceTexture(cd.Id);
+        if (face == null)
         {
             Debug.Log("Texture is null " + cd.Id);
-            tfoto = arrayCaras.GetPlayerfaceTexture(0);
+            face = arrayCaras.GetPlayerfaceTexture(0);
         }
-        Card3D.GetComponent<ControlDeTextura>().CambiarFoto(tfoto);
-        Texture2D trar = arrayRarezas.GetComponent<RarityDontDestroy>().rarezas[cd.Rarity-1];
-        if (trar == null)
+        Card3D.GetComponent<ControlDeTextura>().CambiarFoto(face);
+        Texture2D rarityTexture = arrayRarezas.GetComponent<RarityDontDestroy>().rarezas[cd.Rarity-1];
+        if (rarityTexture == null)
         {
             Debug.Log("Rarity Texture is null " + cd.Rarity);
         }
-        Card3D.GetComponent<ControlDeTextura>().CambiarRareza(trar);
+        Card3D.GetComponent<ControlDeTextura>().CambiarRareza(rarityTexture);
     }
 
     /// <summary>
@@ -150,14 +150,14 @@ public class TutorialCard : MonoBehaviour
     {
         data = cd;
 
-        Texture2D tfoto = arrayCaras.GetPlayerfaceTexture(cd.Id);
-        if (tfoto == null)
+        Texture2D face = arrayCaras.GetPlayerfaceTexture(cd.Id);
+        if (face == null)
         {
             Debug.Log("Texture is null " + cd.Id);
         }
-        Card3D.GetComponent<ControlDeTextura>().CambiarFoto(tfoto);
-        Texture2D trar =  arrayRarezas.GetComponent<RarityDontDestroy>().rarezas[cd.Rarity-1];
-        Card3D.GetComponent<ControlDeTextura>().CambiarRareza(trar);
+        Card3D.GetComponent<ControlDeTextura>().CambiarFoto(face);
+        Texture2D rarityTexture =  arrayRarezas.GetComponent<RarityDontDestroy>().rarezas[cd.Rarity-1];
+        Card3D.GetComponent<ControlDeTextura>().CambiarRareza(rarityTexture);
     }
     private void UpdateInterfaceData()
     {

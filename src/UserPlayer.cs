@@ -32,7 +32,7 @@ public class UserPlayer : Player
 		if (afkPlayCounter <= GameManager.maxAfkTurns)
 		{
 			CardUI chosenCard = hand.GetRandomCard();
-			hand.gameManager.GetBoardManager().PlayCard(chosenCard, wp.choosePlayForUser(chosenCard));
+			hand.gameManager.GetBoardManager().PlayCard(chosenCard, botAI.choosePlayForUser(chosenCard));
 		}
 		else 
 		{
