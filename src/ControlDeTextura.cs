@@ -86,7 +86,7 @@ public class ControlDeTextura : MonoBehaviour {
 
     //--------Debug-------------
     public void nombre_del_shader() {
-        Debug.Log((_material_a_cambiar.shader.name).ToString());
+        Debug.Log(_material_a_cambiar.shader.name);
     }
 
     //--------------------------------------------------------------------------- Cambiar Textura/Imagen

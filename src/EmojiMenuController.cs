@@ -116,13 +116,11 @@ public class EmojiMenuController : MonoBehaviour
     /// </summary>
     private Vector2 GetPivotPosition()
     {
-        Vector3 theHeaderPos = MyHeaderPivotPoint.transform.position;
-        return theHeaderPos;
+        return MyHeaderPivotPoint.transform.position;
     }
     private Vector2 GetRivalPivotPosition()
     {
-        Vector3 theHeaderPos = RivalHeaderPivotPoint.transform.position;
-        return theHeaderPos;
+        return RivalHeaderPivotPoint.transform.position;
     }
 
     /// <summary>

@@ -72,8 +72,7 @@ public class FinalScreenLegend : MonoBehaviour
             if (rewardFlips > 0 && doubleC.RandomDoubleCoin())
             {
                 btn_2XCoins.SetActive(true);
-                Text text = null;
-                text = btn_Continuar.GetComponentInChildren<Text>();
+                Text text = btn_Continuar.GetComponentInChildren<Text>();
                 I18N i18n = btn_Continuar.GetComponentInChildren<I18N>();
                 i18n.key = "game_lost_reward";
                 text.text = I18NDictionary.Get("game_lost_reward");

@@ -81,8 +81,7 @@ public class FinalScreenNormal : MonoBehaviour {
             if (rewardFlips > 0 && doubleC.RandomDoubleCoin())
             {
                 btn_2XCoins.SetActive(true);
-                Text text = null;
-                text = btn_Continuar.GetComponentInChildren<Text>();
+                Text text = btn_Continuar.GetComponentInChildren<Text>();
                 I18N i18n = btn_Continuar.GetComponentInChildren<I18N>();
                 i18n.key = "game_lost_reward";
                 text.text = I18NDictionary.Get("game_lost_reward");
@@ -199,13 +198,11 @@ public class FinalScreenNormal : MonoBehaviour {
 
                 if (User.instance.league == 15)
                 {
-                    GPGServices.GPGAchievement achDvision15 = GPGServices.GPGAchievement.Division15;
-                    GPGServices.ReportAchievement(achDvision15);
+                    GPGServices.ReportAchievement(GPGServices.GPGAchievement.Division15);
                 }
                 if (User.instance.league == 5)
                 {
-                    GPGServices.GPGAchievement achDvision5 = GPGServices.GPGAchievement.Division5;
-                    GPGServices.ReportAchievement(achDvision5);
+                    GPGServices.ReportAchievement(GPGServices.GPGAchievement.Division5);
                 }
             }
             ActivarBoton(1);

@@ -85,15 +85,13 @@ public class FinalScreenTournament : MonoBehaviour {
 	}
 
 	public void PlayMatch(){
-		PhotonManager pm = PhotonManager.instance;
-		pm.StartTournamentMatch ();
+		PhotonManager.instance.StartTournamentMatch ();
 	}
 
     private void ShowButton2xCoins()
     {
         btn2xCoins.SetActive(true);
-        Text text = null;
-        text = btnContinue.GetComponentInChildren<Text>();
+        Text text = btnContinue.GetComponentInChildren<Text>();
         I18N i18n = btnContinue.GetComponentInChildren<I18N>();
         i18n.key = "game_lost_reward";
         text.text = I18NDictionary.Get("game_lost_reward");

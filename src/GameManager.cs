@@ -794,7 +794,7 @@ public class GameManager : MonoBehaviour
 
     private void InstanciarMoneda()
     {
-        CtrlMoneda moneda = Instantiate(moneda_Pref) as CtrlMoneda;
+        CtrlMoneda moneda = Instantiate(moneda_Pref);
         moneda.valor = turn;
         moneda.transform.SetParent(moneda_pos);
         moneda.SetupMoneda(userPlayer.GetTeamID(), remotePlayer.GetTeamID());
@@ -1058,7 +1058,7 @@ public class GameManager : MonoBehaviour
 
     public void DisplayScreenAllowAccessTournament()
     {
-        GameObject congratulations = Instantiate(congratulationsPrefab) as GameObject;
+        GameObject congratulations = Instantiate(congratulationsPrefab);
         congratulations.transform.SetParent(GameObject.Find("CanvasOverlay").transform, false);
         User.instance.ResetPreviousDivision();
     }
@@ -1389,8 +1389,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        FacebookFacade instance = FacebookFacade.instance;
-        instance.RemovePicture(remotePlayer.GetFacebookID());
+        FacebookFacade.instance.RemovePicture(remotePlayer.GetFacebookID());
     }
 
     public BoardManager GetBoardManager()

@@ -197,8 +197,7 @@ public class IngameCardController : MonoBehaviour
         // Esconder la flechita del primer paso
         if (sequence == TutorialSequenceManager.TutorialSequences.DRAG_DROP)
         {
-            DragDropSequence d = FindObjectOfType<DragDropSequence>();
-            d.DisableHandSprite();
+            FindObjectOfType<DragDropSequence>().DisableHandSprite();
         }
     }
 
@@ -230,15 +229,13 @@ public class IngameCardController : MonoBehaviour
         // DRAG DROP SEQUENCE
         if (sequence == TutorialSequenceManager.TutorialSequences.DRAG_DROP)
         {
-            DragDropSequence d = FindObjectOfType<DragDropSequence>();
-            d.FinishedPlayingCard();
+            FindObjectOfType<DragDropSequence>().FinishedPlayingCard();
         }
 
         // FLIP SEQUENCE
         if (sequence == TutorialSequenceManager.TutorialSequences.FLIP)
         {
-            FlipSequence f = FindObjectOfType<FlipSequence>();
-            f.FinishedPlayingCard();
+            FindObjectOfType<FlipSequence>().FinishedPlayingCard();
         }
     }
 

@@ -81,8 +81,8 @@ public class RemotePlayer : Player
 
         CardUI cardUI = card.GetComponent<CardUI>();
 
-        CardData cardData = null;
-        Cell cell = null;
+        CardData cardData;
+        Cell cell;
         botAI.ChoosePlay(handCards, out cardData, out cell);
 
         cardUI.Init(this, ComprobarCarta(cardData));

@@ -22,7 +22,7 @@ public class TutorialRemotePlayer : RemotePlayer {
 	}
 
 	public override void PlayCard() {
-		GameObject newCard = (GameObject)GameObject.Instantiate (cardPrefab);
+		GameObject newCard = GameObject.Instantiate (cardPrefab);
 		CardUI card = newCard.GetComponent<CardUI>();
 		card.transform.SetParent( this.gameObject.transform );
 
