@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour
         remotePlayer.SetLineUp(response["Matches"]["players"].Value);
         remotePlayer.SetUsername(response["Matches"]["name"].Value);
         remotePlayer.SetUserID("0");
-        remotePlayer.SetDivision(UnityEngine.Random.Range(MAX_TIME_NETWORK_ERROR, userPlayer.GetDivision()));
+        remotePlayer.SetDivision(UnityEngine.Random.Range(Player.MAX_DIVISION, userPlayer.GetDivision()));
     }
 
     protected void SetUserLocalData()
@@ -378,7 +378,7 @@ public class GameManager : MonoBehaviour
         remotePlayer.SetLineUp(botPlayAs);
         remotePlayer.SetUsername(GetRandomName());
         remotePlayer.SetUserID("0");
-        remotePlayer.SetDivision(UnityEngine.Random.Range(MAX_TIME_NETWORK_ERROR, userPlayer.GetDivision()));
+        remotePlayer.SetDivision(UnityEngine.Random.Range(Player.MAX_DIVISION, userPlayer.GetDivision()));
     }
 
     private string GetRandomName()
@@ -415,7 +415,7 @@ public class GameManager : MonoBehaviour
         remotePlayer.SetLineUp(CardRepository.Instance.GetBotLineUpAsString());
         remotePlayer.SetUsername(GetRandomName());
         remotePlayer.SetUserID("0");
-        remotePlayer.SetDivision(UnityEngine.Random.Range(MAX_TIME_NETWORK_ERROR, userPlayer.GetDivision()));
+        remotePlayer.SetDivision(UnityEngine.Random.Range(Player.MAX_DIVISION, userPlayer.GetDivision()));
         remotePlayer.LoadTutorialAI();
        
         CambiarABot();
@@ -1264,11 +1264,11 @@ public class GameManager : MonoBehaviour
         blurCamera.enabled = true;
         if (PhotonManager.isPrivateMatch)
         {
-            CtrlFinPartida.LoadFriend(1, userPlayer.score, User.instance.league, remotePlayer.GetDivision(), false, OverlayPosition);
+            CtrlFinPartida.LoadFriend(MATCH_WIN, userPlayer.score, User.instance.league, remotePlayer.GetDivision(), false, OverlayPosition);
         }
         else if (PhotonManager.isTournamentMatch)
         {
-            CtrlFinPartida.LoadTournament(1, userPlayer.score, Tournament.round, false, OverlayPosition);
+            CtrlFinPartida.LoadTournament(MATCH_WIN, userPlayer.score, Tournament.round, false, OverlayPosition);
         }
         else if (User.instance.stars + 1 > DivisionData.GetNumStarsInLeague(User.instance.league))
         {
@@ -1280,12 +1280,12 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                CtrlFinPartida.LoadNormal(1, userPlayer.score, false, OverlayPosition);
+                CtrlFinPartida.LoadNormal(MATCH_WIN, userPlayer.score, false, OverlayPosition);
             }
         }
         else
         {
-            CtrlFinPartida.LoadNormal(1, userPlayer.score, false, OverlayPosition);
+            CtrlFinPartida.LoadNormal(MATCH_WIN, userPlayer.score, false, OverlayPosition);
         }
     }
 
@@ -1305,15 +1305,15 @@ public class GameManager : MonoBehaviour
         blurCamera.enabled = true;
         if (PhotonManager.isPrivateMatch)
         {
-            CtrlFinPartida.LoadFriend(2, userPlayer.score, User.instance.league, remotePlayer.GetDivision(), playerLeft, OverlayPosition);
+            CtrlFinPartida.LoadFriend(MATCH_LOST, userPlayer.score, User.instance.league, remotePlayer.GetDivision(), playerLeft, OverlayPosition);
         }
         else if (PhotonManager.isTournamentMatch)
         {
-            CtrlFinPartida.LoadTournament(2, userPlayer.score, Tournament.round, playerLeft, OverlayPosition);
+            CtrlFinPartida.LoadTournament(MATCH_LOST, userPlayer.score, Tournament.round, playerLeft, OverlayPosition);
         }
         else
         {
-            CtrlFinPartida.LoadNormal(2, userPlayer.score, playerLeft, OverlayPosition);
+            CtrlFinPartida.LoadNormal(MATCH_LOST, userPlayer.score, playerLeft, OverlayPosition);
         }
 
         if (playerHasLeft()) AnalyticsPRINOTRA.Event_Abandoned_Game();
@@ -1325,15 +1325,15 @@ public class GameManager : MonoBehaviour
         blurCamera.enabled = true;
         if (PhotonManager.isPrivateMatch)
         {
-            CtrlFinPartida.LoadFriend(0, userPlayer.score, User.instance.league, remotePlayer.GetDivision(), false, OverlayPosition);
+            CtrlFinPartida.LoadFriend(MATCH_DRAW, userPlayer.score, User.instance.league, remotePlayer.GetDivision(), false, OverlayPosition);
         }
         else if (PhotonManager.isTournamentMatch)
         {
-            CtrlFinPartida.LoadTournament(0, userPlayer.score, Tournament.round, false, OverlayPosition);
+            CtrlFinPartida.LoadTournament(MATCH_DRAW, userPlayer.score, Tournament.round, false, OverlayPosition);
         }
         else
         {
-            CtrlFinPartida.LoadNormal(0, userPlayer.score, false, OverlayPosition);
+            CtrlFinPartida.LoadNormal(MATCH_DRAW, userPlayer.score, false, OverlayPosition);
         }
 
     }

@@ -185,7 +185,7 @@ public class RemotePlayer : Player
 
             foreach(var p in User.instance.lineUpCards){
                 int rareza= p.Value.Rarity;
-                if(rareza==5){
+                if(rareza==CardRepository.MYTHICAL_RARITY){
                     rareza=4;
                 }
                 rarityCounts[rareza]++;

@@ -15,7 +15,7 @@ public class TutorialRemotePlayer : RemotePlayer {
 
 		SetUserID("0");
 		SetUsername("John Doe");
-		SetDivision(20);
+		SetDivision(MAX_DIVISION);
 
 		ai = new TutorialBotAI();
 		ai.SetAsTutorialMode();
