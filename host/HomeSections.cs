@@ -138,8 +138,8 @@ namespace Host
 			album.vacancyText = Label("LineupCount", holder, "");
 			Btn("SaveLineupButton", holder, album, "GoMainMenu");
 			GameObject slots = Obj("Lineup", holder);
-			album.lineUpCards = new LineUpCardUI[16];
-			for (int i = 0; i < 16; i++)
+			album.lineUpCards = new LineUpCardUI[Config.NUM_PLAYERS_IN_LINE_UP];
+			for (int i = 0; i < Config.NUM_PLAYERS_IN_LINE_UP; i++)
 			{
 				GameObject slotObject = Obj("Slot" + (i + 1), slots);
 				slotObject.transform.localPosition = new Vector3(60 + i % 8 * 130, 500 - i / 8 * 200, 0);

@@ -24,8 +24,8 @@ namespace Host
 			root.AddComponent<ImagenesAlineacion>().imagenesAlineacionSprite = Enumerable.Range(0, 6).Select(r => new Sprite { name = "slot" + r }).ToArray();
 			t.phaseText = Label("Phase", root, "");
 			GameObject slots = Obj("Lineup", root);
-			t.lineUpCards = new LineUpCardUI[16];
-			for (int i = 0; i < 16; i++)
+			t.lineUpCards = new LineUpCardUI[Config.NUM_PLAYERS_IN_LINE_UP];
+			for (int i = 0; i < Config.NUM_PLAYERS_IN_LINE_UP; i++)
 			{
 				GameObject slot = Obj("Slot" + (i + 1), slots);
 				slot.AddComponent<Animator>().enabled = false;
@@ -58,14 +58,14 @@ namespace Host
 			GameObject welcome = Obj("WelcomeToTheTournament", overlay, false);
 			WelcomeToTheTournament w = t.welcomeAnimationRoot = welcome.AddComponent<WelcomeToTheTournament>();
 			Label("WelcomeText", welcome, "Welcome to the tournament! Your line-up:");
-			w.positions = Enumerable.Range(1, 16).Select(i => Obj("Position" + i, welcome)).ToArray();
+			w.positions = Enumerable.Range(1, Config.NUM_PLAYERS_IN_LINE_UP).Select(i => Obj("Position" + i, welcome)).ToArray();
 			w.cardInstantiate = CardPrefab;
 			w.TGM = t;
 			w.soundWelcome = welcome.AddComponent<AudioSource>();
 			w.soundWelcome.clip = new AudioClip();
 			Animator clip = welcome.AddComponent<Animator>();
 			clip.enabled = false;
-			for (int i = 0; i < 16; i++) clip.AddEvent("", 0.1f * (i + 1), "CreateLineUp", i);
+			for (int i = 0; i < Config.NUM_PLAYERS_IN_LINE_UP; i++) clip.AddEvent("", 0.1f * (i + 1), "CreateLineUp", i);
 			clip.AddEvent("", 2.5f, "DestroyWelcome");
 			Engine.FillBlanks(t);
 			Wake(canvas);

@@ -21,7 +21,7 @@ namespace GameServer
 
 		static JsonData Coins(int coins)
 		{
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			var collection = new JsonData();
 			collection["coins"] = coins;
 			reply["Coleccion"] = collection;
@@ -36,7 +36,7 @@ namespace GameServer
 			if (ids.Count != 16 || ids.Any(id => account.Card(id) == null)) return Start.Reply(Status.CustomMessage);
 			account.line_up = ids;
 			Accounts.Save();
-			return Start.Reply(0);
+			return Start.Reply(Status.Ok);
 		}
 
 		static JsonData DestroyCard(Request request)

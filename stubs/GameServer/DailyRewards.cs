@@ -51,7 +51,7 @@ namespace GameServer
 				account.missions = Enumerable.Range(0, 3).Select(i => NewMission(i == 2)).ToList();
 				account.missions_next_day = now + Day;
 			}
-			JsonData state = Start.Reply(0);
+			JsonData state = Start.Reply(Status.Ok);
 			var missions = new JsonData();
 			missions.SetJsonType(JsonType.Array);
 			foreach (Mission m in account.missions)

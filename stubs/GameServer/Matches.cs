@@ -19,7 +19,7 @@ namespace GameServer
 		public static void Register()
 		{
 			Program.Handlers["Matches/getRivalData"] = GetRivalData;
-			Program.Handlers["Matches/initializeMatch"] = r => WithKey(Start.Reply(0));
+			Program.Handlers["Matches/initializeMatch"] = r => WithKey(Start.Reply(Status.Ok));
 			Program.Handlers["Matches/storeMatchResult"] = StoreMatchResult;
 			Program.Handlers["Matches/duplicateCoins"] = DuplicateCoins;
 		}
@@ -36,7 +36,7 @@ namespace GameServer
 			int league = request.Int("league");
 			int maxRarity = league > 14 ? 2 : league > 8 ? 3 : league > 4 ? 4 : 5;
 			var players = Catalogue.Cards.Where(c => Catalogue.Int(c["rarity"]) <= maxRarity).Select(c => Catalogue.Int(c["id"])).OrderBy(c => random.Next()).Take(16);
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			var match = new JsonData();
 			match["name"] = "Rival" + random.Next(100, 1000);
 			match["players"] = string.Join(",", players);
@@ -80,7 +80,7 @@ namespace GameServer
 			if (!friend) Progress(account, !left && local > away, left || local < away);
 			DailyRewards.Progress(account, stats);
 			Accounts.Save();
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			var match = new JsonData();
 			match["legend_ranking"] = account.league == 0 ? LegendRank(account) : 0;
 			match["coins_limit_reached"] = false;
@@ -122,7 +122,7 @@ namespace GameServer
 			int coins = request.Int("coins");
 			account.coins += coins;
 			Accounts.Save();
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			var match = new JsonData();
 			match["coins"] = coins;
 			reply["Matches"] = match;

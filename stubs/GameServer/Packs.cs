@@ -22,7 +22,7 @@ namespace GameServer
 			Program.Handlers["Sobres/openPremiumPack"] = r => Open(r, true);
 			Program.Handlers["InAPPPurchases/insertTemp"] = r =>
 			{
-				JsonData reply = Start.Reply(0);
+				JsonData reply = Start.Reply(Status.Ok);
 				var payment = new JsonData();
 				payment["referencia"] = Guid.NewGuid().ToString("N");
 				reply["InAPPPurchases"] = payment;
@@ -39,7 +39,7 @@ namespace GameServer
 			account.coins -= price;
 			if (premium) account.pending_packs_premium++; else account.pending_packs++;
 			Accounts.Save();
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			reply["Sobres"] = "1";
 			return reply;
 		}
@@ -62,7 +62,7 @@ namespace GameServer
 				cards.Add(card);
 			}
 			Accounts.Save();
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			reply["Sobres"] = cards;
 			return reply;
 		}

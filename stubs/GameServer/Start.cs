@@ -12,7 +12,7 @@ namespace GameServer
 
 		public static void Register()
 		{
-			Program.Handlers["PRINOTRAConfig/getURL"] = r => Reply(0);
+			Program.Handlers["PRINOTRAConfig/getURL"] = r => Reply(Status.Ok);
 			Program.Handlers["PRINOTRAConfig/getData"] = GetData;
 			Program.Handlers["PRINOTRAConfig/refreshTicket"] = RefreshTicket;
 			Program.Handlers["Users/register"] = RegisterUser;
@@ -31,7 +31,7 @@ namespace GameServer
 		/// <summary>Config, catalogue and products; with an account, its ticket and data too.</summary>
 		public static JsonData LoginReply(Account account)
 		{
-			JsonData reply = Reply(0);
+			JsonData reply = Reply(Status.Ok);
 			var users = new JsonData();
 			users["ticket"] = account == null ? "" : Accounts.NewTicket(account);
 			reply["Users"] = users;
@@ -74,8 +74,8 @@ namespace GameServer
 		static JsonData RefreshTicket(Request request)
 		{
 			Account account = Accounts.Of(request);
-			if (account == null) return Reply(1);
-			JsonData reply = Reply(0);
+			if (account == null) return Reply(Status.CustomMessage);
+			JsonData reply = Reply(Status.Ok);
 			var config = new JsonData();
 			config["ticket"] = Accounts.NewTicket(account);
 			reply["PRINOTRAConfig"] = config;
@@ -110,7 +110,7 @@ namespace GameServer
 				account.coins += 100;
 				Accounts.Save();
 			}
-			JsonData reply = Reply(0);
+			JsonData reply = Reply(Status.Ok);
 			var user = new JsonData();
 			user["coins"] = account.coins;
 			reply["usuario"] = user;
@@ -122,7 +122,7 @@ namespace GameServer
 		{
 			Accounts.Of(request).id_franchise = request.Int("id_franchise");
 			Accounts.Save();
-			return Reply(0);
+			return Reply(Status.Ok);
 		}
 
 		/// <summary>Kept for the device, and for its account once it has one.</summary>
@@ -130,7 +130,7 @@ namespace GameServer
 		{
 			Account account = Accounts.Of(request);
 			deviceTokens[request["deviceuid"]] = request["token"];
-			JsonData reply = Reply(0);
+			JsonData reply = Reply(Status.Ok);
 			if (account == null) return reply;
 			account.device_token = request["token"];
 			Accounts.Save();

@@ -15,7 +15,7 @@ namespace GameServer
 		{
 			Program.Handlers["Tournaments/getData"] = GetData;
 			Program.Handlers["Tournaments/register"] = RegisterAccount;
-			Program.Handlers["Tournaments/startMatch"] = r => Matches.WithKey(Start.Reply(0));
+			Program.Handlers["Tournaments/startMatch"] = r => Matches.WithKey(Start.Reply(Status.Ok));
 			Program.Handlers["Tournaments/storeMatchResult"] = StoreMatchResult;
 			Program.Handlers["Tournaments/getTournamentReward"] = GetReward;
 		}
@@ -37,7 +37,7 @@ namespace GameServer
 		static JsonData GetData(Request request)
 		{
 			Account account = Accounts.Of(request);
-			return account.tournament_status == 0 ? Start.Reply(501) : Entry(account, 0);
+			return account.tournament_status == 0 ? Start.Reply(Status.EmptyTournament) : Entry(account, 0);
 		}
 
 		/// <summary>The free entry or the price in coins; a line-up of 16 cards, at most two of
@@ -47,7 +47,7 @@ namespace GameServer
 			Account account = Accounts.Of(request);
 			int price = Catalogue.Int(Catalogue.Config["config_tournament_price"]);
 			if (account.free_tournament) account.free_tournament = false;
-			else if (account.coins < price) return Start.Reply(3);
+			else if (account.coins < price) return Start.Reply(Status.NotEnoughCoins);
 			else account.coins -= price;
 			var cards = Catalogue.Cards.Where(c => Catalogue.Int(c["tutorial_bot"]) == 0).OrderBy(c => random.Next()).ToList();
 			account.tournament_line_up = cards.Where(c => Catalogue.Int(c["rarity"]) >= 4).Take(2)
@@ -72,7 +72,7 @@ namespace GameServer
 			else if (local > away && account.tournament_round < 3) account.tournament_round++;
 			else if (local > away) account.tournament_round_status = 1;
 			Accounts.Save();
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			var result = new JsonData();
 			result["coins_limit_reached"] = false;
 			result["coins_limit_just_reached"] = false;
@@ -93,7 +93,7 @@ namespace GameServer
 			else if (type == 2) account.pending_packs += quantity;
 			account.tournament_status = 0;
 			Accounts.Save();
-			JsonData reply = Start.Reply(0);
+			JsonData reply = Start.Reply(Status.Ok);
 			var reward = new JsonData();
 			reward["type"] = type;
 			reward["quantity"] = quantity;
